@@ -1,0 +1,71 @@
+using UnityEngine;
+using System.Linq;
+using System.Collections;
+ 
+[AddComponentMenu("Mesh/Combine Children")]
+public class CombineChildren : MonoBehaviour {
+	
+	public bool generateTriangleStrips = true;
+
+    void Start () {
+    	Component[] filters = GetComponentsInChildren (typeof(MeshFilter));
+        Matrix4x4 myTransform = transform.worldToLocalMatrix;
+        Hashtable materialToMesh = new Hashtable();
+		for (int i=0;i<filters.Length;i++)
+		{
+			MeshFilter filter = (MeshFilter)filters[i];
+			Renderer curRenderer = filters[i].GetComponent<Renderer>();
+			MeshCombineUtility.MeshInstance instance = new MeshCombineUtility.MeshInstance ();
+			instance.mesh = filter.sharedMesh;
+			if (curRenderer != null && curRenderer.enabled && instance.mesh != null) {
+				instance.transform = myTransform * filter.transform.localToWorldMatrix;
+				
+				Material[] materials = curRenderer.sharedMaterials;
+				for (int m=0;m<materials.Length;m++) {
+					instance.subMeshIndex = System.Math.Min(m, instance.mesh.subMeshCount - 1);
+				 
+	  				ArrayList combines = (ArrayList)materialToMesh[materials[m]];
+					if (combines != null) {
+				  		combines.Add(instance);
+				  	}
+				  	else {
+				  		combines = new ArrayList ();
+			  			combines.Add (instance);
+						materialToMesh.Add (materials[m], combines);
+				}
+				}
+				
+				curRenderer.enabled = false;
+			}
+		}
+		
+		foreach( DictionaryEntry de in materialToMesh ) {
+			ArrayList elements = (ArrayList)de.Value;
+			MeshCombineUtility.MeshInstance[] instances = (MeshCombineUtility.MeshInstance[])elements.ToArray (typeof(MeshCombineUtility.MeshInstance));
+			
+	        if (materialToMesh.Count == 1) {
+				if (GetComponent ( typeof(MeshFilter) ) == null)
+					gameObject.AddComponent ( typeof(MeshFilter) );
+				if (!GetComponent ("MeshRenderer")) {
+					gameObject.AddComponent<MeshRenderer>();
+				}
+				MeshFilter filter = (MeshFilter)GetComponent ( typeof(MeshFilter) );
+				filter.mesh = MeshCombineUtility.Combine(instances, generateTriangleStrips);
+				GetComponent<Renderer>().material = (Material)de.Key;
+				GetComponent<Renderer>().enabled = true;
+			}
+			else {
+				GameObject go = new GameObject ("Combined mesh");
+				go.transform.parent = transform;
+				go.transform.localScale = Vector3.one;
+				go.transform.localRotation = Quaternion.identity;
+				go.transform.localPosition = Vector3.zero;
+				go.AddComponent ( typeof(MeshFilter) );
+				go.AddComponent<MeshRenderer>();
+				go.GetComponent<Renderer>().material = (Material)de.Key;
+				MeshFilter filter = (MeshFilter)go.GetComponent ( typeof(MeshFilter) );
+				filter.mesh = MeshCombineUtility.Combine(instances, generateTriangleStrips);
+			}
+		}
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalbeVia
+{
+    public class Cell
+    {
+        protected int Index;
+    }
+}

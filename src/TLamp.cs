@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using GalbeVia;
+using UnityEngine;
+
+public class TLamp : TGameObject
+{
+    public TLamp(Position CurPos, int IndPL)
+    {
+        CurPosition = CurPos;
+        IndexObject = IndPL;
+        Type = TypeGameObject.tgoLamp;
+
+    }
+
+    public override void Initial(ref Dictionary<string, string> PropertiesString)
+    {
+        StartPosition = CurPosition;
+        StartProperties = PropertiesString;
+        Properties = new Dictionary<string, string>(StartProperties);
+        active = true;
+    }
+
+    public override void ResetObject()
+    {
+        CurPosition = new Position(StartPosition);
+        Properties = new Dictionary<string, string>(StartProperties);
+        GA.GResetLevel(new Position(), Directions.dirNull);
+        active = true;
+    }
+
+    public override void Action(ref TMap Map, ref Dictionary<string, TGameObject> ArrayObject,
+        Actions ActionObject)
+    {
+        if (active)
+        {
+            active = false;
+            Properties["Active"] = "0";
+            (GA as GLamp).SetActive();
+        }
+        else
+        {
+            active = true;
+            Properties["Active"] = "1";
+            (GA as GLamp).SetActive();
+        }
+    }
+}

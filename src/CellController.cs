@@ -174,17 +174,17 @@ public class CellController : MonoBehaviour {
 		{
 			//Если мы сейчас в функции и есть куда расширяться то расширяем
 			if (Controller.GetAddIndexBody(TargetIndex, true) > 0 )
-				Controller.Increase(TargetIndex, 1, IsFunction: true, isReduse: false);
+				Controller.Increase(TargetIndex, 1, Shift: true, stop: false);
 		} 
 		else
 		{
 			//Если мы в цикле
 			if (Controller.GetAddIndexBody(TargetIndex, false) > 0 )
-				Controller.Increase(TargetIndex, 1, IsFunction: false, isReduse: false);
+				Controller.Increase(TargetIndex, 1, Shift: false, stop: false);
 			else 
 			//если лезем в функцию
 			if (Controller.GetAddIndexBody(TargetIndex, true) > 0) {
-				Controller.Increase(TargetIndex, 1, IsFunction: true, isReduse: false);
+				Controller.Increase(TargetIndex, 1, Shift: true, stop: false);
 				Controller.Debug();
 			}
 		}

@@ -174,6 +174,7 @@ public class Interface : MonoBehaviour {
       
     private float animSpeed = 1; 
 
+	public enum ModeOfWork { Add = 1, Replace = 2, Execution = 3 }
 	public int CurMemoryMode = 0;
 	public Sprite CurMemoryCommand;
 	public Sprite NullMemoryCellCommandSprite;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.IO;
-using GalbeVia.ParserLogs;
+using static GalbeVia.ParserLogs;
 
 public class Network:MonoBehaviour
 {

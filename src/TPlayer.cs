@@ -267,7 +267,7 @@ public class TScout : TPlayer
 
                         if (Map.GoPosition(CurPosition, ToMoveForward(LocalCommand), out ReturnCube))
                         {
-                            if(ReturnCube.CurrentRelief == Reliefs.rlfCorrect)
+                            if(ReturnCube.CurrentRelief == Reliefs.rlfNone)
                             {
                                 // Проверка на возможность перехода в данную ячейку.
                                 if (CheckOutObjectCube(ref ReturnCube, ref ArrayObject))
@@ -296,7 +296,7 @@ public class TScout : TPlayer
 
                         if (Map.GoPosition(CurPosition, ToMoveForward(LocalCommand), out ReturnCube))
                         {
-                            if (ReturnCube.CurrentRelief == Reliefs.rlfCorrect)
+                            if (ReturnCube.CurrentRelief == Reliefs.rlfNone)
                             {
                                 // Проверка на возможность перехода в данную ячейку.
                                 if(CheckOutObjectCube(ref ReturnCube, ref ArrayObject))
@@ -325,7 +325,7 @@ public class TScout : TPlayer
 
                         if (Map.GoPosition(CurPosition, ToMoveForward(LocalCommand), out ReturnCube))
                         {
-                            if (ReturnCube.CurrentRelief == Reliefs.rlfCorrect)
+                            if (ReturnCube.CurrentRelief == Reliefs.rlfNone)
                             {
                                 // Проверка на возможность перехода в данную ячейку.
                                 if (CheckOutObjectCube(ref ReturnCube, ref ArrayObject))
@@ -354,7 +354,7 @@ public class TScout : TPlayer
 
                         if (Map.GoPosition(CurPosition, ToMoveForward(LocalCommand), out ReturnCube))
                         {
-                            if (ReturnCube.CurrentRelief == Reliefs.rlfCorrect)
+                            if (ReturnCube.CurrentRelief == Reliefs.rlfNone)
                             {
                                 // Проверка на возможность перехода в данную ячейку.
                                 if (CheckOutObjectCube(ref ReturnCube, ref ArrayObject))
@@ -383,7 +383,7 @@ public class TScout : TPlayer
 
                         if (Map.GoPosition(CurPosition, Commands.cmdMoveTop, out ReturnCube))
                         {
-                            if (ReturnCube.CurrentRelief == Reliefs.rlfCorrect)
+                            if (ReturnCube.CurrentRelief == Reliefs.rlfNone)
                             {
                                 // Проверка на возможность перехода в данную ячейку.
                                 if (CheckOutObjectCube(ref ReturnCube, ref ArrayObject))
@@ -414,7 +414,7 @@ public class TScout : TPlayer
 
                         if (Map.GoPosition(CurPosition, Commands.cmdMoveBottom, out ReturnCube))
                         {
-                            if (ReturnCube.CurrentRelief == Reliefs.rlfCorrect)
+                            if (ReturnCube.CurrentRelief == Reliefs.rlfNone)
                             {
                                 // Проверка на возможность перехода в данную ячейку.
                                 if (CheckOutObjectCube(ref ReturnCube, ref ArrayObject))
@@ -532,7 +532,7 @@ public class TScout : TPlayer
                         Properties["Charge"] = CurrentCharge.ToString();
                         if (Map.GoPosition(CurPosition, ToMoveForward(), out ReturnCube))
                         {
-                            if (ReturnCube.CurrentRelief == Reliefs.rlfCorrect)
+                            if (ReturnCube.CurrentRelief == Reliefs.rlfNone)
                             {
                                 foreach (string ObjName in ReturnCube.MasNamebject)
                                 {

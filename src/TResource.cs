@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Script;
 using GalbeVia;
 using UnityEngine;
 

@@ -420,7 +420,7 @@ namespace GalbeVia {
         public Dictionary<string, string> GetValueSensorsPlayer(string NamePlayer, TypeSensors TypeSensor) {
             Dictionary<string, string> Result = null;
             TPlayer CurPlayer = (ArrayObject[NamePlayer] as TPlayer);
-            if (TypeSensor != TypeSensors.sonNone) {
+            if (TypeSensor != TypeSensors.SNone) {
                 Result = CurPlayer.ListSensors[TypeSensor].ShowResult();
             }
             return Result;

@@ -15,7 +15,7 @@ public enum Directions { dirNull, dirNorth, dirEast, dirSouth, dirWest, dirTop, 
 public enum Commands
 {
     cmdNone, cmdMoveForward, cmdTurnLeft, cmdTurnRight, cmdJump, cmdActivate, cmdMoveLeft, cmdMoveRight, cmdMoveBackward, cmdPick, cmdAttack, cmdRecharge, cmdSelfRecharge,
-              cmdTurnTop, cmdTurnBottom, cmdMoveTop, cmdMoveBottom, cmdFunctionOne, cmdFunctionTwo, cmdHack
+              cmdTurnTop, cmdTurnBottom, cmdMoveTop, cmdMoveBottom, cmdFunctionOne, cmdFunctionTwo, cmdHack, cmdBuild, cmdCell
 }
 
 public enum TypeGameObject

@@ -1007,7 +1007,8 @@ public class Network:MonoBehaviour
         string CurrentVer = GameObject.Find("TGame").GetComponent<GalbeVia.TGame>().CurVersion.Ver;
         GetComponent<Interface>().status = "Текущая версия: " + CurrentVer;
 
-        Ping p = new Ping("203.0.113.32");
+        string[] UpdateUrls = GameObject.Find("TGame").GetComponent<GalbeVia.TGame>().DownloadUpdateUrlsFile();
+        Ping p = new Ping(UpdateUrls[0]);
         yield return p;
 
 
@@ -1026,7 +1027,7 @@ public class Network:MonoBehaviour
         {
             System.Net.WebClient webClient = new System.Net.WebClient();
 
-            webClient.DownloadFile("http://updates.example/site/getbotversion", Application.dataPath + "/ServerVersion.txt");
+            webClient.DownloadFile(UpdateUrls[1], Application.dataPath + "/ServerVersion.txt");
 
             if (File.Exists(Application.dataPath + "/ServerVersion.txt"))
             {

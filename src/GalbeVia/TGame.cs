@@ -184,6 +184,17 @@ namespace GalbeVia
 			return ret;
 		}
 
+		public string[] DownloadUpdateUrlsFile()
+		{
+			if(!File.Exists(Application.dataPath + "/DataResources/UpdateUrls.txt"))
+			{
+				File.WriteAllLines(Application.dataPath + "/DataResources/UpdateUrls.txt", new string[] {
+					"203.0.113.32", "http://updates.example/site/getbotversion", "https://raw.githubusercontent.com/example-user/Test2/master/Files.txt"});
+			}
+
+			return File.ReadAllLines(Application.dataPath + "/DataResources/UpdateUrls.txt");
+		}
+
 		public void AddLevel(ref TLevel NewLevel)
 		{
 			string NL = NewLevel.NameLevel;
@@ -398,9 +409,9 @@ namespace GalbeVia
 			{
 				string path = Pathes[i];
 
-			  string[] PathSplit = path.Split(new char[] {'\\'});
+			  string FileName = Path.GetFileName(path);
 
-			  if(PathSplit[1].Split (new char[] {'.'}).Length > 2)continue;
+			  if(FileName.Split (new char[] {'.'}).Length > 2)continue;
 
 			  StreamReader sr = new StreamReader(path);
 
@@ -408,7 +419,7 @@ namespace GalbeVia
 
 			  string[] SplitMaps = TEMP.Split("&".ToCharArray(),2);
 
-			  string ManeLevel = PathSplit[1].Split (new char[] {'.'}) [0];
+			  string ManeLevel = FileName.Split (new char[] {'.'}) [0];
 
 				NLevels.Add(ManeLevel);
 				NameToId.Add(ManeLevel, j);
@@ -983,7 +994,7 @@ namespace GalbeVia
 		{
 			System.Net.WebClient wc = new System.Net.WebClient();
 
-			wc.DownloadFile("https://raw.githubusercontent.com/example-user/Test2/master/Files.txt", Application.dataPath + "/DownloadFiles.txt");
+			wc.DownloadFile(DownloadUpdateUrlsFile()[2], Application.dataPath + "/DownloadFiles.txt");
 
 			if(File.Exists(Application.dataPath + "/DownloadFiles.txt"))
 			{

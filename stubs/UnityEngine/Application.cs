@@ -17,9 +17,8 @@ namespace UnityEngine
 		public static void LoadLevel(int i) { Engine.LoadScene(i); }
 		public static AsyncOperation LoadLevelAsync(int i)
 		{
-			AsyncOperation op = new AsyncOperation();
-			Engine.LoadScene(i);
-			op.isDone = true;
+			AsyncOperation op = new AsyncOperation { scene = i };
+			Engine.loads.Add(op);
 			return op;
 		}
 		public static void Quit() { Engine.QuitRequested = true; }

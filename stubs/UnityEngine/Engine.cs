@@ -48,10 +48,12 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public class WaitForEndOfFrame : YieldInstruction { }
+	/// <summary>A scene load: loaded at the end of the frame that asked for it, activated at the end of the next.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
+		internal int scene;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
+		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
 	}
 
@@ -66,6 +68,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<Transform> roots = new List<Transform>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		/// <summary>Scene builders by build index, registered by the start program.</summary>
 		public static readonly List<Action> Scenes = new List<Action>();
@@ -214,6 +217,13 @@ namespace UnityEngine
 					toDestroy.Remove(d);
 					DestroyNow(d.Key);
 				}
+			foreach (AsyncOperation op in loads.ToArray())
+			{
+				if (op.progress < 1) { op.progress = 1; continue; }
+				loads.Remove(op);
+				LoadScene(op.scene);
+				op.isDone = true;
+			}
 		}
 
 		static void RunInvokes(MonoBehaviour mb)
@@ -311,6 +321,21 @@ namespace UnityEngine
 				Call(c, "OnDestroy");
 			}
 			else o.destroyed = true;
+		}
+
+		/// <summary>A fresh start: every object gone, time at zero, no input.</summary>
+		public static void Reset()
+		{
+			foreach (Transform t in roots.ToArray()) DestroyNow(t.gameObject);
+			toDestroy.Clear();
+			loads.Clear();
+			Time.time = Time.realtimeSinceStartup = 0;
+			Time.timeScale = 1;
+			QuitRequested = false;
+			LoadedScene = -1;
+			GUI.PendingPress = null;
+			GUI.PendingFieldIndex = -1;
+			Input.EndFrame();
 		}
 
 		/// <summary>Builds scene i: objects not kept by DontDestroyOnLoad are destroyed first.</summary>

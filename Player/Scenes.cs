@@ -230,7 +230,7 @@ namespace Player
 					SensorChoice(field.gameObject, ui, content);
 				}
 				Button conditionButton = Button("condition", panel, ">");
-				conditionButton.onClick.AddListener(() => ui.ShowAllOperations(conditionButton.transform));
+				conditionButton.onClick.AddListener(() => { content.parent.gameObject.SetActive(true); ui.ShowAllOperations(conditionButton.transform); });
 			}
 			return window;
 		}

@@ -107,11 +107,11 @@ namespace Player
 		{
 			GameObject go = Find(path);
 			if (go == null || !go.activeInHierarchy) return Missing(path, null);
-			Selectable selectable = go.GetComponent<Selectable>();
-			if (selectable != null && (!selectable.interactable || !selectable.enabled)) return path + ": not interactable";
+			foreach (Selectable selectable in go.GetComponents<Selectable>())
+				if (!selectable.interactable || !selectable.enabled) return path + ": not interactable";
 			Input.Buttons[button] = true;
-			if (selectable is Button b) b.Press();
-			if (selectable is Toggle t) t.Press();
+			go.GetComponent<Button>()?.Press();
+			go.GetComponent<Toggle>()?.Press();
 			foreach (ClickWiring w in go.GetComponents<ClickWiring>()) w.Click();
 			return "";
 		}

@@ -274,6 +274,11 @@ public class CellController : MonoBehaviour {
                                  interfaceController.whileWindow.SetActive(true);
                                  interfaceController.whileWindow.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<UnityEngine.UI.Slider>().maxValue = Controller.InBody(TargetIndex, false);
                                 break;            
+                             case 102:
+                                interfaceController.HiddenAllLoopWindow();
+                                 interfaceController.doWhileWindow.SetActive(true);
+                                 interfaceController.doWhileWindow.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<UnityEngine.UI.Slider>().maxValue = Controller.InBody(TargetIndex, false);
+                                break;
                              case 103:
                                 interfaceController.HiddenAllLoopWindow();
                                  interfaceController.ifWindow.SetActive(true);

@@ -1049,7 +1049,12 @@ public class Interface : MonoBehaviour {
 		    //Получим количество свободных ячеек для выбраного героя, чтобы работать с MainMemoryController.free_cell_amount
 		    MainMemoryController.free_cell_amount = GetCurrentSost().FreeCellPlayers[index];
 		    
-	        Saver.FindChild("MemoryCells").GetChild(index).GetComponent<MemoryController>().ListDictionaryDesigns = MainMemoryController.ListDictionaryDesigns;
+	        MemoryController lastSaved = Saver.FindChild("MemoryCells").GetChild(lastRobotIndex).GetComponent<MemoryController>();
+	        MemoryController chosenSaved = Saver.FindChild("MemoryCells").GetChild(index).GetComponent<MemoryController>();
+	        lastSaved.ListDictionaryDesigns = MainMemoryController.ListDictionaryDesigns;
+	        lastSaved.CountFunction = MainMemoryController.CountFunction;
+	        MainMemoryController.ListDictionaryDesigns = chosenSaved.ListDictionaryDesigns;
+	        MainMemoryController.CountFunction = chosenSaved.CountFunction;
 		
 	        int maxCount = Saver.FindChild("MemoryCells").GetChild(lastRobotIndex).childCount;
 	        for(int i  = 0; i < maxCount; i++)
@@ -1600,21 +1605,31 @@ public class Interface : MonoBehaviour {
 	//Условный цикл while
 	public void AddWhileToMemory()
 	{
-		 InputField first = whileWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	     Text second2 = whileWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
-	     InputField second = whileWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
+		AddConditionLoopToMemory(whileWindow, MemoryController.TypeDesigns.While);
+	}
+
+	public void AddDoWhileToMemory()
+	{
+		AddConditionLoopToMemory(doWhileWindow, MemoryController.TypeDesigns.DoWhile);
+	}
+
+	private void AddConditionLoopToMemory(GameObject window, MemoryController.TypeDesigns type)
+	{
+		 InputField first = window.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
+	     Text second2 = window.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
+	     InputField second = window.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
 	     
 	     //Сначало проверим, чтобы не было пустых строк, затем проверим не равно ли нулю кол-во
 	     if(string.IsNullOrEmpty(first.text) || string.IsNullOrEmpty(second.text))
 	    {
-	        whileWindow.transform.GetChild(0).FindChild("Error").gameObject.SetActive(true);
+	        window.transform.GetChild(0).FindChild("Error").gameObject.SetActive(true);
 	        return;    
 	    }
 	    
 		//проверим на кол-во
-		if(whileWindow.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<Slider>().maxValue == 0)
+		if(window.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<Slider>().maxValue == 0)
 		{
-	        whileWindow.transform.GetChild(0).FindChild("Error").gameObject.SetActive(true);
+	        window.transform.GetChild(0).FindChild("Error").gameObject.SetActive(true);
 			return;
 		}
 		
@@ -1649,7 +1664,7 @@ public class Interface : MonoBehaviour {
 			forRightText += GetCurrentSost().CurrentPlayer + forLeftText + '.' + second.text;
 		}
 		
-		int commandsCount = (int)whileWindow.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<Slider>().value;
+		int commandsCount = (int)window.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<Slider>().value;
 		
 	    if (commandsCount == 0)
 	    {
@@ -1658,112 +1673,8 @@ public class Interface : MonoBehaviour {
 	    }
 	    
 	    //создаем функцию и помещаем в конец списка
-	    MainMemoryController.Add(MemoryController.TypeDesigns.While, MainMemoryController.EndIndexFunction, commandsCount, forRightText);
+	    MainMemoryController.Add(type, MainMemoryController.EndIndexFunction, commandsCount, forRightText);
 	    HiddenAllLoopWindow();
-	}
-	
-	public void AddDoWhileToMemory ()
-	{
-		curColor = CurrentGame.GetCurrentLevel().GetRandomColor();
-	     
-	    InputField howMatch = doWhileWindow.transform.GetChild(0).FindChild("CommandsAmountField").GetComponent<InputField>();
-	    InputField first = doWhileWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	    Text condition = doWhileWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
-	    InputField second = doWhileWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
-	    
-		if(string.IsNullOrEmpty(howMatch.text) || 
-	       string.IsNullOrEmpty(first.text) || 
-	       string.IsNullOrEmpty(second.text) || 
-	       int.Parse(howMatch.text) <= 0 ||
-	     	curCellInMemoryIndex + int.Parse(howMatch.text) > MemoryCellsContent.childCount
-	   	)
-	    {
-	        doWhileWindow.transform.GetChild(0).FindChild("Error").gameObject.SetActive(true);
-	        return;    
-	    }
-	    
-	    bool sucsesLoop = true;
-	    for(int i = curCellInMemoryIndex; i < curCellInMemoryIndex + int.Parse(howMatch.text); i++)
-	    {
-	        if(MemoryCellsContent.GetChild(i).GetComponent<LoopInfo>() || (MemoryCellsContent.GetChild(i).transform.childCount != 1 && i != curCellInMemoryIndex - 1 + int.Parse(howMatch.text)))
-	        {
-	            doWhileWindow.transform.GetChild(0).FindChild("Error").gameObject.SetActive(true);
-	            sucsesLoop = false;
-	            break;
-	        }
-	        else
-	        {
-	            MemoryCellsContent.GetChild(i).GetComponent<CellCommandEventTrigger>().inOper = true;
-	            MemoryCellsContent.GetChild(i).GetComponent<CellCommandEventTrigger>().operLink = curLoopObj;
-	        }
-	    }
-	    
-	    if(sucsesLoop)
-		{
-		    GameObject doWhileObj = Instantiate(Resources.Load("CellCommand"), transform.position, transform.rotation) as GameObject;
-		    doWhileObj.name = "UICellsCommandDOWHILE" + curCellInMemoryIndex;
-		    doWhileObj.transform.FindChild("main").GetComponent<Image>().sprite = doWhileIcon;
-		    doWhileObj.GetComponent<Image>().color = curColor;
-		    doWhileObj.GetComponent<Button>().enabled = false;
-		    doWhileObj.transform.SetParent(MemoryCellsContent);
-		    doWhileObj.transform.SetSiblingIndex(curCellInMemoryIndex);
-		    doWhileObj.AddComponent<LoopInfo>();
-		    curLoopObj = doWhileObj.GetComponent<LoopInfo>();
-		    
-		    int loopClosingIndex = curCellInMemoryIndex + int.Parse(howMatch.text);
-		    GameObject loop = new GameObject();
-		    loop.transform.SetParent(MemoryCellsContent.GetChild(loopClosingIndex));
-		    if(MemoryCellsContent.GetChild(loopClosingIndex).transform.childCount != 1)
-		    {
-		        loop.transform.SetAsFirstSibling();
-		        loop.transform.SetSiblingIndex(loop.transform.GetSiblingIndex() + 1);
-		    }
-		    loop.AddComponent<Image>();
-		    loop.AddComponent<LayoutElement>();
-			loop.GetComponent<Image>().type = Image.Type.Tiled;
-		    loop.GetComponent<LayoutElement>().preferredWidth = 7;
-			loop.GetComponent<Image>().sprite = NullMemoryCellCommandSprite;
-			
-		    loop.GetComponent<Image>().color = curColor;
-		    
-		    doWhileWindow.SetActive(false);
-		    curLoopObj.curType = LoopInfo.type.typeDoWhile;
-		    curLoopObj.length = int.Parse(howMatch.text);
-		
-		   	int h;
-		   	string forActing = string.Empty;
-			string forLeftText = string.Empty;
-		    
-			if (first.text == "Север" || first.text == "Юг" || first.text == "Запад" || first.text == "Восток" || first.text == "Вверх" || first.text == "Вниз"){
-				forActing = ".Дальномер";
-			}else if (first.text == "Впереди" || first.text == "Сзади" || first.text == "Слева" || first.text == "Справа"){
-				forActing = ".ЛокДальномер";
-			}
-			if (second.text == "Север" || second.text == "Юг" || second.text == "Запад" || second.text == "Восток" || second.text == "Вверх" || second.text == "Вниз"){
-				forLeftText = ".Дальномер";
-			}else if (second.text == "Впереди" || second.text == "Сзади" || second.text == "Слева" || second.text == "Справа"){
-				forLeftText = ".ЛокДальномер";
-			}
-                
-			
-			if (int.TryParse(first.text, out h)){ //если указано опред число 
-				curLoopObj.Condition += first.text;
-			} else { //если указан параметр(направление, здоровье)
-				curLoopObj.Condition += GetCurrentSost().CurrentPlayer + forActing + '.' + first.text;
-			}
-			
-			curLoopObj.Condition += ' ' + condition.text + ' '; //операнды между переменными первое и второе
-			
-			if (int.TryParse(second.text, out h)){ //если указано опред число 
-				curLoopObj.Condition += second.text;
-			} else { //если указан параметр(направление, здоровье)
-				curLoopObj.Condition += GetCurrentSost().CurrentPlayer + forLeftText + '.' + second.text;
-			}
-			
-		    curLoopObj.funcStartIndex = curLoopObj.transform.GetSiblingIndex();
-		    curLoopObj.closingStick = loop.transform;
-		    HiddenAllLoopWindow();
-		}
 	}
 	
 	public void AddIfToMemory()
@@ -1939,7 +1850,7 @@ public class Interface : MonoBehaviour {
         cmdf.GetComponent<Toggle>().group = MemoryCommandsList.GetComponent<ToggleGroup>();
         
         cmdf.GetComponent<MemoryCommandSettings>().funcIndex = MainMemoryController.CountFunction;
-        cmdf.transform.FindChild("Background").GetComponent<Image>().color = MainMemoryController.ListDictionaryDesigns[MainMemoryController.ListDictionaryDesigns.Count - 1].color;
+        cmdf.transform.FindChild("Background").GetComponent<Image>().color = MainMemoryController.ListDictionaryDesigns[MainMemoryController.EndListIndex - 1].color;
         cmdf.transform.SetParent(MemoryCommandsList);
 	}
 
@@ -2106,7 +2017,7 @@ public class Interface : MonoBehaviour {
         if (Time.timeScale > 0) {
             text.text = "Возобновить";
             Time.timeScale = 0;
-            CurrentGame.PauseStepCurrentLevel();
+            CurrentGame.CancelInvoke("Step");
             animSpeedSlider.interactable = false;
         }
         else if (Time.timeScale == 0)

@@ -231,6 +231,7 @@ public class MemoryController : MonoBehaviour {
 		int lastIndex = TargetCell.GetIndexLastAccessories;
 		TypeDesigns type_ = ListDictionaryDesigns[lastIndex].type;
 		int nest = ListDictionaryDesigns[lastIndex].NestingLevel;
+		string funcNumber = ListDictionaryDesigns[lastIndex].parametrs;
 		switch(TargetCell.CurrentCellType){
 		case CellController.CellType.icon:
 			//Если блок это структура из блоков
@@ -275,7 +276,7 @@ public class MemoryController : MonoBehaviour {
 								UnityEngine.Debug.Log(child.name);
 								if(child.FindChild("Background").GetComponent<Image>().sprite.name == "$1"){
 									string[] par = child.name.Split(',');
-									if(par.Length > 1 && int.Parse(par[1]) == lastIndex - 1){
+									if(par.Length > 1 && par[1] == funcNumber){
 										child.SetParent(GameObject.Find("TGame").transform);
 										Destroy(child.gameObject);
 										break;
@@ -536,7 +537,7 @@ public class MemoryController : MonoBehaviour {
 				case "Заряд":
 					res_string+="charge";
 					break;
-				case "Кристалы":
+				case "Кристаллы":
 					res_string+="pick";
 					break;
 				case "Дальномер":
@@ -652,6 +653,11 @@ public class MemoryController : MonoBehaviour {
 					decor.Push(sizeBlock+",}");
 					break;
 				case TypeDesigns.DoWhile:
+					if(IsStopDelimetr(result))
+						result+=',';
+					result+="{2"+delimetr + ToRealCondition(targetCell.parametrs) + delimetr;
+					sizeBlock = GetRealSize(indx_last_acc);
+					decor.Push(sizeBlock+",}");
 					break;
 				case TypeDesigns.Function:
 					if(countFunc != 0)

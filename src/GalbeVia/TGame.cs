@@ -942,7 +942,7 @@ namespace GalbeVia
 					case "Заряд":
 						ret += "charge";
 						break;
-					case "Кристалы":
+					case "Кристаллы":
 						ret += "pick";
 						break;
 					case "Дальномер" :

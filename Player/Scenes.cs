@@ -57,6 +57,46 @@ namespace Player
 			Button("Update", updater.transform, "Обновить", tgame.UpdateSB);
 			Button("Close", updater.transform, "Закрыть", () => updater.SetActive(false));
 			ui.UpdaterWindow = updater;
+			OwnObjects();
+		}
+
+		/// <summary>The objects of their own: a free camera (the Player-tagged body the teleport moves), the teleport,
+		/// a group of cubes (with a unit cube's mesh) combined into one mesh, the bundle loader and the old login screen (OnGUI).</summary>
+		static void OwnObjects()
+		{
+			GameObject free = Make("FreeCamera", null, typeof(Camera), typeof(CameraMove), typeof(BoxCollider));
+			free.tag = "Player";
+			free.transform.position = new Vector3(0, 5, -22.3f);
+			GameObject teleport = Make("Teleport", null, typeof(Rigidbody));
+			teleport.transform.position = new Vector3(0, 5, -20);
+			GameObject trigger = Make("Trigger", teleport.transform, typeof(BoxCollider), typeof(Rigidbody), typeof(TeleportTrigger));
+			trigger.GetComponent<BoxCollider>().isTrigger = true;
+			trigger.GetComponent<BoxCollider>().size = Vector3.one * 3;
+			GameObject target = Make("Target", teleport.transform);
+			target.transform.localPosition = new Vector3(0, 0, 30);
+			trigger.GetComponent<TeleportTrigger>().targetTeleport = target;
+
+			Vector3[] corners = new Vector3[8];
+			for (int i = 0; i < 8; i++) corners[i] = new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f);
+			Mesh mesh = new Mesh { name = "Cube", vertices = corners, triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 } };
+			Transform blocks = Make("Blocks", null, typeof(CombineChildren)).transform;
+			blocks.position = new Vector3(-20, 0, 0);
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject cube = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GameCube"), blocks);
+				cube.name = "Block" + i;
+				cube.transform.localPosition = new Vector3(i, 0, 0);
+				cube.GetComponent<Renderer>().sharedMaterial = Resources.Load<Material>("0");
+				cube.GetComponent<MeshFilter>().sharedMesh = mesh;
+			}
+
+			Make("BundleLoader", null, typeof(BundleLoader)).GetComponent<BundleLoader>().url = "http://127.0.0.1:18080/files/Bundle.unity3d";
+
+			MainGUI login = Make("LoginScreen", null, typeof(MainGUI)).GetComponent<MainGUI>();
+			login.mainTexture = new Texture[] { new Texture2D(1920, 1080) { name = "MainBackground" } };
+			GUIStyle bar = new GUIStyle("LoginBar");
+			bar.normal.background = new Texture2D(512, 256) { name = "LoginBar" };
+			login.mainGUISkin = new GUISkin { name = "MainGUISkin", customStyles = new[] { bar } };
 		}
 
 		static void MainMenu(Transform canvas, Interface ui, TGame tgame)

@@ -72,7 +72,12 @@ namespace Player
 					break;
 				}
 				case "key":
-					foreach (string k in rest.Split('+')) Input.Held.Add((KeyCode)Enum.Parse(typeof(KeyCode), k.Trim(), true));
+					foreach (string k in rest.Split('+'))
+					{
+						int eq = k.IndexOf('=');
+						if (eq > 0) Input.Axes[k.Substring(0, eq).Trim()] = float.Parse(k.Substring(eq + 1), CultureInfo.InvariantCulture);
+						else Input.Held.Add((KeyCode)Enum.Parse(typeof(KeyCode), k.Trim(), true));
+					}
 					break;
 				case "axis":
 				{
@@ -163,10 +168,11 @@ namespace Player
 				if (inactive == null) inactive = t.gameObject;
 				return null;
 			}
-			foreach (Transform child in t)
-				if (child.name == parts[i])
+			bool byIndex = parts[i].StartsWith("#");
+			for (int n = 0; n < t.childCount; n++)
+				if (byIndex ? "#" + n == parts[i] : t.GetChild(n).name == parts[i])
 				{
-					GameObject found = Walk(child, parts, i + 1, ref inactive);
+					GameObject found = Walk(t.GetChild(n), parts, i + 1, ref inactive);
 					if (found != null) return found;
 				}
 			return null;
@@ -196,6 +202,11 @@ namespace Player
 			return sb.ToString().TrimEnd();
 		}
 
+		static string Rgb(Color c)
+		{
+			return c.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + c.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + c.b.ToString("0.##", CultureInfo.InvariantCulture);
+		}
+
 		static void Describe(Transform t, int depth, StringBuilder sb)
 		{
 			if (!t.gameObject.activeSelf) return;
@@ -209,6 +220,12 @@ namespace Player
 					case Toggle toggle: sb.Append(toggle.isOn ? " (on)" : " (off)"); if (!toggle.interactable) sb.Append(" (disabled)"); break;
 					case Slider slider: sb.Append(" <").Append(slider.value).Append('/').Append(slider.maxValue).Append('>'); break;
 					case Image image when image.sprite != null: sb.Append(" {").Append(image.sprite.name).Append('}'); break;
+					case AudioSource audio when audio.isPlaying: sb.Append(" playing ").Append(audio.clip.name); break;
+					case Animator animator: foreach (KeyValuePair<string, int> p in animator.integers) sb.Append(' ').Append(p.Key).Append(' ').Append(p.Value); break;
+					case MeshFilter filter when filter.sharedMesh != null: sb.Append(" mesh ").Append(filter.sharedMesh.name).Append(' ').Append(filter.sharedMesh.vertices.Length).Append(" vertices"); break;
+					case Renderer renderer when !renderer.enabled: sb.Append(" (renderer off)"); break;
+					case Renderer renderer when renderer.sharedMaterial != null && renderer.sharedMaterial.color != Color.white: sb.Append(" color(").Append(Rgb(renderer.sharedMaterial.color)).Append(')'); break;
+					case Collider collider when !collider.enabled: sb.Append(" (collider off)"); break;
 				}
 				if (c is Image img && img.color != Color.white) sb.Append(" color(").Append(img.color.r.ToString("0.##", CultureInfo.InvariantCulture)).Append(',').Append(img.color.g.ToString("0.##", CultureInfo.InvariantCulture)).Append(',').Append(img.color.b.ToString("0.##", CultureInfo.InvariantCulture)).Append(')');
 			}

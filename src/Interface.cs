@@ -864,6 +864,7 @@ public class Interface : MonoBehaviour {
 	{
 		CurrentGame.Net.textError = string.Empty;
 		status="Загрузка списка уровней...";
+		SelectCompetions = id;
 		
 		StartCoroutine(CurrentGame.Net.SelectEvents(id));
 	}

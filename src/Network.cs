@@ -187,7 +187,7 @@ public class Network:MonoBehaviour
                         "quants" + DELIMETER_PARAMETERS_EQUALS + Quants + DELIMETER_PARAMETERS +
                         "energy" + DELIMETER_PARAMETERS_EQUALS + Energy + DELIMETER_PARAMETERS +
                         "solve" + DELIMETER_PARAMETERS_EQUALS + Result;
-        return IDLevel + " " + GetServerTime().ToString() + " " + ID + " " + DataSTR;
+        return IDLevel + " " + GetServerTime().ToString("yyyy.MM.dd.HH.mm.ss") + " " + ID + " " + DataSTR;
     }
 
     //пересобирает форму запроса, добавляет параметра для отправки ответа(в совместной входит: ID задачи, квант, потраченная на задачу энергия, строка решения)
@@ -814,7 +814,7 @@ public class Network:MonoBehaviour
 
     }
 
-    //отправка результатов задания. Не используется.
+    //отправка неотправленного решения из журнала (save_unsaved_solves).
     public IEnumerator Save_result(Parametrs InputResult)
     {
         string[] temp = InputResult.Solve.Split(new char[] { DELIMETER_COMMAND });

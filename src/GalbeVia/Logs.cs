@@ -57,7 +57,7 @@ namespace GalbeVia
                 Line = Records.ReadLine();
 
                 char[] delimiterChars = {' '};
-                string[] Ar_s = Line.Split(delimiterChars);
+                string[] Ar_s = Line.Split(delimiterChars, 5);
 
                 switch (Line[0])
                 {
@@ -76,12 +76,12 @@ namespace GalbeVia
 
                         if (Ind != -1)
                         {
-                            LocalSolve[Ind] = Ar_s[6];
+                            LocalSolve[Ind] = Ar_s[4];
                         }
                         else
                         {
                             Local.Add(_Int);
-                            LocalSolve.Add(Ar_s[6]);
+                            LocalSolve.Add(Ar_s[4]);
                         }
 
                         break;

@@ -36,7 +36,7 @@ namespace GalbeVia
         }
         public void ParseFile(string Dir)
         {            
-            string[] temp = Dir.Split('.');
+            string[] temp = Path.GetFileName(Dir).Split('.');
             if(temp.Length > 2)
             {
                 return;
@@ -46,7 +46,7 @@ namespace GalbeVia
             while (!f.EndOfStream)
             {
                 string line = f.ReadLine();
-                string[] words = line.Split(' ');               
+                string[] words = line.Split(new char[] {' '}, 5);               
                 switch(line[0])
                 {
                     case 'A':
@@ -58,7 +58,7 @@ namespace GalbeVia
                     case '=':
                         int level = int.Parse(words[1]);                                                
                         curParametrs.ID_Level = level;
-                        curParametrs.Solve = words[6];
+                        curParametrs.Solve = words[4];
                         if(!Check(curParametrs))
                             ListParametrs.Add(curParametrs);
                         break;

@@ -514,7 +514,12 @@ namespace GalbeVia
 
 		public void SaveResult(List<string> saveRez, int id_acc)
 		{
-
+			List<ParserLogs.Parametrs> Unsaved = new List<ParserLogs.Parametrs>();
+			foreach(string Solve in saveRez)
+			{
+				Unsaved.Add(new ParserLogs.Parametrs { ID_Account = id_acc, ID_Event = log.ID_Event, Solve = Solve });
+			}
+			StartCoroutine(Net.OutParametrs(Unsaved));
 		}
 
 		public void ResetLevel()

@@ -53,16 +53,13 @@ namespace GameServer
 		public Commands(string DataDir)
 		{
 			ResultsFile = Path.Combine(DataDir, "results.txt");
-			foreach (string[] F in ReadTable(Path.Combine(DataDir, "users.txt"), 5))
+			foreach (string[] F in ReadTable(Path.Combine(DataDir, "users.txt")))
 			{
-				User U = new User { Login = F[0], Password = F[1], Id = int.Parse(F[2]), Name = F[3], Status = F[4] };
-				CheckText("users.txt", U.Name + U.Status, ":~^");
-				Users.Add(U);
+				Users.Add(new User { Login = F[0], Password = F[1], Id = int.Parse(F[2]), Name = F[3], Status = F[4] });
 			}
-			foreach (string[] F in ReadTable(Path.Combine(DataDir, "competitions.txt"), 5))
+			foreach (string[] F in ReadTable(Path.Combine(DataDir, "competitions.txt")))
 			{
 				Competition C = new Competition { Id = int.Parse(F[0]), Name = F[1], Status = F[2], StartTime = F[3] };
-				CheckText("competitions.txt", C.Name + C.Status + C.StartTime, ":~^");
 				foreach (string T in F[4].Split(DELIMETER_PARAMETERS_KEY_VALUE))
 				{
 					C.Tasks.Add(int.Parse(T));
@@ -70,73 +67,27 @@ namespace GameServer
 				Competitions.Add(C.Id, C);
 				CompetitionOrder.Add(C.Id);
 			}
-			foreach (Competition C in Competitions.Values)
+			//файл задачи: 1 строка - название, 2 - брифинг, далее текст уровня (переводы строк отбрасываются)
+			foreach (string FilePath in Directory.GetFiles(Path.Combine(DataDir, "tasks"), "*.txt"))
 			{
-				foreach (int T in C.Tasks)
-				{
-					if (!Tasks.ContainsKey(T))
-					{
-						Tasks.Add(T, ReadTask(Path.Combine(DataDir, "tasks", T + ".txt"), T));
-					}
-				}
+				string[] Lines = File.ReadAllLines(FilePath, Utf8);
+				int Id = int.Parse(Path.GetFileNameWithoutExtension(FilePath));
+				Tasks.Add(Id, new GameTask { Id = Id, Name = Lines[0], Brief = Lines[1], Level = string.Join(string.Empty, Lines, 2, Lines.Length - 2) });
 			}
 		}
 
 		//строки "поле|поле|...", пустые строки и строки с # пропускаются
-		private static List<string[]> ReadTable(string FilePath, int Count)
+		private static List<string[]> ReadTable(string FilePath)
 		{
 			List<string[]> Result = new List<string[]>();
 			foreach (string Line in File.ReadAllLines(FilePath, Utf8))
 			{
-				if (Line.Trim() == string.Empty || Line.StartsWith("#"))
+				if (Line != string.Empty && !Line.StartsWith("#"))
 				{
-					continue;
+					Result.Add(Line.Split('|'));
 				}
-				string[] Fields = Line.Split('|');
-				if (Fields.Length != Count)
-				{
-					throw new Exception(Path.GetFileName(FilePath) + ": нужно " + Count + " полей: " + Line);
-				}
-				for (int i = 0; i < Fields.Length; i++)
-				{
-					Fields[i] = Fields[i].Trim();
-				}
-				Result.Add(Fields);
 			}
 			return Result;
-		}
-
-		//файл задачи: 1 строка - название, 2 - брифинг, далее текст уровня (переводы строк отбрасываются)
-		private static GameTask ReadTask(string FilePath, int Id)
-		{
-			string[] Lines = File.ReadAllLines(FilePath, Utf8);
-			if (Lines.Length < 3)
-			{
-				throw new Exception(FilePath + ": нужны название, брифинг и текст уровня");
-			}
-			GameTask T = new GameTask { Id = Id, Name = Lines[0].Trim(), Brief = Lines[1].Trim() };
-			StringBuilder Level = new StringBuilder();
-			for (int i = 2; i < Lines.Length; i++)
-			{
-				Level.Append(Lines[i].Trim());
-			}
-			T.Level = Level.ToString();
-			CheckText(FilePath, T.Name + T.Brief, "~^");
-			CheckText(FilePath, T.Level, "^");
-			string[] Parts = T.Level.Split(new char[] { '&' }, 2);
-			if (T.Name == string.Empty || Parts.Length < 2 || Array.IndexOf(Parts[1].Split('\\'), string.Empty) >= 0)
-			{
-				throw new Exception(FilePath + ": пустое название, нет '&' или пустая команда уровня");
-			}
-			return T;
-		}
-
-		private static void CheckText(string Where, string Text, string Forbidden)
-		{
-			if (Text.IndexOfAny(Forbidden.ToCharArray()) >= 0)
-			{
-				throw new Exception(Where + ": недопустимый символ (" + Forbidden + ") в \"" + Text + "\"");
-			}
 		}
 
 		//время сервера по Москве, в формате, который читает Network.OpenSession
@@ -250,10 +201,6 @@ namespace GameServer
 			{
 				case "competitions_list":
 					{
-						if (CompetitionOrder.Count == 0)
-						{
-							return Error("Нет доступных состязаний");
-						}
 						List<string> List = new List<string>();
 						foreach (int C in CompetitionOrder)
 						{
@@ -272,10 +219,6 @@ namespace GameServer
 					if (!GetInt(Args, "id", out Id) || !Competitions.ContainsKey(Id))
 					{
 						return Error("Состязание не найдено");
-					}
-					if (Competitions[Id].Tasks.Count == 0)
-					{
-						return Error("В состязании нет задач");
 					}
 					return Ok(string.Join(DELIMETER_PARAMETERS.ToString(), Competitions[Id].Tasks));
 				case "get_task":
@@ -312,8 +255,7 @@ namespace GameServer
 		//results.txt: время\tигрок\tсостязание\tзадача\tкванты\tэнергия\tкоманда\tрешение
 		private string SaveSolve(Dictionary<string, string> Args, int Account, string Time, string Command)
 		{
-			int Competition, Task, Quants, Energy;
-			string Solve;
+			int Competition, Task;
 			if (!GetInt(Args, "id_competitions", out Competition) || !Competitions.ContainsKey(Competition))
 			{
 				return Error("Состязание не найдено");
@@ -322,17 +264,11 @@ namespace GameServer
 			{
 				return Error("Задача не найдена в состязании");
 			}
-			if (!GetInt(Args, "quants", out Quants) || !GetInt(Args, "energy", out Energy) || !Args.TryGetValue("solve", out Solve))
-			{
-				return Error("Неверные параметры решения");
-			}
-			string[] Fields = new string[] { Time ?? ServerTime(), Account.ToString(), Competition.ToString(), Task.ToString(),
-				Quants.ToString(), Energy.ToString(), Command, Solve };
-			for (int i = 0; i < Fields.Length; i++)
-			{
-				Fields[i] = Fields[i].Replace('\t', ' ').Replace('\r', ' ').Replace('\n', ' ');
-			}
-			File.AppendAllText(ResultsFile, string.Join("\t", Fields) + "\n", Utf8);
+			string Quants, Energy, Solve;
+			Args.TryGetValue("quants", out Quants);
+			Args.TryGetValue("energy", out Energy);
+			Args.TryGetValue("solve", out Solve);
+			File.AppendAllText(ResultsFile, string.Join("\t", Time, Account, Competition, Task, Quants, Energy, Command, Solve) + "\n", Utf8);
 			return Ok(Task.ToString());
 		}
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading;
 
 namespace GameServer
 {
@@ -19,7 +20,7 @@ namespace GameServer
 		public static int Main(string[] args)
 		{
 			int Port = 18080;
-			string Data = null;
+			string Data = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "data");
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--port" && i + 1 < args.Length)
@@ -36,59 +37,44 @@ namespace GameServer
 					return 2;
 				}
 			}
-			if (Data == null)
-			{
-				Data = FindDataDir();
-			}
-			if (Data == null || !Directory.Exists(Data))
-			{
-				Console.Error.WriteLine("GameServer: data folder not found: " + Data);
-				return 1;
-			}
-
-			Program P = new Program();
-			try
-			{
-				P.DataDir = Path.GetFullPath(Data);
-				P.Cmd = new Commands(P.DataDir);
-				P.Prefix = "http://127.0.0.1:" + Port + "/";
-				P.Listener = new HttpListener();
-				P.Listener.Prefixes.Add(P.Prefix);
-				P.Listener.Start();
-			}
-			catch (Exception e)
-			{
-				Console.Error.WriteLine("GameServer: " + e.Message);
-				return 1;
-			}
+			Program P = Start(Port, Data);
 			Console.WriteLine("GameServer listening on " + P.Prefix);
-			P.Serve();
+			Thread.Sleep(Timeout.Infinite);
 			return 0;
 		}
 
-		//папка данных по умолчанию: от текущей папки или рядом с проектом
-		private static string FindDataDir()
+		//запуск в этом процессе (так его запускают и тесты); запросы обслуживаются в фоновом потоке
+		public static Program Start(int Port, string Data)
 		{
-			string[] Candidates = new string[] {
-				Path.Combine("stubs", "GameServer", "data"),
-				"data",
-				Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "data")
-			};
-			foreach (string C in Candidates)
-			{
-				if (File.Exists(Path.Combine(C, "users.txt")))
-				{
-					return C;
-				}
-			}
-			return null;
+			Program P = new Program();
+			P.DataDir = Path.GetFullPath(Data);
+			P.Cmd = new Commands(P.DataDir);
+			P.Prefix = "http://127.0.0.1:" + Port + "/";
+			P.Listener = new HttpListener();
+			P.Listener.Prefixes.Add(P.Prefix);
+			P.Listener.Start();
+			new Thread(P.Serve) { IsBackground = true }.Start();
+			return P;
+		}
+
+		public void Stop()
+		{
+			Listener.Close();
 		}
 
 		private void Serve()
 		{
 			while (true)
 			{
-				HttpListenerContext Context = Listener.GetContext();
+				HttpListenerContext Context;
+				try
+				{
+					Context = Listener.GetContext();
+				}
+				catch (Exception)
+				{
+					return;     //сервер остановлен
+				}
 				try
 				{
 					Handle(Context);
@@ -138,16 +124,10 @@ namespace GameServer
 					Reply(Context, 200, "text/plain; charset=utf-8", Utf8.GetBytes(FileList()));
 					return;
 				}
-				if (UrlPath.StartsWith("/files/"))
+				if (UrlPath.StartsWith("/files/") && !UrlPath.Contains("..") && File.Exists(Path.Combine(DataDir, "files", UrlPath.Substring(7))))
 				{
-					string FilesDir = Path.GetFullPath(Path.Combine(DataDir, "files")) + Path.DirectorySeparatorChar;
-					string FilePath = Path.GetFullPath(Path.Combine(FilesDir, UrlPath.Substring("/files/".Length)));
-					if (FilePath.StartsWith(FilesDir) && File.Exists(FilePath))
-					{
-						string Type = FilePath.EndsWith(".txt") ? "text/plain; charset=utf-8" : "application/octet-stream";
-						Reply(Context, 200, Type, File.ReadAllBytes(FilePath));
-						return;
-					}
+					Reply(Context, 200, "application/octet-stream", File.ReadAllBytes(Path.Combine(DataDir, "files", UrlPath.Substring(7))));
+					return;
 				}
 			}
 			Reply(Context, 404, "text/plain; charset=utf-8", Utf8.GetBytes("Not found"));
@@ -157,25 +137,12 @@ namespace GameServer
 		private string FileList()
 		{
 			StringBuilder Result = new StringBuilder();
-			HashSet<string> Seen = new HashSet<string>();
-			foreach (string Line in File.ReadAllLines(Path.Combine(DataDir, "update.txt"), Utf8))
+			foreach (string Name in File.ReadAllLines(Path.Combine(DataDir, "update.txt"), Utf8))
 			{
-				string Name = Line.Trim().Replace('\\', '/');
-				if (Name == string.Empty || Name.StartsWith("#") || Name.Contains(" ") || !Seen.Add(Name))
+				if (Name != string.Empty && !Name.StartsWith("#"))
 				{
-					continue;
+					Result.Append(Name + " " + Prefix + "files/" + Name + "\n");
 				}
-				if (!File.Exists(Path.Combine(DataDir, "files", Name)))
-				{
-					Console.Error.WriteLine("GameServer: update file missing: " + Name);
-					continue;
-				}
-				string Url = Prefix + "files";
-				foreach (string Part in Name.Split('/'))
-				{
-					Url += "/" + Uri.EscapeDataString(Part);
-				}
-				Result.Append(Name + " " + Url + "\n");
 			}
 			return Result.ToString();
 		}

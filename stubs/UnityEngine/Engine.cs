@@ -87,6 +87,7 @@ namespace UnityEngine
 			public readonly Coroutine handle = new Coroutine();
 			public object wait;
 			public float waitUntil;
+			public int frame = -1;
 			public Routine(MonoBehaviour owner, IEnumerator e) { this.owner = owner; stack.Push(e); }
 		}
 		internal class Invocation
@@ -117,6 +118,22 @@ namespace UnityEngine
 				object r = m.Invoke(c, null);
 				if (r is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
 			}
+			catch (TargetInvocationException ex) { Report(ex.InnerException); }
+		}
+
+		/// <summary>Calls a message method that takes one argument of the value's type (SendMessage with a value).</summary>
+		internal static void Call(Component c, string name, object arg)
+		{
+			string key = c.GetType().FullName + "." + name + "(arg)";
+			if (!methods.TryGetValue(key, out MethodInfo m))
+			{
+				for (Type b = c.GetType(); b != null && m == null; b = b.BaseType)
+					foreach (MethodInfo bm in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (bm.Name == name && bm.GetParameters().Length == 1) m = bm;
+				methods[key] = m;
+			}
+			if (m == null || !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) return;
+			try { m.Invoke(c, new[] { arg }); }
 			catch (TargetInvocationException ex) { Report(ex.InnerException); }
 		}
 
@@ -203,6 +220,7 @@ namespace UnityEngine
 					mb.started = true;
 					Call(mb, "Start");
 				}
+			Triggers();
 			foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb.started && !mb.destroyed) Call(mb, "Update");
 			foreach (MonoBehaviour mb in Live()) RunInvokes(mb);
 			foreach (MonoBehaviour mb in Live()) RunRoutines(mb);
@@ -226,6 +244,21 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>OnTriggerStay, to both sides, for each enabled trigger collider and each other collider whose box overlaps it.</summary>
+		static void Triggers()
+		{
+			List<Collider> all = new List<Collider>();
+			foreach (GameObject g in AllObjects()) if (g.activeInHierarchy) all.AddRange(g.GetComponents<Collider>());
+			foreach (Collider t in all)
+				if (t.enabled && t.isTrigger)
+					foreach (Collider o in all)
+						if (o.enabled && !o.isTrigger && o.gameObject != t.gameObject && t.Overlaps(o))
+						{
+							t.gameObject.SendMessage("OnTriggerStay", o);
+							o.gameObject.SendMessage("OnTriggerStay", t);
+						}
+		}
+
 		static void RunInvokes(MonoBehaviour mb)
 		{
 			foreach (Invocation inv in mb.invokes.ToArray())
@@ -244,7 +277,7 @@ namespace UnityEngine
 		static void RunRoutines(MonoBehaviour mb)
 		{
 			foreach (Routine r in mb.routines.ToArray())
-				if (mb.routines.Contains(r) && Ready(r)) Advance(r);
+				if (mb.routines.Contains(r) && r.frame != FrameCount && Ready(r)) Advance(r);
 		}
 
 		static bool Ready(Routine r)
@@ -286,6 +319,7 @@ namespace UnityEngine
 					continue;
 				}
 				r.wait = y;
+				r.frame = FrameCount;
 				if (y is WaitForSeconds w) r.waitUntil = Time.time + w.seconds;
 				if (Ready(r) && y != null && !(y is WaitForSeconds) && !(y is WaitForEndOfFrame)) continue;
 				return;

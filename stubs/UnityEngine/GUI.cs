@@ -92,7 +92,7 @@ namespace UnityEngine
 		}
 
 		public static void Label(Rect r, string text) { Record("label", text); }
-		public static void Label(Rect r, string text, GUIStyle style) { Record("label", text); }
+		public static void Label(Rect r, string text, GUIStyle style) { Record(style == null ? "label" : "label(" + style.name + ")", text); }
 		public static void Label(Rect r, Texture t) { Record("label", t == null ? "" : t.name); }
 		public static void Box(Rect r, string text) { Record("box", text); }
 		public static void Box(Rect r, string text, GUIStyle style) { Record("box", text); }

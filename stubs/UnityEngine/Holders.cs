@@ -39,10 +39,21 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
+		bool enabledField = true, visible = true;
 		public Material[] sharedMaterials = new Material[0];
-		/// <summary>Set by the start program where the stand-in has no camera to tell it.</summary>
-		public bool isVisible = true;
+		/// <summary>A disabled renderer is not visible.</summary>
+		public bool enabled { get { return enabledField; } set { enabledField = value; isVisible = value; } }
+		/// <summary>Set by the start program where the stand-in has no camera to tell it; a change sends OnBecameVisible/OnBecameInvisible.</summary>
+		public bool isVisible
+		{
+			get { return visible; }
+			set
+			{
+				if (visible == value) return;
+				visible = value;
+				if (go != null && go.activeInHierarchy) go.SendMessage(value ? "OnBecameVisible" : "OnBecameInvisible");
+			}
+		}
 		public Material sharedMaterial
 		{
 			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
@@ -110,8 +121,22 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+		internal virtual Vector3 Center { get { return Vector3.zero; } }
+		internal virtual Vector3 Size { get { return Vector3.one; } }
+		/// <summary>Whether the two colliders' boxes overlap (no physics: axis-aligned boxes, rotation ignored).</summary>
+		internal bool Overlaps(Collider o)
+		{
+			Vector3 d = transform.TransformPoint(Center) - o.transform.TransformPoint(o.Center);
+			Vector3 s = (Vector3.Scale(Size, transform.lossyScale) + Vector3.Scale(o.Size, o.transform.lossyScale)) / 2;
+			return System.Math.Abs(d.x) < s.x && System.Math.Abs(d.y) < s.y && System.Math.Abs(d.z) < s.z;
+		}
 	}
-	public class BoxCollider : Collider { }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		internal override Vector3 Center { get { return center; } }
+		internal override Vector3 Size { get { return size; } }
+	}
 	public class CapsuleCollider : Collider { }
 	public class Rigidbody : Component
 	{

@@ -315,6 +315,10 @@ namespace UnityEngine
 		{
 			foreach (Component c in components.ToArray()) if (c is MonoBehaviour) Engine.Call(c, method);
 		}
+		public void SendMessage(string method, object value)
+		{
+			foreach (Component c in components.ToArray()) if (c is MonoBehaviour) Engine.Call(c, method, value);
+		}
 
 		public static GameObject Find(string path)
 		{

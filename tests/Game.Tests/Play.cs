@@ -11,10 +11,11 @@ namespace Game.Tests
 		public readonly Session Session;
 		public readonly string Data;
 
-		public Play(bool debug = false)
+		public Play(bool debug = false, Action<string> setup = null)
 		{
 			Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 			Copy(Path.Combine(Root, "Data"), Data);
+			setup?.Invoke(Data);
 			Session = new Session(Data, debug);
 			Do("wait 1.5");
 		}
@@ -29,7 +30,7 @@ namespace Game.Tests
 			}
 		}
 
-		static void Copy(string from, string to)
+		public static void Copy(string from, string to)
 		{
 			Directory.CreateDirectory(to);
 			foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));

@@ -1,0 +1,47 @@
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ComponentTests : System.IDisposable
+	{
+		/// <summary>No scene is left behind for the tests that build their own objects.</summary>
+		public void Dispose()
+		{
+			Engine.Reset();
+		}
+
+		[Fact]
+		public void FirstSceneLoadsTheGameOneSecondAfterStart()
+		{
+			Session session = new Session(new Play().Data, false);
+			FirstScene first = Object.FindObjectOfType<FirstScene>();
+			session.Execute("wait 0.9");
+			Assert.Equal(0, Engine.LoadedScene);
+			session.Execute("wait 0.2");
+			Assert.Equal(1, Engine.LoadedScene);
+			Assert.Equal(100f, first.loadProgress);
+			Assert.False(first);
+			Assert.True(Play.Active("TGame"));
+			Assert.True(Play.Active("Music"));
+		}
+
+		[Fact]
+		public void MusicPlaysTheNextClipWhenOneEnds()
+		{
+			Play play = new Play();
+			MusicController music = Play.Get<MusicController>("Music");
+			AudioSource source = Play.Get<AudioSource>("Music");
+			for (int i = 0; i < 3; i++) Assert.Equal("Music " + i, music.audios[i].name);
+			for (int i = 0; i < 3; i++)
+			{
+				int cur = music.curMusic;
+				Assert.Same(music.audios[cur], source.clip);
+				Assert.True(source.isPlaying);
+				play.Do("wait " + music.audios[cur].length);
+				Assert.Equal((cur + 1) % 3, music.curMusic);
+			}
+		}
+	}
+}

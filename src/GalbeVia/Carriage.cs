@@ -53,10 +53,7 @@ namespace GalbeVia
         /// <param name="TurretValue">true/false - перезапуск/остановка программы </param>
         public void ResetPosition(Boolean TurretValue = true)
         {
-            if(!TurretValue)
-            {
-                Active = false;
-            }
+            Active = TurretValue;
             stack.Clear();
             stack.Push(0);
             CurrentIndexCarrier = 0;
@@ -96,11 +93,11 @@ namespace GalbeVia
                 Stack<int> _stack = new Stack<int>();
                 string[] Contents = CurrentString.Split("(".ToCharArray(), 2);
                 BeginIndexsFunctins.Add(int.Parse(Contents[0]), ArrayCell.Count);                
-                if (Contents[1] == String.Empty)
-                    continue;
                 int lab = int.Parse(Contents[0]);
                 _stack.Push(ArrayCell.Count);
                 ArrayCell.Add(new CellFunction(ArrayCell.Count, int.Parse(Contents[0])));
+                if (Contents[1] == String.Empty)
+                    continue;
 
                 string body = Contents[1];
                 bool flag = true;
@@ -253,7 +250,7 @@ namespace GalbeVia
                     }
                 }
             }
-            CurrentIndexCarrier = 0;
+            ResetPosition();
             ArrayCell.ForEach(
                 (a) =>
                 {
@@ -296,8 +293,9 @@ namespace GalbeVia
                     else if (currentNoQuantCell.IsJump())
                     {                        
                         CurrentIndexCarrier = currentNoQuantCell.GetIndexEndBody(ref ArrayCell);
-                        flag1 = false;
-                        break;
+                        //цикл, чьё условие стало ложным, стоит на своей последней ячейке: раскручиваем дальше
+                        if (currentNoQuantCell.IsJump())
+                            break;
                     }
                 }
                 else
@@ -349,7 +347,7 @@ namespace GalbeVia
                     CurrentIndexCarrier = currentNoQuantCell.Run(ref ArrayCell);
 
                     if (currentNoQuantCell.IsCondition())
-                        flag = CheckFrom();  
+                        flag = CheckFrom() && stack.Count != 0;
                 } 
             }
             

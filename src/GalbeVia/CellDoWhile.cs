@@ -20,7 +20,7 @@ namespace GalbeVia
         public override int GetIndexEndBody(ref List<Cell> ArrayCell)
         {
   
-            int result = Index + Capacity + 1;
+            int result = Index + Capacity;
             if (Detector)
             {
                 result = Run(ref ArrayCell);
@@ -58,7 +58,7 @@ namespace GalbeVia
            
             Detector = LogPoliz.Calculate(PolizSTR) == 0 ? false : true;
             if (!FirstIter)
-                result = Detector ? Index + 1 : Index + Capacity + 1;
+                result = Detector ? Index + 1 : Index + Capacity;
             else
             {
                 FirstIter = false;

@@ -37,7 +37,7 @@ namespace GalbeVia
         public override bool IsEndBody(int CurrentIndexCarrier)
         {
             bool flag = CurrentIndexCarrier >= Index + this.Capacity;
-            PopValue = Iterator == 0;
+            PopValue = Iterator <= 0;
             return flag;
         }
 
@@ -60,6 +60,11 @@ namespace GalbeVia
         {
             PopValue = Iterator == -1;
             return Iterator != -1;
+        }
+
+        public override bool IsCondition()
+        {
+            return Iterator == -1;
         }
 
         public override void ResetCell()

@@ -47,6 +47,11 @@ namespace GalbeVia
             return Index + 1;
         }
 
+        public override bool IsCondition()
+        {
+            return Capacity == 0;
+        }
+
         public override bool IsPoP()
         {
             bool Temp = PopValue;

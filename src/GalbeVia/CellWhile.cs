@@ -16,7 +16,7 @@ namespace GalbeVia
         }
         public override int GetIndexEndBody(ref List<Cell> ArrayCell)
         {
-            int index = Index + Capacity +1;
+            int index = Index + Capacity;
             if (Detector)
             {
                 index = Run(ref ArrayCell);
@@ -51,7 +51,7 @@ namespace GalbeVia
                     ((NoQuantCell)ArrayCell[i]).ResetCell();
             }
             Detector = LogPoliz.Calculate(PolizSTR) == 0 ? false : true;
-            index = Detector ? Index + 1 : Index + Capacity + 1;
+            index = Detector ? Index + 1 : Index + Capacity;
             return index;
         }
 
@@ -59,6 +59,11 @@ namespace GalbeVia
         {
             PopValue = !Detector;
             return Detector;
+        }
+
+        public override bool IsCondition()
+        {
+            return !Detector;
         }
     }
 }

@@ -125,7 +125,8 @@ namespace GalbeVia
                     }
                     else
                     {
-                        SplitInput[idfor] = Sensor[TSensors[1]];
+                        //compas, hp, charge и pick хранят одно значение под собственным ключом сенсора
+                        SplitInput[idfor] = new List<string>(Sensor.Values)[0];
                     }
                 }
  

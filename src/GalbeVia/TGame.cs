@@ -404,6 +404,7 @@ namespace GalbeVia
 			NLevels = new List<string>();
 			LevelDiscription = new List<string>();
 			string[] Pathes =System.IO.Directory.GetFiles (Application.dataPath + "/Levels");
+			Array.Sort(Pathes, StringComparer.Ordinal);
 			int j = 0;
 			for(int i = 0; i < Pathes.Length; i++)
 			{

@@ -1,0 +1,181 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Player;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The start, the offline levels and programming the robots in the game screen, through the Player.</summary>
+	public class GameScreenTests : IDisposable
+	{
+		const string Memory = "Canvas/GameMenu/MemoryCellsContent";
+		/// <summary>A picker at the south end of a six-cell lane, facing north, a crystal at the north end.</summary>
+		const string Lane = "Win>1#MaxNC>P1:10#SB>1&Add=x:0,y:0*6,z:0\\AddO=x:0,y:5,z:1=Type>1&Name>P1&Direction>1&Charge>100&MaxCharge>100"
+			+ "&AccessCommands>1,6,7,8,9&CommandEnergyCosts>1=1,6=1,7=1,8=1,9=1&CostOneResorce>0&CurrentCapacity>0&MaxCurrentCapacity>5&TakeStep>1"
+			+ "\\AddO=x:0,y:0,z:1=Type>5&Name>Crystal1&Capacity>1";
+
+		public void Dispose() { Engine.Reset(); }
+
+		static Play OpenLane()
+		{
+			Play p = new Play(setup: data =>
+			{
+				foreach (string f in Directory.GetFiles(Path.Combine(data, "Levels"))) File.Delete(f);
+				File.WriteAllText(Path.Combine(data, "Levels", "Lane.txt"), Lane);
+			});
+			p.Do("click Canvas/MainMenu/MainButtonsFon/Offline", "click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#0");
+			return p;
+		}
+
+		static void Put(Play p, string command, int cell)
+		{
+			p.Do("click Canvas/GameMenu/MemoryCommandsList/" + command, "click " + Memory + "/#" + cell);
+		}
+
+		static string Program() { return Play.Get<MemoryController>(Memory).Parse(); }
+
+		static float RobotY() { return Session.Find("Lane/Picker_1").transform.position.x; }
+
+		static bool Won(Play p, float seconds)
+		{
+			p.Do("click Canvas/GameMenu/Run", "wait " + seconds);
+			return Play.Active("Canvas/GameMenu/WinWindow");
+		}
+
+		[Fact]
+		public void StartReachesTheMainMenu()
+		{
+			new Play();
+			foreach (string path in new[] { "Canvas/MainMenu/LoginInputField", "Canvas/MainMenu/PasswordInputField", "Canvas/MainMenu/MainButtonsFon/Join",
+				"Canvas/MainMenu/MainButtonsFon/Offline", "Canvas/MainMenu/MainButtonsFon/Exit" })
+				Assert.True(Play.Active(path), path);
+			Assert.True(Play.Get<Toggle>("Canvas/MainMenu/ChooseServer/Scroll/ServerListContent/Local").isOn);
+			Assert.StartsWith("59:5", Play.Get<Text>("Canvas/Timer").text);
+			Assert.StartsWith("Текущая версия", Play.Get<Text>("LoadingProgress").text);
+		}
+
+		[Fact]
+		public void OfflineLevelIsBuiltWithItsRobotsAndMemoryCells()
+		{
+			Play p = new Play();
+			p.Do("click Canvas/MainMenu/MainButtonsFon/Offline");
+			Transform list = Session.Find("Canvas/MainMenu/SelectLevel/Scroll/LevelList").transform;
+			Assert.Equal(4, list.childCount);
+			Assert.Equal("1_Crystals", list.GetChild(0).GetChild(0).GetComponent<Text>().text);
+			p.Do("click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#0");
+			Assert.True(Play.Active("Canvas/GameMenu"));
+			Transform picker = Session.Find("1_Crystals/Picker_1").transform;
+			Assert.Equal(new Vector3(4, 0.5f, 0), picker.position);
+			Assert.Equal(270, picker.eulerAngles.y, 1);
+			Assert.Equal(3, Session.Find("1_Crystals").GetComponentsInChildren<GResource>().Length);
+			Assert.Equal(14 + 1, Session.Find(Memory).transform.childCount);
+			Assert.Equal(5, Session.Find("Canvas/GameMenu/MemoryCommandsList").transform.childCount);
+			Assert.True(Play.Active("Canvas/GameMenu/LevelTaskContent/Соберите все ресурсы"));
+			Assert.True(Play.Active("Canvas/GameMenu/RobotListContent/P1UIRobot"));
+		}
+
+		[Fact]
+		public void CommandsInCellsWinAndAnUnsolvedProgramLoses()
+		{
+			Play p = OpenLane();
+			Put(p, "9UICommand", 1);
+			Assert.Equal("0(9)", Program());
+			Assert.False(Won(p, 6));
+			Assert.True(Play.Active("Canvas/GameMenu/LoseWindow"));
+
+			p.Do("click Canvas/GameMenu/Modes/Delete", "click " + Memory + "/#1");
+			Assert.Equal("Вы находитесь в режиме удаления", Play.Get<Text>("Canvas/GameMenu/LoopHelper").text);
+			Assert.Equal(Color.red, Play.Get<Text>("Canvas/GameMenu/LoopHelper").color);
+			Assert.Equal("0()", Program());
+			p.Do("click Canvas/GameMenu/Modes/Replace");
+			for (int i = 0; i < 5; i++) p.Do("rclick " + Memory + "/#0");
+			for (int i = 1; i <= 5; i++) Put(p, "1UICommand", i);
+			Put(p, "9UICommand", 6);
+			Assert.Equal("0(1,1,1,1,1,9)", Program());
+			Assert.True(Won(p, 14));
+		}
+
+		/// <summary>Each block is built through its window and gives the text Carriage runs; a range-finder loop brings the picker to the crystal.</summary>
+		[Theory]
+		[InlineData("For", "", "0({0'5'1},9)")]
+		[InlineData("While", "SensorДальномер/Directions/North", "0({1'P1.ra.North>0'1},9)")]
+		[InlineData("DoWhile", "SensorДальномер/Directions/North", "0({2'P1.ra.North>0'1},9)")]
+		[InlineData("While", "SensorКристаллы", "0({1'P1.pick>0'1},9)")]
+		public void LoopBlocksGiveTheirProgram(string block, string sensor, string program)
+		{
+			Play p = OpenLane();
+			p.Do("rclick " + Memory + "/#0", "click Canvas/GameMenu/Blocks/" + block, "click " + Memory + "/#1");
+			string window = "Canvas/GameMenu/" + block + "Window/Panel/";
+			if (block == "For") p.Do("type " + window + "RepeatAmountField 5");
+			else p.Do("click " + window + "first", "click " + window + "Scroll/Content/" + sensor, "type " + window + "second 0");
+			p.Do("click " + window + "OK");
+			Put(p, "1UICommand", 2);
+			Put(p, "9UICommand", 3);
+			Assert.Equal(program, Program());
+			if (!program.Contains("pick")) Assert.True(Won(p, 16));
+		}
+
+		[Fact]
+		public void IfElseAndFunctionCallGiveTheirProgram()
+		{
+			Play p = OpenLane();
+			string window = "Canvas/GameMenu/IfElseWindow/Panel/";
+			p.Do("rclick " + Memory + "/#0", "click Canvas/GameMenu/Blocks/IfElse", "click " + Memory + "/#1",
+				"click " + window + "first", "click " + window + "Scroll/Content/SensorДальномер/Directions/North",
+				"click " + window + "condition", "click " + window + "Scroll/Content/LoopOperation<UI", "type " + window + "second 3",
+				"click " + window + "OK");
+			Put(p, "9UICommand", 2);
+			Put(p, "1UICommand", 4);
+			Assert.Equal("0([P1.ra.North<3'9'1])", Program());
+			p.Do("click Canvas/GameMenu/Run", "wait 6");
+			Assert.Equal(4, RobotY(), 1);
+
+			p = OpenLane();
+			p.Do("click Canvas/GameMenu/Blocks/Func", "slide Canvas/GameMenu/FuncWindow/Panel/CommandsAmountSlider 2", "click Canvas/GameMenu/FuncWindow/Panel/OK");
+			Put(p, "Func,1,", 1);
+			Put(p, "1UICommand", 3);
+			Put(p, "1UICommand", 4);
+			Assert.Equal("0($1);1(1,1)", Program());
+			p.Do("click Canvas/GameMenu/Run", "wait 8");
+			Assert.Equal(3, RobotY(), 1);
+		}
+
+		[Fact]
+		public void EachRobotKeepsItsOwnProgram()
+		{
+			Play p = new Play();
+			p.Do("click Canvas/MainMenu/MainButtonsFon/Offline", "click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#1");
+			p.Do("rclick " + Memory + "/#0", "click Canvas/GameMenu/Blocks/For", "click " + Memory + "/#1",
+				"type Canvas/GameMenu/ForWindow/Panel/RepeatAmountField 2", "click Canvas/GameMenu/ForWindow/Panel/OK");
+			Put(p, "1UICommand", 2);
+			Assert.Equal("0({0'2'1})", Program());
+			p.Do("click Canvas/GameMenu/RobotListContent/P1UIRobot");
+			Assert.True(Play.Active("Canvas/GameMenu/MemoryCommandsList/9UICommand"));
+			Assert.Equal("0()", Program());
+			Assert.Equal("0({0'2'1})", Session.Find("Saver/MemoryCells/H1_plMemory").GetComponent<MemoryController>().Parse());
+			Put(p, "9UICommand", 1);
+			p.Do("click Canvas/GameMenu/RobotListContent/H1UIRobot");
+			Assert.Equal("0({0'2'1})", Program());
+			Assert.Equal("0(9)", Session.Find("Saver/MemoryCells/P1_plMemory").GetComponent<MemoryController>().Parse());
+		}
+
+		[Fact]
+		public void PauseStopsTheProgramAndResumeGoesOn()
+		{
+			Play p = OpenLane();
+			for (int i = 0; i < 5; i++) p.Do("rclick " + Memory + "/#0");
+			for (int i = 1; i <= 5; i++) Put(p, "1UICommand", i);
+			Put(p, "9UICommand", 6);
+			p.Do("click Canvas/GameMenu/Run", "wait 4", "click Canvas/GameMenu/Pause");
+			Assert.Equal("Возобновить", Play.Get<Text>("Canvas/GameMenu/Pause/Text").text);
+			float paused = RobotY();
+			p.Do("wait 6");
+			Assert.Equal(paused, RobotY(), 2);
+			p.Do("click Canvas/GameMenu/Pause", "wait 12");
+			Assert.Equal("Пауза", Play.Get<Text>("Canvas/GameMenu/Pause/Text").text);
+			Assert.True(Play.Active("Canvas/GameMenu/WinWindow"));
+		}
+	}
+}

@@ -142,8 +142,9 @@ namespace Player
 			pause = Button("Pause", menu, "Пауза", () => ui.UIStopTime(pause)).transform.GetChild(0).GetComponent<Text>();
 			Button("Reset", menu, "Сброс", ui.UIResetLevel);
 			Button("Next", menu, "Следующий уровень", ui.UINextLevel);
-			ui.OpenLevelListText = Button("LevelListButton", menu, "Открыть список уровней", ui.OpenLevelList).transform.GetChild(0).GetComponent<Text>();
 			ui.GameLevelList = Scroll("GameLevelPanel", menu, false, "GameLevelList");
+			GameObject levelPanel = ui.GameLevelList.parent.parent.gameObject;
+			ui.OpenLevelListText = Button("LevelListButton", menu, "Открыть список уровней", () => { levelPanel.SetActive(!levelPanel.activeSelf); ui.OpenLevelList(); }).transform.GetChild(0).GetComponent<Text>();
 			ui.SelectedLevelName = Label("SelectedLevelName", menu);
 			ui.EnergyCost = Label("EnergyCost", menu);
 			ui.UIKvantText = Label("KvantText", menu);

@@ -88,7 +88,10 @@ namespace Player
 				case "mouse":
 				{
 					string[] parts = rest.Split(' ');
-					Input.mousePosition = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), 0);
+					Vector3 to = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), 0);
+					Input.Axes["Mouse X"] = (to.x - Input.mousePosition.x) * 0.1f;
+					Input.Axes["Mouse Y"] = (to.y - Input.mousePosition.y) * 0.1f;
+					Input.mousePosition = to;
 					Input.Buttons[0] = parts.Length > 2 && parts[2] == "held";
 					break;
 				}

@@ -88,6 +88,7 @@ namespace GalbeVia
         public void Generic()
         {
             NumberAttempts = 3;
+            FailWord.Clear();
             CurWord = DictSTR[Rand. Next(DictSTR.Count)];
 
 

@@ -837,7 +837,7 @@ namespace GalbeVia
 				}
 				
 				
-				sr.WriteLine(STR);
+				sr.WriteLine(STR.TrimEnd('\\'));
 				
 				sr.Close();
 				
@@ -862,6 +862,7 @@ namespace GalbeVia
 				{
 					gener.Generic();
 					CurrentInterface.SetScoutConsolText(gener.GetString);
+					CurrentInterface.SetScoutAllOverlapCountText(gener.NumberOver);
 					CurrentInterface.SetScoutOverlap(gener.GetNumberOverLaps());
 					CurrentInterface.SetScoutTryCount(gener.NumberAttempts.ToString());
 					GetCurrentLevel().SpentCharge += 10f;

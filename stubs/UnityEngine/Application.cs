@@ -3,13 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer }
 
 	public static class Application
 	{
 		public static string dataPath = "Data";
 		public static bool isPlaying = true;
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int loadedLevel { get { return Engine.LoadedScene; } }
 		/// <summary>Where OpenURL prints the address.</summary>
 		public static System.Action<string> Opened = s => System.Console.WriteLine("OpenURL " + s);
@@ -44,7 +42,6 @@ namespace UnityEngine
 	{
 		public static System.Action<string> Output = s => System.Console.WriteLine(s);
 		public static void Log(object message) { Output(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}
 
@@ -53,7 +50,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> values = new Dictionary<string, string>();
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static string GetString(string key) { string v; return values.TryGetValue(key, out v) ? v : ""; }
-		public static void SetString(string key, string value) { values[key] = value; }
 	}
 
 	public struct Resolution
@@ -64,9 +60,8 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 1280, height = 720;
-		public static bool fullScreen;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 	}
 
 	public static class QualitySettings

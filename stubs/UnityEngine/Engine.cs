@@ -12,7 +12,6 @@ namespace UnityEngine
 		[EngineState] internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
 		[EngineState] internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -32,9 +31,7 @@ namespace UnityEngine
 		public void InvokeRepeating(string method, float time, float rate) { invokes.Add(new Engine.Invocation(method, Time.time + time, rate)); }
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string method) { invokes.RemoveAll(i => i.method == method); }
-		public bool IsInvoking(string method) { return invokes.Exists(i => i.method == method); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Coroutine : YieldInstruction
@@ -47,21 +44,16 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForEndOfFrame : YieldInstruction { }
 	/// <summary>A scene load: loaded at the end of the frame that asked for it, activated at the end of the next.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
 		internal int scene;
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
 
 	/// <summary>Runs the frames: the start program builds scenes and calls Frame() in a loop.</summary>
 	public static class Engine
@@ -321,7 +313,7 @@ namespace UnityEngine
 				r.wait = y;
 				r.frame = FrameCount;
 				if (y is WaitForSeconds w) r.waitUntil = Time.time + w.seconds;
-				if (Ready(r) && y != null && !(y is WaitForSeconds) && !(y is WaitForEndOfFrame)) continue;
+				if (Ready(r) && y != null && !(y is WaitForSeconds)) continue;
 				return;
 			}
 			Finish(r);
@@ -389,7 +381,5 @@ namespace UnityEngine
 		public static float time;
 		public static float timeScale = 1f;
 		public static float realtimeSinceStartup;
-		public static float fixedDeltaTime = 0.02f;
-		public static float timeSinceLevelLoad { get { return time; } }
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	public class GUIStyleState
 	{
@@ -93,27 +92,15 @@ namespace UnityEngine
 
 		public static void Label(Rect r, string text) { Record("label", text); }
 		public static void Label(Rect r, string text, GUIStyle style) { Record(style == null ? "label" : "label(" + style.name + ")", text); }
-		public static void Label(Rect r, Texture t) { Record("label", t == null ? "" : t.name); }
 		public static void Box(Rect r, string text) { Record("box", text); }
-		public static void Box(Rect r, string text, GUIStyle style) { Record("box", text); }
-		public static bool Button(Rect r, string text) { return Pressed("button", text); }
-		public static bool Button(Rect r, string text, GUIStyle style) { return Pressed("button", text); }
-		public static string TextField(Rect r, string text) { return Field("textfield", text, false); }
 		public static void DrawTexture(Rect r, Texture t) { Record("texture", t == null ? "" : t.name); }
-		public static void DrawTexture(Rect r, Texture t, ScaleMode mode) { DrawTexture(r, t); }
 	}
 
 	public static class GUILayout
 	{
 		public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
-		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandWidth(bool e) { return new GUILayoutOption(); }
 		public static void Label(string text, params GUILayoutOption[] o) { GUI.Record("label", text); }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { GUI.Record("label", text); }
-		public static void Box(string text, params GUILayoutOption[] o) { GUI.Record("box", text); }
 		public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Pressed("button", text); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Pressed("button", text); }
-		public static string TextField(string text, params GUILayoutOption[] o) { return GUI.Field("textfield", text, false); }
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] o) { return GUI.Field("textfield", text, false); }
 		public static string PasswordField(string text, char mask, int maxLength, params GUILayoutOption[] o) { return GUI.Field("password", text, true); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return GUI.Pressed("toggle", text) ? !value : value; }
@@ -123,12 +110,8 @@ namespace UnityEngine
 			return selected;
 		}
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 		public static void BeginHorizontal(params GUILayoutOption[] o) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] o) { }
-		public static void EndVertical() { }
-		public static void BeginArea(Rect r) { }
 		public static void BeginArea(Rect r, string text) { if (!string.IsNullOrEmpty(text)) GUI.Record("area", text); }
 		public static void EndArea() { }
 	}

@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode k) { return Held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return Held.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return false; }
 		public static bool GetKey(string name) { return GetKey(Parse(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
 		static KeyCode Parse(string name)
@@ -41,10 +40,8 @@ namespace UnityEngine
 			return System.Enum.TryParse(name, true, out k) ? k : KeyCode.None;
 		}
 		public static float GetAxis(string name) { float v; return Axes.TryGetValue(name, out v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 		public static bool GetMouseButton(int b) { return Buttons[b]; }
 		public static bool GetMouseButtonDown(int b) { return Buttons[b]; }
 		public static bool GetMouseButtonUp(int b) { return false; }
-		public static bool anyKey { get { return Held.Count > 0; } }
 	}
 }

@@ -25,9 +25,7 @@ namespace UnityEngine
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -46,12 +44,6 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
-		{
-			Vector3 v = b - a;
-			float m = v.magnitude;
-			return m <= d || m == 0 ? b : a + v / m * d;
-		}
 		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
 	}
 
@@ -132,15 +124,6 @@ namespace UnityEngine
 			float m = (float)Math.Sqrt(Dot(r, r));
 			return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
 		}
-		public static Quaternion RotateTowards(Quaternion a, Quaternion b, float maxDegrees)
-		{
-			float angle = Angle(a, b);
-			return angle == 0 ? b : Slerp(a, b, Math.Min(1f, maxDegrees / angle));
-		}
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			return (float)(Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2 * Mathf.Rad2Deg);
-		}
 		public override string ToString() { return eulerAngles.ToString(); }
 	}
 
@@ -210,12 +193,9 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color gray { get { return grey; } }
 		public static Color red { get { return new Color(1, 0, 0); } }
-		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color blue { get { return new Color(0, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
 		public override bool Equals(object o) { return o is Color c && this == c; }
@@ -252,14 +232,7 @@ namespace UnityEngine
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
-		public static float Sin(float v) { return (float)Math.Sin(v); }
-		public static float Cos(float v) { return (float)Math.Cos(v); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
-		public static int FloorToInt(float v) { return (int)Math.Floor(v); }
-		public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
-		public static float Round(float v) { return (float)Math.Round(v); }
 		public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
 	}
 
@@ -268,6 +241,5 @@ namespace UnityEngine
 		internal static System.Random rng = new System.Random();
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 }

@@ -7,13 +7,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0 }
 
 	public class Object
 	{
 		string objName;
 		internal bool destroyed;
-		public HideFlags hideFlags;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 
@@ -28,7 +26,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-		public int GetInstanceID() { return base.GetHashCode(); }
 
 		public static void Destroy(Object o) { Engine.DestroyLater(o, 0); }
 		public static void Destroy(Object o, float t) { Engine.DestroyLater(o, t); }
@@ -205,7 +202,6 @@ namespace UnityEngine
 				if (go != null && go.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledField && go.activeInHierarchy; } }
 	}
 
 	public sealed class GameObject : Object
@@ -353,7 +349,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			GameObject[] all = FindGameObjectsWithTag(tag);

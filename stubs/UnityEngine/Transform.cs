@@ -55,11 +55,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentField) if (t == p) return true;
-			return false;
-		}
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public int GetSiblingIndex() { return parentField != null ? parentField.children.IndexOf(this) : Engine.roots.IndexOf(this); }
@@ -70,8 +65,6 @@ namespace UnityEngine
 			list.Insert(System.Math.Max(0, System.Math.Min(i, list.Count)), this);
 		}
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform ch in children.ToArray()) ch.SetParent(null); }
 
 		public Quaternion rotation
 		{
@@ -97,7 +90,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
@@ -120,22 +112,5 @@ namespace UnityEngine
 			if (space == Space.Self) localRotation = localRotation * q;
 			else rotation = q * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 p)
-		{
-			Vector3 d = p - position;
-			if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
-		}
-	}
-
-	public class RectTransform : Transform
-	{
-		public Vector2 sizeDelta, anchoredPosition, anchorMin, anchorMax, pivot;
 	}
 }

@@ -16,9 +16,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) { listeners.Add(a); }
-		public void RemoveListener(UnityAction a) { listeners.Remove(a); }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public int GetListenerCount() { return listeners.Count; }
 		public void Invoke()
 		{
 			foreach (UnityAction a in listeners.ToArray())
@@ -37,7 +35,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
 		public void AddListener(UnityAction<T> a) { listeners.Add(a); }
-		public void RemoveListener(UnityAction<T> a) { listeners.Remove(a); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T arg)
 		{
@@ -80,12 +77,6 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 		public Type type;
 		public bool preserveAspect;
-		public float fillAmount = 1;
-	}
-
-	public class RawImage : Graphic
-	{
-		public Texture texture;
 	}
 
 	public class Selectable : UIBehaviour
@@ -160,15 +151,6 @@ namespace UnityEngine.UI
 			foreach (Toggle o in toggles) if (o != t && o && o.isOn) return false;
 			return true;
 		}
-		public bool AnyTogglesOn() { foreach (Toggle t in toggles) if (t && t.isOn) return true; return false; }
-		public IEnumerable<Toggle> ActiveToggles() { foreach (Toggle t in toggles.ToArray()) if (t && t.isOn) yield return t; }
-		public void SetAllTogglesOff()
-		{
-			bool keep = allowSwitchOff;
-			allowSwitchOff = true;
-			foreach (Toggle t in toggles.ToArray()) if (t) t.isOn = false;
-			allowSwitchOff = keep;
-		}
 	}
 
 	public class Slider : Selectable
@@ -178,7 +160,6 @@ namespace UnityEngine.UI
 		public float minValue;
 		[SerializeField] float maxValueField = 1;
 		[SerializeField] float valueField;
-		public bool wholeNumbers;
 
 		public float maxValue { get { return maxValueField; } set { maxValueField = value; this.value = valueField; } }
 		public float value
@@ -187,7 +168,6 @@ namespace UnityEngine.UI
 			set
 			{
 				float v = Mathf.Clamp(value, minValue, maxValueField);
-				if (wholeNumbers) v = Mathf.Round(v);
 				if (v == valueField) return;
 				valueField = v;
 				onValueChanged.Invoke(v);
@@ -215,10 +195,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class ScrollRect : UIBehaviour
-	{
-		public RectTransform content;
-	}
+	public class ScrollRect : UIBehaviour { }
 
 	public class Mask : UIBehaviour
 	{
@@ -244,8 +221,4 @@ namespace UnityEngine.UI
 		public Constraint constraint;
 		public int constraintCount = 2;
 	}
-
-	public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
-	public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
-	public class ContentSizeFitter : UIBehaviour { }
 }

@@ -900,6 +900,7 @@ public class Interface : MonoBehaviour {
 
 	    foreach(Transform child in RobotListContent)
 	    {
+	        child.gameObject.SetActive(false);
 	        Destroy(child.gameObject);
 	    }
 	    
@@ -966,6 +967,7 @@ public class Interface : MonoBehaviour {
 	    }
 	    
 	    isBuildingRobotList = false;
+	    lastRobotIndex = 0;
 	    ShowLoop();
 	    
 	    RefreshRobotsStats();
@@ -1979,6 +1981,11 @@ public class Interface : MonoBehaviour {
 	
 	public void StartTestLevel()
 	{
+	    foreach(Transform list in new Transform[]{RobotListContent, MemoryCellsContent, MemoryCommandsList, Saver.FindChild("MemoryCells"), Saver.FindChild("Commands")})
+	        foreach(Transform child in list) Destroy(child.gameObject);
+	    isBuildingRobotList = false;
+	    cellIsRendered = false;
+	    lastRobotIndex = 0;
 		GameObject.Find("Canvas").transform.FindChild("MainMenu").gameObject.SetActive(false);
 		GameObject.Find("Canvas").transform.FindChild("GameMenu").gameObject.SetActive(true);
 	}

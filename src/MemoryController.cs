@@ -58,6 +58,7 @@ public class MemoryController : MonoBehaviour {
 		All_Count_Cell = all_count_cell;
 		free_cell_amount = All_Count_Cell;
 		EndListIndex = 0;
+		CountFunction = 0;
 		ListDictionaryDesigns = new Dictionary<int, DictionaryDesigns>();
 		ListDictionaryDesigns.Add(EndListIndex,new DictionaryDesigns());
 		//Реализвали мою концепцию "стака"

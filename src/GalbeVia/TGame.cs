@@ -274,7 +274,12 @@ namespace GalbeVia
 
 			MemoryController sI = CurrentInterface.MainMemoryController;
 
-			int WC = sI.GetNumberFunction[pb.y];
+			int WC;
+			if(sI.GetNumberFunction == null || !sI.GetNumberFunction.TryGetValue(pb.y, out WC))
+			{
+				GetComponent<Interface>().RefreshRobotsStats();
+				return;
+			}
 			int ls = pb.x;
 
 

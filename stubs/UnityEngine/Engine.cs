@@ -199,7 +199,7 @@ namespace UnityEngine
 			return r;
 		}
 
-		/// <summary>One frame: Start, Update, Invoke, coroutines, LateUpdate, OnGUI, then the destroys due.</summary>
+		/// <summary>One frame: Start, Update, Invoke, coroutines, LateUpdate, the destroys due, then OnGUI.</summary>
 		public static void Frame()
 		{
 			Time.deltaTime = Step * Time.timeScale;
@@ -217,16 +217,16 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Live()) RunInvokes(mb);
 			foreach (MonoBehaviour mb in Live()) RunRoutines(mb);
 			foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb.started && !mb.destroyed) Call(mb, "LateUpdate");
-			GUI.BeginFrame();
-			foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb.started && !mb.destroyed) Call(mb, "OnGUI");
-			GUI.EndFrame();
-			Input.EndFrame();
 			foreach (KeyValuePair<Object, float> d in toDestroy.ToArray())
 				if (d.Value <= Time.time)
 				{
 					toDestroy.Remove(d);
 					DestroyNow(d.Key);
 				}
+			GUI.BeginFrame();
+			foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb.started && !mb.destroyed) Call(mb, "OnGUI");
+			GUI.EndFrame();
+			Input.EndFrame();
 			foreach (AsyncOperation op in loads.ToArray())
 			{
 				if (op.progress < 1) { op.progress = 1; continue; }

@@ -101,6 +101,7 @@ namespace Game.Tests
 			P.Do("type " + Dev + "/RobotName H1", "click " + Dev + "/SaveRobotName",
 				"type " + Dev + "/Code 0(1)", "click " + Dev + "/SetRobotCommands", "click " + Dev + "/Run", "wait 4");
 			Assert.Equal(new Position(0, 4, 1), Robot("H1").CurPosition);
+			Assert.Equal("49", Text("Canvas/GameMenu/RobotListContent/H1UIRobot/Indicators/Charge/Text"));   // refreshed with no Start before
 
 			P.Do("click " + Dev + "/ResetLvl", "wait 1");
 			Assert.Equal(new Position(0, 5, 1), Robot("H1").CurPosition);
@@ -118,9 +119,14 @@ namespace Game.Tests
 			string Test = Path.Combine(P.Data, "EventsTest", "3_Test.txt");
 			Assert.Equal(File.ReadAllText(Path.Combine(P.Data, "Events", "3.txt")).Split('&')[0], File.ReadAllLines(Path.Combine(P.Data, "EventsTest", "3_TestDis.txt"))[0]);
 
-			File.WriteAllText(Test, File.ReadAllText(Test).Replace("AddO=x:4,y:4,z:1=Type>1&Name>P1", "AddO=x:4,y:3,z:1=Type>1&Name>P1"));
+			File.WriteAllText(Test, File.ReadAllText(Test).Replace("AddO=x:4,y:4,z:1=Type>1&Name>P1", "AddO=x:4,y:3,z:1=Type>1&Name>P1")
+				+ "AddO=x:2,y:4,z:1=Type>1&Name>P2&Direction>1&Charge>50&MaxCharge>50&AccessCommands>1&CommandEnergyCosts>1=1&CostOneResorce>0&CurrentCapacity>0&MaxCurrentCapacity>1&TakeStep>1\n");
+			File.WriteAllText(Path.Combine(P.Data, "EventsTest", "3_TestDis.txt"), "Win>1;3#MaxNC>H1:16;P1:16;P2:4#SB>2");
 			P.Do("key F5", "wait 1");
 			Assert.Equal(new Position(4, 3, 1), Robot("P1").CurPosition);
+			Program(P, "P2", 1);   // the added robot gets its panel and its program store
+			P.Do("click Canvas/GameMenu/Run", "wait 4");
+			Assert.Equal(new Position(2, 3, 1), Robot("P2").CurPosition);
 
 			P.Do("key F7");
 			string Written = File.ReadAllText(Path.Combine(P.Data, "EventsTest", "3.txt"));

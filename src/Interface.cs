@@ -1935,16 +1935,19 @@ public class Interface : MonoBehaviour {
 	    forWindow.transform.GetChild(0).FindChild("Error").gameObject.SetActive(false);
 
 	    //Чистим while
-        whileWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>().interactable = true;
-	    whileWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>().text = string.Empty;
-	    whileWindow.transform.GetChild(0).FindChild("Scroll").gameObject.SetActive(false);
+	    foreach(GameObject conditionLoopWindow in new GameObject[]{whileWindow, doWhileWindow})
+	    {
+        conditionLoopWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>().interactable = true;
+	    conditionLoopWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>().text = string.Empty;
+	    conditionLoopWindow.transform.GetChild(0).FindChild("Scroll").gameObject.SetActive(false);
 	    
-	    whileWindow.transform.GetChild(0).FindChild("condition").GetComponent<Button>().interactable = true;
+	    conditionLoopWindow.transform.GetChild(0).FindChild("condition").GetComponent<Button>().interactable = true;
 	    
-        whileWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>().interactable = true;
-	    whileWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>().text = string.Empty;
-        whileWindow.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<Slider>().value = 1;
-        whileWindow.transform.GetChild(0).FindChild("Error").gameObject.SetActive(false);
+        conditionLoopWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>().interactable = true;
+	    conditionLoopWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>().text = string.Empty;
+        conditionLoopWindow.transform.GetChild(0).FindChild("CommandsAmountSlider").GetComponent<Slider>().value = 1;
+        conditionLoopWindow.transform.GetChild(0).FindChild("Error").gameObject.SetActive(false);
+	    }
 
 	    //Чистим if
         ifWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>().interactable = true;

@@ -53,7 +53,7 @@ namespace GalbeVia
         }
         public override bool IsCondition()
         {
-            return DetectAdd && !Detector;
+            return DetectAdd && !Detector || (Detector ? TrueOffset : ElseOffset) == 0;
         }
 
         public override bool IsEndBody(int CurrentIndexCarrier)
@@ -88,6 +88,7 @@ namespace GalbeVia
                 R1 = Index + TrueOffset;
             
             Result = Detector ? Index + 1 : R1;
+            if (IsCondition()) Result = Index + this.Capacity;
             TrueOrFalse = Detector;
             return Result;
         }

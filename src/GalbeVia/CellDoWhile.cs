@@ -62,7 +62,8 @@ namespace GalbeVia
             else
             {
                 FirstIter = false;
-                result = Index + 1;
+                Detector = Capacity != 0;
+                result = Detector ? Index + 1 : Index;
             }
 
             return result;
@@ -72,6 +73,11 @@ namespace GalbeVia
         {
             PopValue = !Detector;
             return Detector;
+        }
+
+        public override bool IsCondition()
+        {
+            return !Detector;
         }
 
         public override void ResetCell()

@@ -50,6 +50,7 @@ namespace GalbeVia
                     ((NoQuantCell)ArrayCell[i]).ResetCell();
             }
             Debug.Log(Iterator);
+            if (Capacity == 0) Iterator = 0;
             Result = Iterator != 0 ? Index + 1 : Index + this.Capacity;
             Iterator--;
             

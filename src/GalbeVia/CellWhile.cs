@@ -50,7 +50,7 @@ namespace GalbeVia
                 if (ArrayCell[i] is NoQuantCell)
                     ((NoQuantCell)ArrayCell[i]).ResetCell();
             }
-            Detector = LogPoliz.Calculate(PolizSTR) == 0 ? false : true;
+            Detector = LogPoliz.Calculate(PolizSTR) == 0 || Capacity == 0 ? false : true;
             index = Detector ? Index + 1 : Index + Capacity;
             return index;
         }

@@ -158,6 +158,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DoWhileChecksItsConditionAfterEachPass()
+		{
+			TLevel Level = Load(Corridor);
+			foreach (string Program in new string[] { "0({2'Bot.ra.North==3'1})", "0({2'Bot.ra.North==9'1},1)" })
+			{
+				TPlayer Bot = Start(Level, "Bot", Program);
+				for (int i = 0; i < 4; i++) Level.Step();
+				Assert.True(Bot.CurPosition.y == 2, Program + " ended at y " + Bot.CurPosition.y);
+			}
+		}
+
+		[Fact]
+		public void EmptyBlockDoesNothing()
+		{
+			Expect("0({0'3'},1)", 1, 0);
+			Expect("0([1'],1)", 1, 0);
+			Expect("0({1'1'},{2'1'},9)", 9, 0);
+			Expect("0(1,{0'3'})", 1, 0);
+			Expect("0(9,[1''])", 9, 0);
+			Expect("0([0''],[1''1],9)", 9, 0);
+		}
+
+		[Fact]
 		public void EmptyFunctionDoesNothing()
 		{
 			Expect("0($1,9);1()", 9, 0);

@@ -110,7 +110,7 @@ namespace Player
 		{
 			Resources.Register("GameCube", Make("GameCube", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(CubeInfo), typeof(CubeOptimize)));
 
-			Animations(Robot("HumanPrefub", typeof(GHuman), typeof(Animator), typeof(CapsuleCollider), typeof(HumanController)).GetComponent<GHuman>(), 16);
+			Animations(Robot("HumanPrefub", typeof(GHuman), typeof(Animator), typeof(CapsuleCollider)).GetComponent<GHuman>(), 16);
 			Animations(Robot("CollectorBotPrefab", typeof(GPiker), typeof(Animator), typeof(BoxCollider)).GetComponent<GPiker>(), 16);
 			Animations(Robot("EnergyBot", typeof(GEnergyBot), typeof(Animator), typeof(BoxCollider)).GetComponent<GEnergyBot>(), 16);
 			GameObject scout = Robot("Scout", typeof(GScout), typeof(BoxCollider));

@@ -46,6 +46,7 @@ namespace Player
 			ui.ifElseIcon = Sprite("IfElse");
 			ui.funcIcon = Sprite("Func");
 			ui.curSkyBox = Resources.Load<Material>("Sky");
+			RenderSettings.skybox = ui.curSkyBox;
 			foreach (int command in Enum.GetValues(typeof(Commands))) ui.AllCommands.Add(Sprite(command.ToString()));
 
 			Transform canvas = Make("Canvas", null).transform;
@@ -61,7 +62,8 @@ namespace Player
 		}
 
 		/// <summary>The objects of their own: a free camera (the Player-tagged body the teleport moves), the teleport,
-		/// a group of cubes (with a unit cube's mesh) combined into one mesh, the bundle loader and the old login screen (OnGUI).</summary>
+		/// a group of cubes (with a unit cube's mesh) combined into one mesh, an animated object HumanController drives,
+		/// the bundle loader and the old login screen (OnGUI).</summary>
 		static void OwnObjects()
 		{
 			GameObject free = Make("FreeCamera", null, typeof(Camera), typeof(CameraMove), typeof(BoxCollider));
@@ -90,6 +92,7 @@ namespace Player
 				cube.GetComponent<MeshFilter>().sharedMesh = mesh;
 			}
 
+			Make("HumanController", null, typeof(Animator), typeof(HumanController));
 			Make("BundleLoader", null, typeof(BundleLoader)).GetComponent<BundleLoader>().url = "http://127.0.0.1:18080/files/Bundle.unity3d";
 
 			MainGUI login = Make("LoginScreen", null, typeof(MainGUI)).GetComponent<MainGUI>();
@@ -192,6 +195,7 @@ namespace Player
 			Button("OpenUrl", help.transform, "Справочник", () => ui.OpenUrl("http://127.0.0.1:18080/help"));
 			Button("HelpButton", menu, "Помощь", () => ui.ShowOrHiddenElem(help));
 			Button("Exit", menu, "Выход", ui.ExitGame);
+			Button("Restart", menu, "Заново", ui.RestartLevel);
 
 			ui.WinWindow = Window("WinWindow", menu, "Уровень пройден!");
 			ui.LoseWindow = Window("LoseWindow", menu, "Уровень не пройден.");

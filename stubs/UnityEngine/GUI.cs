@@ -78,12 +78,12 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static string Field(string kind, string text, bool hidden)
+		internal static string Field(string kind, string text, bool hidden, int maxLength)
 		{
 			int index = fieldIndex++;
 			if (index == PendingFieldIndex)
 			{
-				text = PendingFieldText;
+				text = PendingFieldText.Length > maxLength ? PendingFieldText.Substring(0, maxLength) : PendingFieldText;
 				PendingFieldIndex = -1;
 			}
 			Record(kind + "[" + index + "]", hidden ? new string('*', text.Length) : text);
@@ -101,8 +101,8 @@ namespace UnityEngine
 		public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
 		public static void Label(string text, params GUILayoutOption[] o) { GUI.Record("label", text); }
 		public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Pressed("button", text); }
-		public static string TextField(string text, int maxLength, params GUILayoutOption[] o) { return GUI.Field("textfield", text, false); }
-		public static string PasswordField(string text, char mask, int maxLength, params GUILayoutOption[] o) { return GUI.Field("password", text, true); }
+		public static string TextField(string text, int maxLength, params GUILayoutOption[] o) { return GUI.Field("textfield", text, false, maxLength); }
+		public static string PasswordField(string text, char mask, int maxLength, params GUILayoutOption[] o) { return GUI.Field("password", text, true, maxLength); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return GUI.Pressed("toggle", text) ? !value : value; }
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o)
 		{

@@ -93,7 +93,8 @@ namespace Player
 			}
 
 			Make("HumanController", null, typeof(Animator), typeof(HumanController));
-			Make("BundleLoader", null, typeof(BundleLoader)).GetComponent<BundleLoader>().url = "http://127.0.0.1:18080/files/Bundle.unity3d";
+			string server = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.dataPath, "DataResources", "Urls.txt")).Split('=')[0];
+			Make("BundleLoader", null, typeof(BundleLoader)).GetComponent<BundleLoader>().url = server + "/files/Bundle.unity3d";
 
 			MainGUI login = Make("LoginScreen", null, typeof(MainGUI)).GetComponent<MainGUI>();
 			login.mainTexture = new Texture[] { new Texture2D(1920, 1080) { name = "MainBackground" } };

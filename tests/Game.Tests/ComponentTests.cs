@@ -28,6 +28,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FreeCameraFliesIntoTheTeleportWhichMovesItAndTheBlocksAreCombined()
+		{
+			Play play = new Play();
+			Transform free = Session.Find("FreeCamera").transform;
+			Vector3 start = free.position;
+			play.Do("key J");   // outside the teleport's trigger
+			Assert.Equal(start, free.position);
+			play.Do("axis Vertical 1", "key Space+Vertical=1", "axis Mouse X 2");
+			Assert.Equal(start.z + 30 * Engine.Step, free.position.z, 3);
+			Assert.Equal(10, free.eulerAngles.y, 1);
+			play.Do("key J");
+			Assert.Equal(Session.Find("Teleport/Target").transform.position + Vector3.up * 2, free.position);
+
+			Assert.Equal(24, Play.Get<MeshFilter>("Blocks").sharedMesh.vertices.Length);
+			Assert.All(Session.Find("Blocks").GetComponentsInChildren<MeshRenderer>(true), r => Assert.Equal(r.gameObject.name == "Blocks", r.enabled));
+		}
+
+		[Fact]
 		public void MusicPlaysTheNextClipWhenOneEnds()
 		{
 			Play play = new Play();

@@ -214,6 +214,58 @@ namespace Game.Tests
 			Assert.Equal(5, Session.Find("2_TwoRobots/Picker_1").transform.position.x, 1);
 			p.Do("wait 4");
 			Assert.Equal(4, Session.Find("2_TwoRobots/Picker_1").transform.position.x, 1);
+			p.Do("click Canvas/GameMenu/Reset");
+			Assert.Equal("Квант: 1", Play.Get<Text>("Canvas/GameMenu/KvantText").text);
+			Assert.Equal(5, Session.Find("2_TwoRobots/Picker_1").transform.position.x, 1);
+		}
+
+		[Fact]
+		public void SettingsHelpRestartAndExit()
+		{
+			Play p = OpenLane();
+			const string Settings = "Canvas/GameMenu/Settings";
+			p.Do("click Canvas/GameMenu/SettingsButton");
+			Assert.True(Play.Active(Settings));
+			p.Do("click " + Settings + "/SkyBox");
+			Assert.Null(RenderSettings.skybox);
+			Assert.Equal("Включить скайбокс", Play.Get<Text>(Settings + "/SkyBox/Text").text);
+			p.Do("click " + Settings + "/Quality1", "slide " + Settings + "/Volume 0.25");
+			Assert.Equal(1, QualitySettings.GetQualityLevel());
+			Assert.Equal(0.25f, Play.Get<AudioSource>("TGame").volume);
+			p.Do("click " + Settings + "/Close");
+			Assert.False(Play.Active(Settings));
+			p.Do("click Canvas/GameMenu/HelpButton");
+			Assert.True(Play.Active("Canvas/GameMenu/GameHelp"));
+
+			p.Do("click Canvas/GameMenu/Restart", "wait 1");
+			Assert.True(Play.Active("Canvas/MainMenu/MainButtonsFon/Offline"));
+			Assert.False(Play.Active("Lane"));
+			foreach (string root in new[] { "Music", "TGame", "Canvas", "Main Camera" })
+				Assert.Single(Engine.AllObjects(), o => o.name == root && o.transform.parent == null);
+			p.Do("click Canvas/MainMenu/MainButtonsFon/Exit");
+			Assert.True(p.Session.Quit);
+		}
+
+		[Fact]
+		public void CameraOrbitsAndZoomsTheDiamondMarksTheChosenRobotAndTheHumanWalks()
+		{
+			Play p = new Play();
+			p.Do("click Canvas/MainMenu/MainButtonsFon/Offline", "click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#1");
+			Interface ui = Play.Get<Interface>("TGame");
+			Transform camera = Session.Find("Main Camera").transform;
+			float yaw = camera.eulerAngles.y;
+			p.Do("mouse 300 400", "mouse 300 400 held", "mouse 400 400 held", "mouse 400 400");
+			Assert.NotEqual(yaw, camera.eulerAngles.y, 1);
+			p.Do("axis Mouse ScrollWheel 100");
+			Assert.Equal(Math.Sqrt(ui.height * ui.height + ui.distanceMin * ui.distanceMin), Vector3.Distance(camera.position, ui.target), 3);
+			p.Do("axis Mouse ScrollWheel -100");
+			Assert.Equal(ui.distanceMax, ui.distance);
+
+			p.Do("click Canvas/GameMenu/RobotListContent/P1UIRobot");
+			Assert.Equal(Session.Find("2_TwoRobots/Picker_1/DiamondPoint").transform.position, Session.Find("Player Diamond").transform.position);
+			Program(p, "H1", 1);
+			p.Do("click Canvas/GameMenu/Run", "wait 1.3");
+			Assert.Equal(1, Play.Get<Animator>("2_TwoRobots/Human_1").GetInteger("State"));
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -40,16 +41,18 @@ namespace Game.Tests
 		Play Start(bool debug = false)
 		{
 			Server = GameServer.Program.Start(Port, ServerData);
-			return new Play(debug, data =>
+			return new Play(debug, PointAtServer);
+		}
+
+		void PointAtServer(string data)
+		{
+			foreach (string f in new[] { "Urls.txt", "UpdateUrls.txt" })
 			{
-				foreach (string f in new[] { "Urls.txt", "UpdateUrls.txt" })
-				{
-					string path = Path.Combine(data, "DataResources", f);
-					File.WriteAllText(path, File.ReadAllText(path).Replace(":18080", ":" + Port));
-				}
-				File.Delete(Path.Combine(data, "cgf.cb"));
-				if (Directory.Exists(Path.Combine(data, "Logs"))) Directory.Delete(Path.Combine(data, "Logs"), true);
-			});
+				string path = Path.Combine(data, "DataResources", f);
+				File.WriteAllText(path, File.ReadAllText(path).Replace(":18080", ":" + Port));
+			}
+			File.Delete(Path.Combine(data, "cgf.cb"));
+			if (Directory.Exists(Path.Combine(data, "Logs"))) Directory.Delete(Path.Combine(data, "Logs"), true);
 		}
 
 		static void Login(Play P, string Login, string Password)
@@ -93,6 +96,7 @@ namespace Game.Tests
 		{
 			Play P = Start(debug: true);   //the NetworkTest panel; Network logs only when the process itself has -debug
 			Assert.Equal("Обновление не требуются. Текущая версия " + new Versions().Ver, Text("LoadingProgress"));
+			Assert.NotNull(Player.Session.Find("Bundle(Clone)"));   //BundleLoader's download from the server
 
 			Login(P, "test_user", "wrong");
 			Assert.Equal("Неверный логин или пароль", Text("LoadingProgress"));
@@ -157,6 +161,28 @@ namespace Game.Tests
 			Play.Get<TGame>("TGame").ReturnResult();
 			P.Do("wait 2");
 			Assert.Equal(new[] { "10234\t1\t1\t5\t4\tsave_unsaved_solves\tP1>0(1,1,1,9)", Uploaded }, Results());
+		}
+
+		/// <summary>The start command with -debug: the NetworkTest panel's buttons send requests, logged with replies and no password.</summary>
+		[Fact]
+		public void DebugRunLogsRequestsAndRepliesWithoutThePassword()
+		{
+			Server = GameServer.Program.Start(Port, ServerData);
+			string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+			Play.Copy(Path.Combine(Play.Root, "Data"), Data);
+			PointAtServer(Data);
+			ProcessStartInfo Start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --data \"" + Data + "\" -debug")
+				{ RedirectStandardInput = true, RedirectStandardOutput = true };
+			using (Process Game = Process.Start(Start))
+			{
+				Game.StandardInput.Write("wait 2\ngui OpenSession\nwait 1\ngui Аuthorization\nwait 1\n");
+				Game.StandardInput.Close();
+				Game.StandardOutput.ReadToEnd();
+				Assert.True(Game.WaitForExit(60000));
+			}
+			string[] Log = File.ReadAllLines(Path.Combine(Data, "NetworkLogs.cb")).Select(l => l.Substring(l.IndexOf('\t') + 1)).ToArray();
+			Assert.Equal("data\tlogin^login:test_user~password:***", Log[2]);
+			Assert.Equal("ok^id:10234~name:Тестовый игрок~status:user", Log[3]);
 		}
 
 		[Fact]

@@ -10,7 +10,6 @@ namespace Game.Tests
 	/// <summary>The scout's word console, the developer console and the test level, through the Player's scene.</summary>
 	public class ConsoleTests : IDisposable
 	{
-		const string Cells = "Canvas/GameMenu/MemoryCellsContent";
 		const string Scout = "Canvas/GameMenu/ScoutConsol";
 		const string Dev = "Canvas/GameMenu/ConsolObj";
 
@@ -29,18 +28,6 @@ namespace Game.Tests
 			return (TPlayer)Play.Get<TGame>("TGame").GetCurrentLevel().ArrayObject[Name];
 		}
 
-		/// <summary>Fills the robot's main function cell by cell, as the user does: grow the block, pick a command, press a cell.</summary>
-		static void Program(Play P, string Name, params int[] Commands)
-		{
-			if (!Play.Get<Toggle>("Canvas/GameMenu/RobotListContent/" + Name + "UIRobot").isOn) P.Do("click Canvas/GameMenu/RobotListContent/" + Name + "UIRobot");
-			for (int i = 1; i < Commands.Length; i++) P.Do("rclick " + Cells + "/#0");
-			for (int i = 0; i < Commands.Length; i++)
-			{
-				if (i == 0 || Commands[i] != Commands[i - 1]) P.Do("click Canvas/GameMenu/MemoryCommandsList/" + Commands[i] + "UICommand");
-				P.Do("click " + Cells + "/#" + (i + 1));
-			}
-		}
-
 		static void Guess(Play P, string Word)
 		{
 			P.Do("type " + Scout + "/Answer " + Word, "click " + Scout + "/Check");
@@ -51,8 +38,8 @@ namespace Game.Tests
 		{
 			Play P = new Play();
 			P.Do("click Canvas/MainMenu/MainButtonsFon/Offline", "wait 1", "click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#3", "wait 1");
-			Program(P, "R1", 15, 1, 1, 16, 19);
-			Program(P, "H1", 1, 1, 1, 1, 1, 1, 1, 1, 1, 5);
+			P.Program("R1", 15, 1, 1, 16, 19);
+			P.Program("H1", 1, 1, 1, 1, 1, 1, 1, 1, 1, 5);
 			P.Do("click Canvas/GameMenu/Run", "wait 10");
 
 			TGame Game = Play.Get<TGame>("TGame");
@@ -124,7 +111,7 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(P.Data, "EventsTest", "3_TestDis.txt"), "Win>1;3#MaxNC>H1:16;P1:16;P2:4#SB>2");
 			P.Do("key F5", "wait 1");
 			Assert.Equal(new Position(4, 3, 1), Robot("P1").CurPosition);
-			Program(P, "P2", 1);   // the added robot gets its panel and its program store
+			P.Program("P2", 1);   // the added robot gets its panel and its program store
 			P.Do("click Canvas/GameMenu/Run", "wait 4");
 			Assert.Equal(new Position(2, 3, 1), Robot("P2").CurPosition);
 

@@ -178,13 +178,6 @@ namespace Game.Tests
 			Assert.True(Play.Active("Canvas/GameMenu/WinWindow"));
 		}
 
-		static void Program(Play p, string robot, params int[] commands)
-		{
-			p.Do("click Canvas/GameMenu/RobotListContent/" + robot + "UIRobot");
-			for (int i = 1; i < commands.Length; i++) p.Do("rclick " + Memory + "/#0");
-			for (int i = 0; i < commands.Length; i++) Put(p, commands[i] + "UICommand", i + 1);
-		}
-
 		[Fact]
 		public void LevelsChosenInTheGameGiveEachRobotItsCellsPaletteAndProgram()
 		{
@@ -195,9 +188,9 @@ namespace Game.Tests
 			p.Do("click Canvas/GameMenu/Next", "click Canvas/GameMenu/RobotListContent/P1UIRobot");
 			Assert.True(Play.Active("Canvas/GameMenu/MemoryCommandsList/9UICommand"));
 			Assert.Equal(12 + 1, Session.Find(Memory).transform.childCount);
-			Program(p, "P1", 1, 1, 1, 9, 9, 1, 1);
+			p.Program("P1", 1, 1, 1, 9, 9, 1, 1);
 			Assert.Equal("0(1,1,1,9,9,1,1)", Program());
-			Program(p, "H1", 1, 4, 4, 1, 1);
+			p.Program("H1", 1, 4, 4, 1, 1);
 			Assert.True(Won(p, 16));
 		}
 
@@ -206,8 +199,8 @@ namespace Game.Tests
 		{
 			Play p = new Play();
 			p.Do("click Canvas/MainMenu/MainButtonsFon/Offline", "click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#1");
-			Program(p, "H1", 1, 1);
-			Program(p, "P1", 1);
+			p.Program("H1", 1, 1);
+			p.Program("P1", 1);
 			p.Do("click Canvas/GameMenu/KvantButton", "type Canvas/GameMenu/KvantPanel/Scroll/KvantContent/#1/InputField 5",
 				"click Canvas/GameMenu/KvantPanel/Apply", "click Canvas/GameMenu/Run", "wait 7.5");
 			Assert.Equal("48", Play.Get<Text>("Canvas/GameMenu/RobotListContent/H1UIRobot/Indicators/Charge/Text").text);
@@ -263,7 +256,7 @@ namespace Game.Tests
 
 			p.Do("click Canvas/GameMenu/RobotListContent/P1UIRobot");
 			Assert.Equal(Session.Find("2_TwoRobots/Picker_1/DiamondPoint").transform.position, Session.Find("Player Diamond").transform.position);
-			Program(p, "H1", 1);
+			p.Program("H1", 1);
 			p.Do("click Canvas/GameMenu/Run", "wait 1.3");
 			Assert.Equal(1, Play.Get<Animator>("2_TwoRobots/Human_1").GetInteger("State"));
 		}

@@ -168,9 +168,7 @@ namespace Game.Tests
 		public void DebugRunLogsRequestsAndRepliesWithoutThePassword()
 		{
 			Server = GameServer.Program.Start(Port, ServerData);
-			string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-			Play.Copy(Path.Combine(Play.Root, "Data"), Data);
-			PointAtServer(Data);
+			string Data = Play.CopyData(PointAtServer);
 			ProcessStartInfo Start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --data \"" + Data + "\" -debug")
 				{ RedirectStandardInput = true, RedirectStandardOutput = true };
 			using (Process Game = Process.Start(Start))

@@ -10,6 +10,7 @@ public class BundleLoader : MonoBehaviour {
 		using (WWW www = WWW.LoadFromCacheOrDownload(url,version)) {
 			yield return www;
 			AssetBundle assetBundle=www.assetBundle;
+			if (assetBundle == null) yield break;
 			GameObject obj=assetBundle.mainAsset as GameObject;
 			Object.Instantiate(obj);
 			assetBundle.Unload(false);

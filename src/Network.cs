@@ -210,7 +210,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -252,7 +252,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -282,7 +282,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -331,7 +331,8 @@ public class Network:MonoBehaviour
             {
                 yield return new WaitForSeconds(0.0005f);
             }
-            tempSTR += "ID:" + CurLevel.Value + " " + NameLevels[NameLevels.Count-1] + "\r\n";
+            if (NameLevels.Count > 0)
+                tempSTR += "ID:" + CurLevel.Value + " " + NameLevels[NameLevels.Count-1] + "\r\n";
         }
         LoadSuccess = true;
         yield return null;
@@ -352,7 +353,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -418,7 +419,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -472,7 +473,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -522,7 +523,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -583,7 +584,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -641,7 +642,7 @@ public class Network:MonoBehaviour
                 Kol++;
                 if (Kol == 20)
                 {
-                    yield return null;
+                    yield break;
                 }
                 yield return new WaitForSeconds(0.1f);
             }
@@ -657,7 +658,7 @@ public class Network:MonoBehaviour
                     Kol++;
                     if (Kol == 20)
                     {
-                        yield return null;
+                        yield break;
                     }
                     yield return new WaitForSeconds(0.1f);
                 }
@@ -683,7 +684,7 @@ public class Network:MonoBehaviour
                     Kol++;
                     if (Kol == 20)
                     {
-                        yield return null;
+                        yield break;
                     }
                     yield return new WaitForSeconds(0.1f);
                 }
@@ -707,7 +708,7 @@ public class Network:MonoBehaviour
             Kol++;
             if (Kol == 20)
             {
-                yield return null;
+                yield break;
             }
             yield return new WaitForSeconds(0.1f);
         }
@@ -726,7 +727,7 @@ public class Network:MonoBehaviour
             Kol++;
             if (Kol == 20)
             {
-                yield return null;
+                yield break;
             }
             yield return new WaitForSeconds(0.1f);
         }
@@ -740,7 +741,7 @@ public class Network:MonoBehaviour
             Kol++;
             if (Kol == 20)
             {
-                yield return null;
+                yield break;
             }
             yield return new WaitForSeconds(0.1f);
         }
@@ -761,7 +762,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -829,7 +830,7 @@ public class Network:MonoBehaviour
         while (!Request.isDone)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -881,6 +882,7 @@ public class Network:MonoBehaviour
                 GameObject.Find("TGame").GetComponent<GalbeVia.TGame>().log.AddLineDebugLocalFile(Head+"\t"+LogData);
             }
             ActiveSession = true;
+            StandbyTime = 5;
             StartCoroutine(RequestToServer());
         }
     }
@@ -940,7 +942,7 @@ public class Network:MonoBehaviour
         while (!SessionOpen)
         {
             yield return new WaitForSeconds(0.1f);
-            StandbyTime -= Time.deltaTime;
+            StandbyTime -= 0.1f;
             if (StandbyTime <= 0)
             {
                 ActiveSession = false;
@@ -949,7 +951,7 @@ public class Network:MonoBehaviour
             }
             if (Request.isDone)
             {
-                SessionOpen = true;
+                break;
             }
         }
         //Если время ожидания вышло, то текст ошибки устанавливается в соответсвующее состояние 
@@ -1025,9 +1027,13 @@ public class Network:MonoBehaviour
 
         if (p.isDone)
         {
-            System.Net.WebClient webClient = new System.Net.WebClient();
-
-            webClient.DownloadFile(UpdateUrls[1], Application.dataPath + "/ServerVersion.txt");
+            WWW VersionRequest = new WWW(UpdateUrls[1]);
+            yield return VersionRequest;
+            File.Delete(Application.dataPath + "/ServerVersion.txt");
+            if (string.IsNullOrEmpty(VersionRequest.error))
+            {
+                File.WriteAllBytes(Application.dataPath + "/ServerVersion.txt", VersionRequest.bytes);
+            }
 
             if (File.Exists(Application.dataPath + "/ServerVersion.txt"))
             {

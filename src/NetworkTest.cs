@@ -44,7 +44,7 @@ public class NetworkTest : MonoBehaviour {
         }
         if (GUILayout.Button("Аuthorization")) 
         {
-            StartCoroutine(NT.Аuthorization("test_user", "TEST_PASSWORD"));
+            StartCoroutine(NT.Аuthorization(login, password));
         }
         if (GUILayout.Button("СheckListEvents"))
         {
@@ -105,7 +105,9 @@ public class NetworkTest : MonoBehaviour {
             StartCoroutine(EnterAccount());
         if (request.isDone)
         {
-            Token = request.text.Split('^')[1];
+            string[] Answer = request.text.Split('^');
+            if (Answer.Length > 1)
+                Token = Answer[1];
         }
     }
     IEnumerator EnterAccount2()

@@ -47,13 +47,18 @@ namespace Game.Tests
 		[Fact]
 		public void StartReachesTheMainMenu()
 		{
-			new Play();
+			System.Collections.Generic.List<string> printed = new System.Collections.Generic.List<string>();
+			Action<string> console = Engine.Log;
+			Engine.Log = printed.Add;   // without the server the version check and the bundle download fail quietly
+			try { new Play(); }
+			finally { Engine.Log = console; }
+			Assert.Empty(printed);
 			foreach (string path in new[] { "Canvas/MainMenu/LoginInputField", "Canvas/MainMenu/PasswordInputField", "Canvas/MainMenu/MainButtonsFon/Join",
 				"Canvas/MainMenu/MainButtonsFon/Offline", "Canvas/MainMenu/MainButtonsFon/Exit" })
 				Assert.True(Play.Active(path), path);
 			Assert.True(Play.Get<Toggle>("Canvas/MainMenu/ChooseServer/Scroll/ServerListContent/Local").isOn);
 			Assert.StartsWith("59:5", Play.Get<Text>("Canvas/Timer").text);
-			Assert.StartsWith("Текущая версия", Play.Get<Text>("LoadingProgress").text);
+			Assert.Equal("Сервер временно недоступен!", Play.Get<Text>("LoadingProgress").text);
 		}
 
 		[Fact]

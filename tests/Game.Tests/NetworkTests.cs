@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -70,6 +71,21 @@ namespace Game.Tests
 			P.Do("wait 3");
 		}
 
+		/// <summary>Starts a Network coroutine on the Interface, as its buttons do; true once it has ended within three seconds.</summary>
+		static bool Ends(Play P, IEnumerator Routine)
+		{
+			bool Ended = false;
+			Play.Get<Interface>("TGame").StartCoroutine(Then(Routine, () => Ended = true));
+			P.Do("wait 3");
+			return Ended;
+		}
+
+		static IEnumerator Then(IEnumerator Routine, Action Done)
+		{
+			yield return Routine;
+			Done();
+		}
+
 		static string[] Names(string List)
 		{
 			return Player.Session.Find(List).transform.Cast<Transform>().Select(t => t.FindChild("Text").GetComponent<Text>().text).ToArray();
@@ -101,6 +117,7 @@ namespace Game.Tests
 			Login(P, "test_user", "wrong");
 			Assert.Equal("Неверный логин или пароль", Text("LoadingProgress"));
 			Assert.False(Play.Active(Competitions));
+			Assert.True(Ends(P, Play.Get<Network>("TGame").LoginInSystem("test_user", "wrong")));
 			Login(P, "", "");
 			Assert.Equal("Неверный логин или пароль", Text("LoadingProgress"));
 
@@ -110,6 +127,9 @@ namespace Game.Tests
 
 			P.Do("gui SelectionEvent", "wait 1");   //the debug panel's button takes the third competition
 			Assert.Contains("\nE 3", Read(P, "cgf.cb"));
+
+			P.Do("gui Logout", "wait 1");   //the server then answers the competition's status with an error
+			Assert.True(Ends(P, Play.Get<Network>("TGame").SelectEvents(0)));
 		}
 
 		[Fact]
@@ -126,6 +146,17 @@ namespace Game.Tests
 			Assert.True(Play.Get<TGame>("TGame").GetCurrentLevel().ArrayObject.ContainsKey("H1"));
 			Assert.Equal(File.ReadAllLines(Path.Combine(ServerData, "tasks", "2.txt"))[1], Text("Canvas/GameMenu/HelpLevelWindow/Text"));
 			Assert.Equal("Финал", Play.Get<Interface>("TGame").NameEvent);
+		}
+
+		[Fact]
+		public void ALevelTheServerCannotGiveIsLeftOutOfTheList()
+		{
+			string Table = Path.Combine(ServerData, "competitions.txt");
+			File.WriteAllText(Table, File.ReadAllText(Table).Replace("|2,1", "|99,1"));   //the Кубок's first task is unknown to the server
+			Play P = Start();
+			Login(P, "test_user", "TEST_PASSWORD");
+			Choose(P, Competitions, 2);
+			Assert.Equal(new[] { "Кристалл" }, Names(Levels));
 		}
 
 		[Fact]
@@ -173,14 +204,14 @@ namespace Game.Tests
 				{ RedirectStandardInput = true, RedirectStandardOutput = true };
 			using (Process Game = Process.Start(Start))
 			{
-				Game.StandardInput.Write("wait 2\ngui OpenSession\nwait 1\ngui Аuthorization\nwait 1\n");
+				Game.StandardInput.Write("wait 2\nguitype 0 ivanov\nguitype 1 kvant2015\ngui OpenSession\nwait 1\ngui Аuthorization\nwait 1\n");
 				Game.StandardInput.Close();
 				Game.StandardOutput.ReadToEnd();
 				Assert.True(Game.WaitForExit(60000));
 			}
 			string[] Log = File.ReadAllLines(Path.Combine(Data, "NetworkLogs.cb")).Select(l => l.Substring(l.IndexOf('\t') + 1)).ToArray();
-			Assert.Equal("data\tlogin^login:test_user~password:***", Log[2]);
-			Assert.Equal("ok^id:10234~name:Тестовый игрок~status:user", Log[3]);
+			Assert.Equal("data\tlogin^login:ivanov~password:***", Log[2]);
+			Assert.Equal("ok^id:10571~name:Иванов Пётр~status:user", Log[3]);
 		}
 
 		[Fact]

@@ -18,7 +18,7 @@ namespace GalbeVia
         #region constructor
         public CellConditionElse(string str, int index, int Id_parent = 0)
         {
-            STR = LogPoliz.GetExpression(str);
+            STR = str;
             Index = index;
             Capacity = -1;
             TrueOffset = -1;

@@ -13,7 +13,7 @@ namespace GalbeVia
         {
             FirstIter = true;
             Index = index;
-            PolizSTR = LogPoliz.GetExpression(STR);
+            PolizSTR = STR;
             Capacity = -1;
             Detector = false;
         }

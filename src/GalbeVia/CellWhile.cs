@@ -10,7 +10,7 @@ namespace GalbeVia
         public CellWhile(int index, string STR)
         {
             Index = index;
-            PolizSTR = LogPoliz.GetExpression(STR);
+            PolizSTR = STR;
             Capacity = -1;
             Detector = false;
         }

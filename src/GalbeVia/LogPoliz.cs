@@ -79,15 +79,15 @@ namespace GalbeVia
             {
                 case "(": return 0;
                 case ")": return 1;
-                case "!": return 2;
-                case ">": return 3;
+                case "!": return 5;
+                case ">": return 4;
                 case "==": return 4;
-                case "!=": return 5;
-                case "<": return 6;
-                case "<=": return 7;
-                case ">=": return 8;
-                case "&": return 9;
-                case "||": return 10;
+                case "!=": return 4;
+                case "<": return 4;
+                case "<=": return 4;
+                case ">=": return 4;
+                case "&": return 3;
+                case "||": return 2;
                 default: return 11;
             }
         }
@@ -232,11 +232,10 @@ namespace GalbeVia
                         }
                         else//если любая друга операция
                         {
-                            if (operStack.Count > 0)
-                                if (GetPriority(GetDoubleOperation(input, i)) <= GetPriority(operStack.Peek()))
-                                {
-                                    output += operStack.Pop().ToString() + " ";//если предыдущая операция имеет равный приоритет
-                                }//то записываем её
+                            while (operStack.Count > 0 && GetPriority(GetDoubleOperation(input, i)) <= GetPriority(operStack.Peek()))
+                            {
+                                output += operStack.Pop().ToString() + " ";//пока предыдущая операция имеет не меньший приоритет
+                            }//записываем её
                             operStack.Push(GetDoubleOperation(input, i));//добавляем операцию в стек
                         }
                     }

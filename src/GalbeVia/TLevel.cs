@@ -329,14 +329,14 @@ namespace GalbeVia {
                         break;
                     case VictoryConditions.vicInPresence:
                         // Counts the non-turret players, then subtracts one for every player
-                        // inside RectWin, turrets included. For example, with two bots in the zone
+                        // inside RectWin, turrets excluded. For example, with two bots in the zone
                         // and a turret outside, 2 - 2 = 0 passes.
                         int Count = 0;
                         foreach (string CurToken in CurrentPlayers) {
                             if (!(ArrayObject[CurToken] is TTurret)) Count++;
                         }
                         foreach (string CurToken in CurrentPlayers) {
-                            if (WinRectCheck(ArrayObject[CurToken].CurPosition)) Count--;
+                            if (!(ArrayObject[CurToken] is TTurret) && WinRectCheck(ArrayObject[CurToken].CurPosition)) Count--;
                         }
                         if (Count == 0) _CheckResult = true;
                         break;

@@ -235,5 +235,25 @@ namespace Game.Tests
 			Ticks(((TPlayer)Level.ArrayObject["Bot"]).TransPlayer, "Bot", 1, 8, 0);
 			Ticks(((TPlayer)Level.ArrayObject["P"]).TransPlayer, "P", 1, 8, 0);
 		}
+
+		[Fact]
+		public void ConditionsJoinComparisonsWithLogicalOperators()
+		{
+			// Bot faces north (compas 1) with four free cubes ahead (ra.North 4)
+			TLevel Level = Load(Corridor);
+			TPlayer Bot = Start(Level, "Bot", "0([Bot.ra.North==4&Bot.compas==1'1'8],[!Bot.compas&Bot.ra.North>2'1'8])");
+			Ticks(Bot.TransPlayer, "if", 1, 8, 0);
+			Bot = Start(Level, "Bot", "0({1'Bot.ra.North==4&Bot.compas==1'1},8)");
+			Ticks(Bot.TransPlayer, "while", 1);
+		}
+
+		[Fact]
+		public void TurretInTheWinZoneDoesNotStandInForARobot()
+		{
+			TLevel Level = Load(Corridor + "\\AddO=x:0,y:0,z:1=Type>4&Name>Gun&Direction>1&HP>10&Charge>10&AccessCommands>2&CommandEnergyCosts>2=0");
+			Assert.False(Level.WinCheck());
+			Level.ArrayObject["Bot"].CurPosition = new Position(0, 0, 1);
+			Assert.True(Level.WinCheck());
+		}
 	}
 }

@@ -183,7 +183,7 @@ namespace GalbeVia
         //Возвращает - команду, которую нужно выполнить. 
 		public Commands GetCommand()
         {
-			if (!Active)
+			if (!Active || ListCommand[CurPosition.y].Count == 0)
 				return Commands.cmdNone;
 
 			while (ListCommand[CurPosition.y][CurPosition.x].reference)
@@ -197,6 +197,8 @@ namespace GalbeVia
 				NumberReferens++;
 				CurPosition = ListCommand[CurPosition.y][CurPosition.x].refPosition;
 				AccessFunc[CurPosition.y] = true;
+				if (ListCommand[CurPosition.y].Count == 0)
+					return Commands.cmdNone;
 			}
 
 			NumberSteps++;

@@ -186,6 +186,12 @@ namespace Game.Tests
 			Expect("0($1,9);1()", 9, 0);
 			Expect("0($1,9);1();2(8)", 9, 0);
 			Expect("0();1(1)", 0);
+
+			Transporter Trans = new Transporter();   // the list-based runner gives no command for an empty main or function
+			Trans.Initial(3, new List<int> { 5, 5, 5 });
+			Assert.Equal(Commands.cmdNone, Trans.GetCommand());
+			Trans.AddCommand(0, 1);
+			Assert.Equal(Commands.cmdNone, Trans.GetCommand());
 		}
 
 		[Fact]

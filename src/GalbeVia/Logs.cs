@@ -48,13 +48,15 @@ namespace GalbeVia
 
             string Line = string.Empty;
 
-            var Records = new StreamReader(UnityEngine.Application.dataPath + "/cgf.cb");
+            using var Records = new StreamReader(UnityEngine.Application.dataPath + "/cgf.cb");
 
             int _Int;
 
             while (!Records.EndOfStream)
             {
                 Line = Records.ReadLine();
+                if (Line.Length == 0)
+                    continue;
 
                 char[] delimiterChars = {' '};
                 string[] Ar_s = Line.Split(delimiterChars, 5);

@@ -41,11 +41,13 @@ namespace GalbeVia
             {
                 return;
             }
-            StreamReader f = new StreamReader(Dir);
+            using StreamReader f = new StreamReader(Dir);
             Parametrs curParametrs = new Parametrs();
             while (!f.EndOfStream)
             {
                 string line = f.ReadLine();
+                if (line.Length == 0)
+                    continue;
                 string[] words = line.Split(new char[] {' '}, 5);               
                 switch(line[0])
                 {

@@ -150,7 +150,7 @@ namespace Game.Tests
 			//the server has the win: only the files in Data/Logs are uploaded
 			Directory.CreateDirectory(Path.Combine(P.Data, "Logs"));
 			File.WriteAllLines(Path.Combine(P.Data, "Logs", "ivanov.cb"), new[] { "A 10571 2015.04.03.12.00.00 ivanov", "E 1",
-				"= 2 2015.04.03.12.05.02 10571 save_result^id_competitions:1~id_task:2~quants:3~energy:4~solve:H1>0(1,1,3,1,1)" });
+				"= 2 2015.04.03.12.05.02 10571 save_result^id_competitions:1~id_task:2~quants:3~energy:4~solve:H1>0(1,1,3,1,1)", "" });   //a blank last line too
 			const string Uploaded = "10571\t1\t2\t3\t4\tsave_unsaved_solves\tH1>0(1,1,3,1,1)";
 			Play.Get<TGame>("TGame").ReturnResult();
 			P.Do("wait 2");

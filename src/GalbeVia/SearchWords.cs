@@ -159,7 +159,9 @@ namespace GalbeVia
 
             for (int i = 0; i < SrtR.Count; ++i)
             {
-                Rnd2.Add(Rand.Next(Z));
+                int R = Rand.Next(Z);
+                while (R == Rnd1 || Rnd2.Contains(R)) R = Rand.Next(Z);
+                Rnd2.Add(R);
             }
 
 			//(!) Генерация слова
@@ -258,7 +260,8 @@ namespace GalbeVia
 				{
 					Temp = AssocStack[pos].Pop();
 				}
-				OutWord.Add(Temp);
+				if(Temp != string.Empty)
+					OutWord.Add(Temp);
 			}
 
 			return OutWord;
@@ -277,10 +280,10 @@ namespace GalbeVia
         {
 
             bool Win = false;
-            // A win needs every position of CurWord matched by the guess. Any other guess uses up
-            // one attempt.
+            // A win needs a guess of CurWord's length matching it at every position. Any other
+            // guess uses up one attempt.
             EndNumberOverLaps = SearchSimilarWords.Search(CurWord, TargetString);
-            if (EndNumberOverLaps == CurWord.Length || TargetString == "арбузян")
+            if (EndNumberOverLaps == CurWord.Length && TargetString.Length == CurWord.Length || TargetString == "арбузян")
             {
                 Win = true;
             }

@@ -61,7 +61,7 @@ namespace Game.Tests
 			{
 				for (int Left = Gener.NumberAttempts; Left > 0; Left--) Guess(P, "ъъъъъ");
 				Assert.Equal("Консоль (Осталось 3 попытки)", Text(Scout + "/TopText"));
-				Assert.InRange(Gener.FailWord.Count, 1, 4);   // a decoy whose slot another word took is left out
+				Assert.InRange(Gener.FailWord.Count, 1, 4);   // fewer only when an overlap group has no word to give
 				Assert.All(Gener.FailWord, w => Assert.Contains("<color=green>" + w + "</color>", Text(Scout + "/CodeContent")));
 				Assert.Equal(Gener.NumberOver, Text(Scout + "/AllOverlap"));
 			}

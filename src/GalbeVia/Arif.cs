@@ -97,11 +97,10 @@ namespace GalbeVia
                     else
                     {
 
-                        // Before pushing, pops at most one operator whose priority is at least the
+                        // Before pushing, pops every operator whose priority is at least the
                         // incoming one's.
-                        if (operStack.Count > 0)
-                            if (GetPriority(input[i]) <= GetPriority(operStack.Peek()))
-                                output = output + operStack.Pop().ToString() + " ";
+                        while (operStack.Count > 0 && GetPriority(input[i]) <= GetPriority(operStack.Peek()))
+                            output = output + operStack.Pop().ToString() + " ";
 
                         operStack.Push(Char.Parse(input[i].ToString()));
                     }

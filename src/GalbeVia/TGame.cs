@@ -179,7 +179,7 @@ namespace GalbeVia
 			{
 				ret += sr.ReadLine();
 			}
-
+			sr.Close();
 
 			return ret;
 		}
@@ -422,6 +422,7 @@ namespace GalbeVia
 			  StreamReader sr = new StreamReader(path);
 
 			  string TEMP = sr.ReadToEnd();
+			  sr.Close();
 
 			  string[] SplitMaps = TEMP.Split("&".ToCharArray(),2);
 

@@ -68,7 +68,7 @@ public class GEnergyBot : GOAdapter {
 			break;
 		case 7 :
 			myTransform.position = new Vector3(dest.x, dest.y + 0.5f, dest.z);
-			GetComponent<BoxCollider>().isTrigger = true;
+			GetComponent<BoxCollider>().isTrigger = false;
 			break;
 		default : break;
 		}
@@ -157,6 +157,7 @@ public class GEnergyBot : GOAdapter {
 		
 		doSmth = false;
 		CancelInvoke("ToIdle");
+		GetComponent<BoxCollider>().isTrigger = false;
 		an.SetInteger("State", 0);
 		Vector3 newPos = new Vector3(pos.y, pos.z - 0.5f, pos.x);
 		Quaternion RotW = Quaternion.identity;

@@ -128,6 +128,7 @@ public class GPiker : GOAdapter {
 		
 		doSmth = false;
 		CancelInvoke("ToIdle");
+		GetComponent<BoxCollider>().isTrigger = false;
 		an.SetInteger("State", 0);
 		Vector3 newPos = new Vector3(pos.y, pos.z - 0.5f, pos.x);
 		Quaternion RotW = Quaternion.identity;

@@ -62,6 +62,7 @@ public class GScout : GOAdapter
         dest = new Vector3(pos.y, pos.z, pos.x);
         typeDest = 2;
         doSmth = true;
+        Invoke("ToIdle", 2);
     }
 
     public void WalkRight(Position pos)

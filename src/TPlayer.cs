@@ -787,6 +787,7 @@ public class TTurret : TPlayer
                     break;
                 }
         }
+        Properties["Charge"] = CurrentCharge.ToString();
         if (Countdown == 0) active = false;
         return false;
     }
@@ -916,6 +917,6 @@ public class TTurret : TPlayer
                     break;
                 }
         }
-
+        Properties["Charge"] = CurrentCharge.ToString();
     }
 }

@@ -44,7 +44,7 @@ public class GLamp : GOAdapter {
 			}
 			else
 			{
-				float tr = (0.75f - 0) * TimeDif / 1f;
+				float tr = (0.75f - 0) * TimeDif / 2f;
 				transform.FindChild("ErekiBall").GetComponent<ParticleSystem>().startSize = 0.75f - tr;
 			}
 		}

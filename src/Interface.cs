@@ -471,8 +471,8 @@ public class Interface : MonoBehaviour {
 		
 		ModeLevelLoad = false;
 		
-		QualitySettings.SetQualityLevel(qualityGird);
 		qualityGird = QualitySettings.GetQualityLevel();
+		QualitySettings.SetQualityLevel(qualityGird);
 
 		if(levelSelectString.Length==0){
 			levelSelectString = new string[CurrentGame.NLevels.Count];
@@ -1472,7 +1472,7 @@ public class Interface : MonoBehaviour {
 						command.preserveAspect = true;
                     }
                     command.sprite = CurMemoryCommand;
-					if(choosedButton.transform.FindChild("Background").GetComponent<Image>().sprite.name == "$1")
+					if(choosedButton && choosedButton.transform.FindChild("Background").GetComponent<Image>().sprite.name == "$1")
 					{
 						command.color = choosedButton.transform.FindChild("Background").GetComponent<Image>().color;
 					}
@@ -2308,7 +2308,7 @@ public class Interface : MonoBehaviour {
 		{
             GameObject tempCell = loop.closingStick.gameObject;
             tempCell.transform.SetParent(gameObject.transform);
-            Destroy(loop.closingStick);
+            Destroy(tempCell);
 		}
 	}
 
@@ -2443,7 +2443,7 @@ public class Interface : MonoBehaviour {
                     status = CurrentGame.Net.textError;
                 }
 				if (CurrentGame.Net.LoadSuccess){
-						if(levelSelectString.Length==0){
+						if(levelSelectString.Length!=CurrentGame.Net.NameLevels.Count){
 							levelSelectString = new string[CurrentGame.Net.NameLevels.Count];
 						}
 						

@@ -354,8 +354,8 @@ public class MemoryController : MonoBehaviour {
 		}
 		List<CellController.Accessories> get_accessors = GetCellControllerIndex(TargetCellIndex).PeekRange(target_to_cut_index);
 		for (int i = TargetReduseIndex[Size]; i < TargetReduseIndex[Size] + Size; i++) {
-			//В конце концов добавляем ячейки
-			CellController to_insert_cells =  GetCellControllerIndex(TargetReduseIndex[Size]);
+			//В конце концов добавляем ячейки (ячейка функции уходит в конец, и на её место встаёт следующая)
+			CellController to_insert_cells =  GetCellControllerIndex(GetCellControllerIndex(TargetCellIndex).ListAccessories.Count == 2 ? TargetReduseIndex[Size] : i);
 			to_insert_cells.Initial();
 			if(GetCellControllerIndex(TargetCellIndex).ListAccessories.Count == 2){
 				to_insert_cells.transform.FindChild("main").GetComponent<Image>().color = Color.grey;

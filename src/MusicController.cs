@@ -5,7 +5,14 @@ public class MusicController : MonoBehaviour {
     public AudioClip[] audios;
     AudioSource source;
     public int curMusic;
+    static MusicController instance;
 	void Start () {
+        if (instance)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
 
         if (audios.Length == 0)
         {            
@@ -26,7 +33,7 @@ public class MusicController : MonoBehaviour {
             source.clip = audios[randMusic];
         }
         source.Play();
-        Invoke("ChangeMusic", audios[curMusic].length);
+        Invoke("ChangeMusic", source.clip.length);
         
     }
 

@@ -103,6 +103,8 @@ using GalbeVia;
             {
                 return true;
             }
+            if (!AccessCommand[Command])
+            { return false; }
 
             Position newPosition;
             TCube curCube,curCube1;
@@ -241,7 +243,8 @@ using GalbeVia;
                             {
                                 if (curCube.CurrentRelief ==  Reliefs.rlfCube)
                                 {
-                                    if (Map.GoPosition(curCube.CurPosition.Top(), Commands.cmdNone, out curCube) && curCube.CurrentRelief == Reliefs.rlfNone)
+                                    if (Map.GoPosition(curCube.CurPosition.Top(), Commands.cmdNone, out curCube) && curCube.CurrentRelief == Reliefs.rlfNone
+                                        && CheckOutObjectCube(ref curCube, ref ArrayObject))
                                     {
                                         Map.ToPositionCube(CurPosition).DelObject(Properties["Name"]);
                                         Map.ToPositionCube(curCube.CurPosition).AddObject(Properties["Name"]);

@@ -18,7 +18,8 @@ public class TLamp : TGameObject
         StartPosition = CurPosition;
         StartProperties = PropertiesString;
         Properties = new Dictionary<string, string>(StartProperties);
-        active = true;
+        string Active;
+        active = !Properties.TryGetValue("Active", out Active) || Active != "0";
     }
 
     public override void ResetObject()
@@ -26,7 +27,9 @@ public class TLamp : TGameObject
         CurPosition = new Position(StartPosition);
         Properties = new Dictionary<string, string>(StartProperties);
         GA.GResetLevel(new Position(), Directions.dirNull);
-        active = true;
+        string Active;
+        active = !Properties.TryGetValue("Active", out Active) || Active != "0";
+        if (!active) (GA as GLamp).SetActive();
     }
 
     public override void Action(ref TMap Map, ref Dictionary<string, TGameObject> ArrayObject,

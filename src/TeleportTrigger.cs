@@ -14,7 +14,7 @@ public class TeleportTrigger : MonoBehaviour {
 	}
 	void Rig()
 	{
-		if (GetComponent<Rigidbody>())
+		if (transform.parent.GetComponent<Rigidbody>())
 		{
 			transform.parent.gameObject.GetComponent<Rigidbody>().isKinematic = true;
 		}
@@ -24,7 +24,7 @@ public class TeleportTrigger : MonoBehaviour {
 	{
 		if (other.transform.root.CompareTag("Player") && gameObject.name == "Trigger")
 		{
-			if (Input.GetKeyDown(KeyCode.J))
+			if (Input.GetKey(KeyCode.J))
 			{
 				other.gameObject.transform.position = targetTeleport.transform.position + Vector3.up*2;
 				return;

@@ -340,7 +340,7 @@ namespace UnityEngine
 			}
 			else if (o is Component c)
 			{
-				if (c is Transform) { DestroyNow(c.gameObject); return; }
+				if (c is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
 				if (c is MonoBehaviour mb && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);

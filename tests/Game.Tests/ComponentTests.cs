@@ -60,6 +60,9 @@ namespace Game.Tests
 				play.Do("wait " + music.audios[cur].length);
 				Assert.Equal((cur + 1) % 3, music.curMusic);
 			}
+			Application.LoadLevel(0);   // the loader scene, which holds the music, once more
+			play.Do("wait 1.5");
+			Assert.Same(music, Assert.Single(Engine.AllObjects(), o => o.GetComponent<MusicController>()).GetComponent<MusicController>());
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using GalbeVia;
 using UnityEngine;
 using UnityEngine.UI;
 using Player;
@@ -142,6 +143,22 @@ namespace Game.Tests
 			Assert.Equal(3, RobotY(), 1);
 		}
 
+		/// <summary>A click on a block's icon shrinks it; when its body ends with an inner block, all of that block's cells return to the outer one.</summary>
+		[Fact]
+		public void ShrinkingABlockThatEndsWithAnInnerBlockFreesAllItsCells()
+		{
+			Play p = OpenLane();
+			for (int i = 0; i < 4; i++) p.Do("rclick " + Memory + "/#0");
+			p.Do("click Canvas/GameMenu/Blocks/For", "click " + Memory + "/#1", "type Canvas/GameMenu/ForWindow/Panel/RepeatAmountField 2",
+				"slide Canvas/GameMenu/ForWindow/Panel/CommandsAmountSlider 4", "click Canvas/GameMenu/ForWindow/Panel/OK");
+			Put(p, "1UICommand", 2);
+			p.Do("click Canvas/GameMenu/Blocks/For", "click " + Memory + "/#3", "type Canvas/GameMenu/ForWindow/Panel/RepeatAmountField 3",
+				"slide Canvas/GameMenu/ForWindow/Panel/CommandsAmountSlider 3", "click Canvas/GameMenu/ForWindow/Panel/OK");
+			p.Do("click Canvas/GameMenu/Modes/Replace", "click " + Memory + "/#1");
+			Put(p, "9UICommand", 4);
+			Assert.Equal("0({0'2'1},9)", Program());
+		}
+
 		[Fact]
 		public void EachRobotKeepsItsOwnProgram()
 		{
@@ -237,6 +254,43 @@ namespace Game.Tests
 				Assert.Single(Engine.AllObjects(), o => o.name == root && o.transform.parent == null);
 			p.Do("click Canvas/MainMenu/MainButtonsFon/Exit");
 			Assert.True(p.Session.Quit);
+		}
+
+		/// <summary>The second level with a barrier on the step before the human and turning left taken from its commands.</summary>
+		[Fact]
+		public void TheHumanNeitherJumpsOntoATakenCellNorRunsACommandItLacks()
+		{
+			Play p = new Play(setup: data =>
+			{
+				string level = Path.Combine(data, "Levels", "2_TwoRobots.txt");
+				File.WriteAllText(level, File.ReadAllText(level).Replace("AccessCommands>1,2,3,4&", "AccessCommands>1,3,4&") + "\\AddO=x:0,y:3,z:2=Type>8&Name>B1&Active>1");
+			});
+			p.Do("click Canvas/MainMenu/MainButtonsFon/Offline", "click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#1");
+			TGameObject human = Play.Get<TGame>("TGame").GetCurrentLevel().ArrayObject["H1"];
+			p.Program("H1", 1, 4);
+			p.Do("click Canvas/GameMenu/Run", "wait 6");
+			Assert.Equal(new Position(0, 4, 1), human.CurPosition);
+
+			const string Dev = "Canvas/GameMenu/ConsolObj/";
+			p.Do("click Canvas/GameMenu/Reset", "key LeftAlt+Alpha5+Alpha8+Alpha0", "type " + Dev + "RobotName H1", "click " + Dev + "SaveRobotName",
+				"type " + Dev + "Code 0(2,1)", "click " + Dev + "SetRobotCommands", "click " + Dev + "Run", "wait 5");
+			Assert.Equal(new Position(0, 4, 1), human.CurPosition);
+		}
+
+		/// <summary>A human on a cell with a lamp the level starts off and one it starts on: one switch turns the first on and the second off.</summary>
+		[Fact]
+		public void TheHumanSwitchesEachLampFromItsLevelStateAndTheOffBallShrinksToNothing()
+		{
+			Play p = new Play(setup: data => File.WriteAllText(Path.Combine(data, "Levels", "5_Lamp.txt"), "Win>3#MaxNC>H1:4#SB>1&Add=x:0,y:0*2,z:0"
+				+ "\\AddO=x:0,y:1,z:1=Type>0&Name>H1&Direction>1&Charge>10&MaxCharge>10&AccessCommands>1,5&CommandEnergyCosts>1=1,5=1"
+				+ "\\AddO=x:0,y:0,z:1=Type>9&Name>L1&Active>0\\AddO=x:0,y:0,z:1=Type>9&Name>L2"));
+			p.Do("click Canvas/MainMenu/MainButtonsFon/Offline", "click Canvas/MainMenu/SelectLevel/Scroll/LevelList/#4");
+			p.Program("H1", 1, 5);
+			p.Do("click Canvas/GameMenu/Run", "wait 8");
+			Assert.Equal("1", Play.Get<TGame>("TGame").GetCurrentLevel().ArrayObject["L1"].Properties["Active"]);
+			Assert.False(Play.Active("Canvas/GameMenu/WinWindow"));
+			Assert.InRange(Play.Get<ParticleSystem>("5_Lamp/Lamp1/ErekiBall").startSize, 0.7f, 0.75f);
+			Assert.InRange(Play.Get<ParticleSystem>("5_Lamp/Lamp2/ErekiBall").startSize, 0, 0.05f);
 		}
 
 		[Fact]

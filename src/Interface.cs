@@ -289,7 +289,7 @@ public class Interface : MonoBehaviour {
 	//---- = Конец = ----
 	
 	//---- = Функция инциализация имени всех уровней =----
-	public void InitialLevels(string _NameEvent,List<string> NameLevels,List<List<string>> PlayerNames,List<List<List<int>>> NumberCеll,List<List<List<int>>> _Сommands)
+	public void InitialLevels(string _NameEvent,List<string> NameLevels,List<List<string>> PlayerNames,List<List<List<int>>> NumberCell,List<List<List<int>>> _Commands)
 	{
 		NameEvent = _NameEvent;
 		SostInterfaceLevels = new SostInterface[NameLevels.Count];
@@ -420,7 +420,7 @@ public class Interface : MonoBehaviour {
 				Charge[i] = int.Parse(((TPlayer)CurrentGame.Levels[CurrentGame.CurrentIndLevel].ArrayObject[tmpName]).Properties["Charge"]);
 				MaxCharge[i] = int.Parse(((TPlayer)CurrentGame.Levels[CurrentGame.CurrentIndLevel].ArrayObject[tmpName]).Properties["MaxCharge"]);
 				ChargeBarLen[i] = Charge[i] / MaxCharge[i];
-				if (GetCurrentSost().ActiveResСapacity[GetCurrentSost().PlayerNames[i]])
+				if (GetCurrentSost().ActiveResCapacity[GetCurrentSost().PlayerNames[i]])
 				{
 					string tmpInfo = string.Empty;
 					if (!((TPlayer)CurrentGame.Levels[CurrentGame.CurrentIndLevel].ArrayObject[tmpName]).Properties.TryGetValue("CurrentCapacity", out tmpInfo))
@@ -438,7 +438,7 @@ public class Interface : MonoBehaviour {
 					MaxRes[i] = int.Parse(tmpInfo);
 					CapacityBarLen[i] = res[i] / MaxRes[i];
 				}
-				if (GetCurrentSost().ActiveEnergyСapacity[GetCurrentSost().PlayerNames[i]])
+				if (GetCurrentSost().ActiveEnergyCapacity[GetCurrentSost().PlayerNames[i]])
 				{
 					resE[i] = int.Parse(((TPlayer)CurrentGame.Levels[CurrentGame.CurrentIndLevel].ArrayObject[tmpName]).Properties["CurrentСapacity"]);
 					MaxResE[i] = int.Parse(((TPlayer)CurrentGame.Levels[CurrentGame.CurrentIndLevel].ArrayObject[tmpName]).Properties["MaxCurrentСapacity"]);

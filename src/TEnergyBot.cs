@@ -129,7 +129,7 @@ public class TEnergyBot : TPlayer
         int oCharge = 0;
         int oMaxCharge = 0;
         TPlayer oEnergyBot=null;
-        int CurCurrentСapacity = int.Parse(Properties["CurrentСapacity"]);
+        int CurCurrentCapacity = int.Parse(Properties["CurrentСapacity"]);
         int countCharge = 0;
 
         switch (Command)
@@ -252,17 +252,17 @@ public class TEnergyBot : TPlayer
                                     oEnergyBot = ArrayObject[s] as TPlayer;
                                     oCharge = int.Parse(oEnergyBot.Properties["Charge"]);
                                     oMaxCharge = int.Parse(oEnergyBot.Properties["MaxCharge"]);
-                                    if (CurCurrentСapacity != 0 || oCharge != oMaxCharge)
+                                    if (CurCurrentCapacity != 0 || oCharge != oMaxCharge)
                                     {
                                         countCharge = oMaxCharge - oCharge;
-                                        if (countCharge > CurCurrentСapacity)
+                                        if (countCharge > CurCurrentCapacity)
                                         {
-                                            countCharge = CurCurrentСapacity;
+                                            countCharge = CurCurrentCapacity;
                                         }
                                         oCharge += countCharge;
                                         oEnergyBot.Properties["Charge"] = oCharge.ToString();
-                                        CurCurrentСapacity -= countCharge;
-                                        Properties["CurrentСapacity"] = CurCurrentСapacity.ToString();
+                                        CurCurrentCapacity -= countCharge;
+                                        Properties["CurrentСapacity"] = CurCurrentCapacity.ToString();
                                         (GA as GEnergyBot).Charge();
                                     }
                                 }
@@ -280,17 +280,17 @@ public class TEnergyBot : TPlayer
                         cur_Charge -= Cost[Command];
                         SpentCharge += Cost[Command];
                         Properties["Charge"] = cur_Charge.ToString();
-                        if (CurCurrentСapacity != 0||cur_Charge!=maxCharge)
+                        if (CurCurrentCapacity != 0||cur_Charge!=maxCharge)
                         {
                             countCharge = maxCharge - cur_Charge;
-                            if (countCharge > CurCurrentСapacity)
+                            if (countCharge > CurCurrentCapacity)
                             {
-                                countCharge = CurCurrentСapacity;
+                                countCharge = CurCurrentCapacity;
                             }
                             cur_Charge += countCharge;
                             Properties["Charge"] = cur_Charge.ToString();
-                            CurCurrentСapacity -= countCharge;
-                            Properties["CurrentСapacity"] = CurCurrentСapacity.ToString();
+                            CurCurrentCapacity -= countCharge;
+                            Properties["CurrentСapacity"] = CurCurrentCapacity.ToString();
                             (GA as GEnergyBot).ChargeSelf();
                         }
                         else

@@ -113,7 +113,7 @@ using UnityEngine;
             TCube curCube;
             int cur_Charge = int.Parse(Properties["Charge"]);
             int maxCharge = int.Parse(Properties["MaxCharge"]);
-            int CurCurrentСapacity = int.Parse(Properties[CurrentCapacityRealSTR]);
+            int CurCurrentCapacity = int.Parse(Properties[CurrentCapacityRealSTR]);
             string[] CommandCost = Properties["CommandEnergyCosts"].Split(',');
             Dictionary<Commands, int> Cost = new Dictionary<Commands, int>();
             string[] ss = null;
@@ -127,10 +127,10 @@ using UnityEngine;
             {
                 case Commands.cmdMoveForward:
                     {
-                        if (cur_Charge >= Cost[Command]+(CurCurrentСapacity*costOneResorce))
+                        if (cur_Charge >= Cost[Command]+(CurCurrentCapacity*costOneResorce))
                         {
-                            cur_Charge -= (Cost[Command] + (CurCurrentСapacity * costOneResorce));
-                            SpentCharge += (Cost[Command] + (CurCurrentСapacity * costOneResorce));
+                            cur_Charge -= (Cost[Command] + (CurCurrentCapacity * costOneResorce));
+                            SpentCharge += (Cost[Command] + (CurCurrentCapacity * costOneResorce));
                             Properties["Charge"] = cur_Charge.ToString();
                             if (Map.GoPosition(CurPosition, Commands.cmdMoveForward, out curCube)
                                 && (Map.ToPositionCube(curCube.CurPosition.Bottom()).CurrentRelief == Reliefs.rlfCube)
@@ -148,10 +148,10 @@ using UnityEngine;
                     }
                 case Commands.cmdMoveLeft:
                     {
-                        if (cur_Charge >= Cost[Command] + (CurCurrentСapacity * costOneResorce))
+                        if (cur_Charge >= Cost[Command] + (CurCurrentCapacity * costOneResorce))
                         {
-                            cur_Charge -= (Cost[Command] + (CurCurrentСapacity * costOneResorce));
-                            SpentCharge += (Cost[Command] + (CurCurrentСapacity * costOneResorce));
+                            cur_Charge -= (Cost[Command] + (CurCurrentCapacity * costOneResorce));
+                            SpentCharge += (Cost[Command] + (CurCurrentCapacity * costOneResorce));
                             Properties["Charge"] = cur_Charge.ToString();
                             if (Map.GoPosition(CurPosition, Commands.cmdMoveLeft, out curCube) 
                                 && (Map.ToPositionCube(curCube.CurPosition.Bottom()).CurrentRelief == Reliefs.rlfCube)
@@ -169,10 +169,10 @@ using UnityEngine;
                     }
                 case Commands.cmdMoveRight:
                     {
-                        if (cur_Charge >= Cost[Command] + (CurCurrentСapacity * costOneResorce))
+                        if (cur_Charge >= Cost[Command] + (CurCurrentCapacity * costOneResorce))
                         {
-                            cur_Charge -= (Cost[Command] + (CurCurrentСapacity * costOneResorce));
-                            SpentCharge += (Cost[Command] + (CurCurrentСapacity * costOneResorce));
+                            cur_Charge -= (Cost[Command] + (CurCurrentCapacity * costOneResorce));
+                            SpentCharge += (Cost[Command] + (CurCurrentCapacity * costOneResorce));
                             Properties["Charge"] = cur_Charge.ToString();
                             if (Map.GoPosition(CurPosition, Commands.cmdMoveRight, out curCube)
                                 && (Map.ToPositionCube(curCube.CurPosition.Bottom()).CurrentRelief == Reliefs.rlfCube)
@@ -190,10 +190,10 @@ using UnityEngine;
                     }
                 case Commands.cmdMoveBackward:
                     {
-                        if (cur_Charge >= Cost[Command] + (CurCurrentСapacity * costOneResorce))
+                        if (cur_Charge >= Cost[Command] + (CurCurrentCapacity * costOneResorce))
                         {
-                            cur_Charge -= (Cost[Command] + (CurCurrentСapacity * costOneResorce));
-                            SpentCharge += (Cost[Command] + (CurCurrentСapacity * costOneResorce));
+                            cur_Charge -= (Cost[Command] + (CurCurrentCapacity * costOneResorce));
+                            SpentCharge += (Cost[Command] + (CurCurrentCapacity * costOneResorce));
                             Properties["Charge"] = cur_Charge.ToString();
                             if (Map.GoPosition(CurPosition, Commands.cmdMoveBackward, out curCube) 
                                 && (Map.ToPositionCube(curCube.CurPosition.Bottom()).CurrentRelief == Reliefs.rlfCube)
@@ -211,10 +211,10 @@ using UnityEngine;
                     }
                 case Commands.cmdPick:
                     {
-                        if (cur_Charge >= Cost[Command] + (CurCurrentСapacity * costOneResorce))
+                        if (cur_Charge >= Cost[Command] + (CurCurrentCapacity * costOneResorce))
                         {
-                            cur_Charge -= (Cost[Command] + (CurCurrentСapacity * costOneResorce));
-                            SpentCharge += (Cost[Command] + (CurCurrentСapacity * costOneResorce));
+                            cur_Charge -= (Cost[Command] + (CurCurrentCapacity * costOneResorce));
+                            SpentCharge += (Cost[Command] + (CurCurrentCapacity * costOneResorce));
                             Properties["Charge"] = cur_Charge.ToString();
                             if (Map.GoPosition(CurPosition, Commands.cmdNone, out curCube))
                             {
@@ -232,32 +232,32 @@ using UnityEngine;
                                         {
                                             CapacityReal = "Capacity";
                                         }
-                                        int curCurrentResourсe = int.Parse(cur_Resource.Properties[CapacityReal]);
-                                        int maxCurrentСapacity = int.Parse(Properties[MaxCurrentCapacityRealSTR]);
+                                        int curCurrentResource = int.Parse(cur_Resource.Properties[CapacityReal]);
+                                        int maxCurrentCapacity = int.Parse(Properties[MaxCurrentCapacityRealSTR]);
                                         int takeStep = int.Parse(Properties["TakeStep"]);
-                                        int free_Capacity = maxCurrentСapacity - CurCurrentСapacity;
+                                        int free_Capacity = maxCurrentCapacity - CurCurrentCapacity;
                                         if (free_Capacity > 0)
                                         {
                                             int take_Resurse = takeStep;
-                                            if (curCurrentResourсe < takeStep)
+                                            if (curCurrentResource < takeStep)
                                             {
-                                                take_Resurse = curCurrentResourсe;
+                                                take_Resurse = curCurrentResource;
                                             }
                                             if (free_Capacity < take_Resurse)
                                             {
                                                 take_Resurse = free_Capacity;
                                             }
-                                            CurCurrentСapacity += take_Resurse;
-                                            curCurrentResourсe -= take_Resurse;
+                                            CurCurrentCapacity += take_Resurse;
+                                            curCurrentResource -= take_Resurse;
                                             (GA as GPiker).Pick();
                                             cur_Resource.Action(ref Map, ref ArrayObject, Actions.actNone);
-                                            if (curCurrentResourсe <= 0)
+                                            if (curCurrentResource <= 0)
                                             {
                                                 cur_Resource.DeActive();
                                                 Map.ToPositionCube(CurPosition).DelObject(cur_Resource.Properties["Name"]);
                                             }
-                                            cur_Resource.Properties[CapacityReal] = curCurrentResourсe.ToString();
-                                            Properties[CurrentCapacityRealSTR] = CurCurrentСapacity.ToString();
+                                            cur_Resource.Properties[CapacityReal] = curCurrentResource.ToString();
+                                            Properties[CurrentCapacityRealSTR] = CurCurrentCapacity.ToString();
                                         }
                                         else
                                         { }
@@ -271,10 +271,10 @@ using UnityEngine;
                     }
                 case Commands.cmdActivate:
                     {
-                        if (cur_Charge >= Cost[Command] + (CurCurrentСapacity * costOneResorce))
+                        if (cur_Charge >= Cost[Command] + (CurCurrentCapacity * costOneResorce))
                         {
-                            cur_Charge -= (Cost[Command] + (CurCurrentСapacity * costOneResorce));
-                            SpentCharge += (Cost[Command] + (CurCurrentСapacity * costOneResorce));
+                            cur_Charge -= (Cost[Command] + (CurCurrentCapacity * costOneResorce));
+                            SpentCharge += (Cost[Command] + (CurCurrentCapacity * costOneResorce));
                             Properties["Charge"] = cur_Charge.ToString();
                             if (Map.GoPosition(CurPosition, Commands.cmdNone, out curCube))
                             {

@@ -198,7 +198,7 @@ namespace GalbeVia
 
                                 numOrCondition1 = int.Parse(composition);
                                 Commands ResultCom = (Commands)numOrCondition1;
-                                CellСommand CreatedCellcom = new CellСommand(ResultCom, ArrayCell.Count);
+                                CellCommand CreatedCellcom = new CellCommand(ResultCom, ArrayCell.Count);
                                 ArrayCell.Add(CreatedCellcom);
                             }
                             break;

@@ -85,17 +85,17 @@ namespace GalbeVia
                         {
                             paramV = _param.Split(new char[] { ':' });
                             string[] _NCon = paramV[1].Split(new char[] { ',' });
-                            List<int> _MaxNEСontaine = new List<int>();
+                            List<int> _MaxNEContainer = new List<int>();
                             int _TempCell = 0;
                             for (int i = 0; i < _NCon.Length; i++)
                             {
                                 int _Cell = int.Parse(_NCon[i]);
-                                _MaxNEСontaine.Add(_Cell);
+                                _MaxNEContainer.Add(_Cell);
                                 _TempCell += _Cell;
                             }
                             TempMaxCell.Add(paramV[0], _TempCell);
                             TPlayer _Player = ArrayObject[paramV[0]] as TPlayer;
-                            _Player.TransPlayer.InitialMaxFunction(_NCon.Length, _MaxNEСontaine);
+                            _Player.TransPlayer.InitialMaxFunction(_NCon.Length, _MaxNEContainer);
                             ProgramParse(ref _Player);
                         }
                         break;
@@ -106,15 +106,15 @@ namespace GalbeVia
                         {
                             paramV = _param.Split(new char[] { ':' });
                             string[] _NCon = paramV[1].Split(new char[] { ',' });
-                            List<int> _MaxNEСontaine = new List<int>();
+                            List<int> _MaxNEContainer = new List<int>();
                             int _TempCell = 0;
                             for (int i = 0; i < _NCon.Length; i++)
                             {
                                 int _Cell = int.Parse(_NCon[i]);
-                                _MaxNEСontaine.Add(_Cell);
+                                _MaxNEContainer.Add(_Cell);
                                 _TempCell += _Cell;
                             }
-                            _AC.Add(paramV[0], _MaxNEСontaine);
+                            _AC.Add(paramV[0], _MaxNEContainer);
                         }
                         GameObject.Find("TGame").GetComponent<TGame>().AC = _AC;
                         break;

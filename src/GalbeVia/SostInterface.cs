@@ -46,11 +46,11 @@ namespace GalbeVia {
         /// <summary>
         /// True only for players whose object type is tgoEnergyBot; set once in the constructor.
         /// </summary>
-        public Dictionary<string, bool> ActiveEnergyСapacity;
+        public Dictionary<string, bool> ActiveEnergyCapacity;
         /// <summary>
         /// True only for players whose object type is tgoPicker; set once in the constructor.
         /// </summary>
-        public Dictionary<string, bool> ActiveResСapacity;
+        public Dictionary<string, bool> ActiveResCapacity;
         /// <summary>
         /// Maps a position in PlayerNames back to its name; SetIndexPlayer looks up CurrentPlayer
         /// through it.
@@ -66,12 +66,12 @@ namespace GalbeVia {
         public List<int> CF;
 
         /// <summary>
-        /// Preconditions: NumberMaxCеll needs an entry for every player in _PN, AccessCommand may
+        /// Preconditions: NumberMaxCell needs an entry for every player in _PN, AccessCommand may
         /// have no more entries than _PN, and ArrayObject must hold every player name. A duplicate
         /// name throws on the first Dictionary.Add.
         /// </summary>
         public SostInterface(String _NL, List<String> _PN,
-            List<List<int>> NumberMaxCеll,
+            List<List<int>> NumberMaxCell,
             List<List<int>> AccessCommand,
             ref List<Sprite> _AllCommands,
             ref Dictionary<string, TGameObject> ArrayObject,
@@ -103,8 +103,8 @@ namespace GalbeVia {
 
                 MaxCell = new Dictionary<String, int>(TempMaxCell);
 
-                ActiveEnergyСapacity = new Dictionary<string, bool>();
-                ActiveResСapacity = new Dictionary<string, bool>();
+                ActiveEnergyCapacity = new Dictionary<string, bool>();
+                ActiveResCapacity = new Dictionary<string, bool>();
                 PlayerQuants = new List<String>();
                 SelectCommand = new List<int>();
                 IndexToName = new Dictionary<int, string>();
@@ -114,16 +114,16 @@ namespace GalbeVia {
                 CurrentPlayer = PlayerNames[0];
 
                 ContainerPlayers = new Dictionary<string, List<List<Sprite>>>();
-                // Each player gets one cell per entry of NumberMaxCеll[j], sized by that entry.
+                // Each player gets one cell per entry of NumberMaxCell[j], sized by that entry.
                 // For example, [3, 2] gives two cells with 3 and 2 sprites, each named "0".
                 for (int j = 0; j < PlayerNames.Count; j++) {
                     CountFunction.Add(PlayerNames[j], 0);
                     IndexToName.Add(j, PlayerNames[j]);
                     List<List<Sprite>> temp = new List<List<Sprite>>();
-                    for (int x = 0; x < NumberMaxCеll[j].Count; x++) {
-                        List<Sprite> Cell = new List<Sprite>(NumberMaxCеll[j][x]);
+                    for (int x = 0; x < NumberMaxCell[j].Count; x++) {
+                        List<Sprite> Cell = new List<Sprite>(NumberMaxCell[j][x]);
 
-                        for (int y = 0; y < NumberMaxCеll[j][x]; y++) {
+                        for (int y = 0; y < NumberMaxCell[j][x]; y++) {
                             Sprite S = new Sprite();
                             S.name = "0";
                             Cell.Add(S);
@@ -158,8 +158,8 @@ namespace GalbeVia {
                 foreach (string nm in PlayerNames) {
                     bool hz = (ArrayObject[nm].Type == TypeGameObject.tgoPicker);
                     bool ia = (ArrayObject[nm].Type == TypeGameObject.tgoEnergyBot);
-                    ActiveResСapacity.Add(nm, hz);
-                    ActiveEnergyСapacity.Add(nm, ia);
+                    ActiveResCapacity.Add(nm, hz);
+                    ActiveEnergyCapacity.Add(nm, ia);
                 }
         }
 

@@ -208,13 +208,13 @@ namespace GalbeVia {
             foreach (string NP in CurrentPlayers) {
                 if (!(ArrayObject[NP] is TTurret)) NamePlayers.Add(NP);
             }
-            // One list per non-turret player, since SostInterface indexes NumberMaxCеll by player
+            // One list per non-turret player, since SostInterface indexes NumberMaxCell by player
             // position.
-            List<List<int>> NumberMaxCеll = new List<List<int>>();
+            List<List<int>> NumberMaxCell = new List<List<int>>();
             for (int i = 0; i < NamePlayers.Count; i++) {
                 TPlayer CurTP1 = ArrayObject[NamePlayers[i]] as TPlayer;
                 List<int> Temp = new List<int>();
-                NumberMaxCеll.Add(Temp);
+                NumberMaxCell.Add(Temp);
             }
             List<List<int>> AccessCommand = new List<List<int>>();
             // For each player, collects the command numbers whose AccessCommand flag is true. For
@@ -233,7 +233,7 @@ namespace GalbeVia {
             }
             List<Sprite> AllCommands = GameObject.Find("TGame").GetComponent<Interface>().AllCommands;
             Dictionary<string, int> TempMaxCell = Pars.TempMaxCell;
-            InterfaceLevel = new SostInterface(NameLevel, NamePlayers, NumberMaxCеll, AccessCommand, ref AllCommands, ref ArrayObject, TempMaxCell);
+            InterfaceLevel = new SostInterface(NameLevel, NamePlayers, NumberMaxCell, AccessCommand, ref AllCommands, ref ArrayObject, TempMaxCell);
         }
 
         /// <summary>

@@ -55,12 +55,12 @@ namespace GalbeVia
 		//Не трогаем.
 		private const int FunctionColConteinerPosition = 8;
 
-		public List<int> MaxNEСontainer;//Максимальное количество команд в ячейках для каждой функции
+		public List<int> MaxNEContainer;//Максимальное количество команд в ячейках для каждой функции
 
 		public List<List<Command>> ListCommand;
         
         //Для хранения фактического количества команд в каждой функции.
-		public List<int> NEСontainer;//Верный спиоск
+		public List<int> NEContainer;//Верный спиоск
 
 		private List<bool> AccessFunc;//Доступ к функциям при упоминании её где то(ссылке).
 
@@ -83,19 +83,19 @@ namespace GalbeVia
 			StartPosition = new PositionCor(0, 0);
 			CurPosition = new PositionCor(StartPosition);
 
-			NEСontainer = new List<int>();
+			NEContainer = new List<int>();
 			AccessFunc = new List<bool>();
 		}
 
-        public void Initial(int NumbersConteiner,List<int> _MaxNEСontainer)
+        public void Initial(int NumbersConteiner,List<int> _MaxNEContainer)
         {
-			MaxNEСontainer = _MaxNEСontainer;
+			MaxNEContainer = _MaxNEContainer;
 			
 
 			if (NumbersConteiner < 3)
 				NumbersConteiner = 3;
 			ListCommand = new List<List<Command>>();
-			NEСontainer = new List<int>();
+			NEContainer = new List<int>();
 			AccessFunc = new List<bool>();
 
 
@@ -105,7 +105,7 @@ namespace GalbeVia
 			for (int i = 0; i < NumbersConteiner; i++)
             {
 				ListCommand.Add(new List<Command>());
-				NEСontainer.Add(0);
+				NEContainer.Add(0);
 				AccessFunc.Add(false);
 			}
 
@@ -122,7 +122,7 @@ namespace GalbeVia
 			if (NumbersConteiner < 3)
 				NumbersConteiner = 3;
 			ListCommand = new List<List<Command>>();
-			NEСontainer = new List<int>();
+			NEContainer = new List<int>();
 			AccessFunc = new List<bool>();
 
 
@@ -132,7 +132,7 @@ namespace GalbeVia
 			for (int i = 0; i < NumbersConteiner; i++)
             {
 				ListCommand.Add(new List<Command>());
-				NEСontainer.Add(0);
+				NEContainer.Add(0);
 				AccessFunc.Add(false);
 			}
 
@@ -146,20 +146,20 @@ namespace GalbeVia
 	
 		public void AddCommand(int NumberC, Commands Com)
 		{
-			if (NEСontainer[NumberC] < MaxNEСontainer[NumberC])
+			if (NEContainer[NumberC] < MaxNEContainer[NumberC])
 			{
 				ListCommand[NumberC].Add(new Command(Com));
-				NEСontainer[NumberC]++;
+				NEContainer[NumberC]++;
 			}
 
 		}
 
 		public void AddCommand(int NumberC, int RefNumberFun)
 		{
-            if (NEСontainer[NumberC] < MaxNEСontainer[NumberC])
+            if (NEContainer[NumberC] < MaxNEContainer[NumberC])
             {
                 ListCommand[NumberC].Add(new Command(RefNumberFun,0));
-                NEСontainer[NumberC]++;
+                NEContainer[NumberC]++;
             }
 		}
 
@@ -168,7 +168,7 @@ namespace GalbeVia
 			for (int i = 0; i < ListCommand.Count; i++)
             {
 				ListCommand[i].Clear();
-				NEСontainer[i] = 0;
+				NEContainer[i] = 0;
 			}
 
 			PrevPosition = new PositionCor(0, -1);
@@ -206,7 +206,7 @@ namespace GalbeVia
 
 			Commands tCommand = ListCommand[CurPosition.y][CurPosition.x].GetCommand();
 
-			while (Active && !StepСarriage())
+			while (Active && !StepCarriage())
             {
 				if (StackFun.Count == 0)
 				{
@@ -225,7 +225,7 @@ namespace GalbeVia
 
         //Перед каждым выполнением команды. Происходит переход к следующей. В случае, указанной ссылкиме, происходит запись позиции где находится ссылка в стек.
         //А так Двигаем мы координату x при каждом обращении.
-		private bool StepСarriage()
+		private bool StepCarriage()
         {
 			bool tValue = true;
 
@@ -237,7 +237,7 @@ namespace GalbeVia
 			CurPosition.x++;
 			
 
-			if (CurPosition.x >= NEСontainer[CurPosition.y]){
+			if (CurPosition.x >= NEContainer[CurPosition.y]){
 				tValue = false;
 			}
 
@@ -272,7 +272,7 @@ namespace GalbeVia
 			//Копирование программы для боя
 			string ProgramCore = string.Empty;
 				for (int j = 0; j < ListCommand.Count; j++) {
-					for (int i = 0; i < MaxNEСontainer[j]; i++) {
+					for (int i = 0; i < MaxNEContainer[j]; i++) {
 		
 							if (i != 0)
 									ProgramCore += ',';

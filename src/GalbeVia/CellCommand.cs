@@ -1,9 +1,9 @@
 namespace GalbeVia
 {
-    public class CellСommand : QuantCell
+    public class CellCommand : QuantCell
     {
         Commands Com;
-        public CellСommand(Commands _Com, int index)
+        public CellCommand(Commands _Com, int index)
         {
             Index = index;
             Com = _Com;

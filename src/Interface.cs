@@ -2108,8 +2108,8 @@ public class Interface : MonoBehaviour {
 	    //Commands
 	    for(int j = 0; j < GetCurrentSost().PlayerNames.Count; j++)
 	    {
-	        for (int i = 0; i < GetCurrentSost().Сommands[GetCurrentSost().PlayerNames[j]].Count; i++){
-		     	Sprite s = GetCurrentSost().Сommands[GetCurrentSost().PlayerNames[j]][i];         
+	        for (int i = 0; i < GetCurrentSost().CommandSprites[GetCurrentSost().PlayerNames[j]].Count; i++){
+		     	Sprite s = GetCurrentSost().CommandSprites[GetCurrentSost().PlayerNames[j]][i];         
 	            if(!Saver.FindChild("Commands").GetChild(j).FindChild(s.name + "UICommand")){
 	                GameObject cmd = Instantiate(Resources.Load("MemoryCommand"), transform.position, transform.rotation) as GameObject;
 	                cmd.name = s.name + "UICommand";
@@ -2405,7 +2405,7 @@ public class Interface : MonoBehaviour {
 					status = CurrentGame.Net.textError;
 				}
 
-				if (CurrentGame.Net.СheckListSuccess){
+				if (CurrentGame.Net.CheckListSuccess){
 					
 	                GameObject.Find("MainButtonsFon").SetActive(false);
 	                GameObject.Find("ChooseServer").SetActive(false);
@@ -2550,8 +2550,8 @@ public class Interface : MonoBehaviour {
                     //Блок с памятью(помещение комнад в ячейки)
                         //начало памяти
                         SostInterface curSostr = GetCurrentSost();
-                        for (int i = 0; i < GetCurrentSost().Сommands[GetCurrentSost().CurrentPlayer].Count; i++){
-			                Sprite s = GetCurrentSost().Сommands[GetCurrentSost().CurrentPlayer][i];
+                        for (int i = 0; i < GetCurrentSost().CommandSprites[GetCurrentSost().CurrentPlayer].Count; i++){
+			                Sprite s = GetCurrentSost().CommandSprites[GetCurrentSost().CurrentPlayer][i];
 			                    
 			                if(!MemoryCommandsList.FindChild(s.name + "UICommand")){
 			                    GameObject cmd = Instantiate(Resources.Load("MemoryCommand"), transform.position, transform.rotation) as GameObject;

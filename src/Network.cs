@@ -38,7 +38,7 @@ public class Network:MonoBehaviour
     public bool TestConnect = false;  //Переменная для проверки соединения с сервером
     public bool SessionOpen = false;  //переменная для проверки открытия сессии
     public bool AuthorSuccess = false;    //переменная для проверки завершения авторизации 
-    public bool СheckListSuccess = false; //переменная для проверки загрузки списка состязаний  
+    public bool CheckListSuccess = false; //переменная для проверки загрузки списка состязаний  
     public bool StatusEventSuccess = false;   //переменная для проверки загрузки информации о состязании
     public bool SelectionEventSuccess = false;    //переменная для проверки загрузки лвл состезания      
     public bool LoadSuccess = false;  //Переменная для проверки загрузки одного уровня
@@ -161,7 +161,7 @@ public class Network:MonoBehaviour
         LoadSucces = false;
         SessionOpen = false;
         AuthorSuccess = false;
-        СheckListSuccess = false;
+        CheckListSuccess = false;
         StatusEventSuccess = false;
         SelectionEventSuccess = false;
         LoadSuccess = false;
@@ -511,9 +511,9 @@ public class Network:MonoBehaviour
     //пересобирает форму запроса, добавляет параметра для авторизации в пришедшей форме данных. 
     //Параметры в запросе: только команда для получения списка состязаний - "competitions_list"
     //формирует запрос на сервер
-    public IEnumerator СheckListEvents()
+    public IEnumerator CheckListEvents()
     {
-        СheckListSuccess = false;
+        CheckListSuccess = false;
         CleanForm();
         string DataSTR = "competitions_list";
         DataOrigination(DataSTR, "data", true);
@@ -557,7 +557,7 @@ public class Network:MonoBehaviour
                     DictionaryIndexToIDEvent.Add(NameEvents.Count, TempID);
                     NameEvents.Add(TempSTR2[1]);
                 }
-                СheckListSuccess = true;
+                CheckListSuccess = true;
             }
             else if (Message[0] == "error")
             {
@@ -571,7 +571,7 @@ public class Network:MonoBehaviour
     //пересобирает форму запроса, добавляет параметра для авторизации в пришедшей форме данных. 
     //Параметры в запросе: по команде ввода login и password, значение параметров занчения введеных в соответсвующих полях предыдущей формы.
     //формирует запрос на сервер
-    public IEnumerator Аuthorization(string _Login, string _Password)
+    public IEnumerator Authorization(string _Login, string _Password)
     {
         AuthorSuccess = false;
         CleanForm();
@@ -651,7 +651,7 @@ public class Network:MonoBehaviour
                 Kol = 0;
                 if (!AuthorSuccess)
                 {
-                    StartCoroutine(Аuthorization(Login, Password));
+                    StartCoroutine(Authorization(Login, Password));
                 }
                 while (!AuthorSuccess)
                 {
@@ -675,11 +675,11 @@ public class Network:MonoBehaviour
             if (TestConnect)
             {
                 Kol = 0;
-                if (!СheckListSuccess)
+                if (!CheckListSuccess)
                 {
-                    StartCoroutine(СheckListEvents());
+                    StartCoroutine(CheckListEvents());
                 }
-                while (!СheckListSuccess)
+                while (!CheckListSuccess)
                 {
                     Kol++;
                     if (Kol == 20)

@@ -44,11 +44,11 @@ public class NetworkTest : MonoBehaviour {
         }
         if (GUILayout.Button("Аuthorization")) 
         {
-            StartCoroutine(NT.Аuthorization(login, password));
+            StartCoroutine(NT.Authorization(login, password));
         }
         if (GUILayout.Button("СheckListEvents"))
         {
-            StartCoroutine(NT.СheckListEvents());
+            StartCoroutine(NT.CheckListEvents());
         }
         if (GUILayout.Button("StatusEvent"))
         {

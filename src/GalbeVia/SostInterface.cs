@@ -34,8 +34,8 @@ namespace GalbeVia {
         public List<int> FreeCellPlayers;
         // Словарь с содержимым ячеек памяти для каждого игрока.
         public Dictionary<string, List<List<Sprite>>> ContainerPlayers;
-        // Cловарь доступных игроку для игры команд
-        public Dictionary<string, List<Sprite>> Сommands;
+        // Словарь доступных игроку для игры команд
+        public Dictionary<string, List<Sprite>> CommandSprites;
         /// <summary>
         /// One entry per player, in PlayerNames order, each starting at 0.
         /// </summary>
@@ -132,7 +132,7 @@ namespace GalbeVia {
                     }
                     ContainerPlayers.Add(PlayerNames[j], temp);
                 }
-                Сommands = new Dictionary<string, List<Sprite>>();
+                CommandSprites = new Dictionary<string, List<Sprite>>();
                 // Sprites are taken from _AllCommands by command number, so that list must be
                 // indexable by every allowed Commands value. cmdBuild and cmdCell are never
                 // offered.
@@ -143,7 +143,7 @@ namespace GalbeVia {
                             CurList0.Add(_AllCommands[AccessCommand[i1][j]]);
                         }
                     }
-                    Сommands.Add(PlayerNames[i1], CurList0);
+                    CommandSprites.Add(PlayerNames[i1], CurList0);
                 }
 
                 IndexCurrentPlayer = 0;

@@ -274,7 +274,7 @@ public class Interface : MonoBehaviour {
 	public void AddLevel(int IndexLevel,ref SostInterface InterfaceLevel){
 		if (SostInterfaceLevels[IndexLevel] == null)
 		{
-			SostInterfaceLevels[IndexLevel] = (SostInterface)InterfaceLevel;
+			SostInterfaceLevels[IndexLevel] = InterfaceLevel;
 		}
 		IndexCurrentSost = IndexLevel;
 		selectedLevelName = InterfaceLevel.NameLevel;

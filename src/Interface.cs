@@ -733,7 +733,7 @@ public class Interface : MonoBehaviour {
 		//---------------------
 		
 		competitionAndLevelButton = Resources.Load("CompetitionAndLevelButton") as GameObject;
-		ChangeCurMemoryMode(2);
+		ChangeCurMemoryMode((int)ModeOfWork.Replace);
 
 		CurMemoryCommand = NullMemoryCellCommandSprite;
 		
@@ -1107,7 +1107,7 @@ public class Interface : MonoBehaviour {
 		    lastRobotIndex = index;
 		    ShowLoop();
 		    
-		    CurMemoryMode = 2;
+		    CurMemoryMode = (int)ModeOfWork.Replace;
 		    replaceToggle.isOn = true;
 	    }
 	}
@@ -1287,7 +1287,7 @@ public class Interface : MonoBehaviour {
 	    //1 - добавить, 2 - заменить, 3 - удалить
 	    CurMemoryMode = mode;
 	    
-	    if(mode == 3)
+	    if(mode == (int)ModeOfWork.Execution)
 	    {
 	        ShowLoopInfo("Вы находитесь в режиме удаления");
             LoopHelper.color = Color.red;
@@ -1325,7 +1325,7 @@ public class Interface : MonoBehaviour {
         
 	    switch (CurMemoryMode){
 	        //Добавить
-	        case 1:
+	        case (int)ModeOfWork.Add:
 	        
 	            if(command.transform.parent.GetComponent<CellCommandEventTrigger>().inOper && CurMemoryCommand != NullMemoryCellCommandSprite)
 	            {
@@ -1424,7 +1424,7 @@ public class Interface : MonoBehaviour {
 	            
 	            break;
 	        //Меняем
-	        case 2:
+	        case (int)ModeOfWork.Replace:
 
 	            if(command.transform.parent.GetComponent<CellCommandEventTrigger>().inOper)
 	            {
@@ -1448,7 +1448,7 @@ public class Interface : MonoBehaviour {
 	        break;
 	        
 	        //Уделяем
-	        case 3:
+	        case (int)ModeOfWork.Execution:
 	            
 	            if(command.transform.parent.GetComponent<CellCommandEventTrigger>().inOper)
 	            {

@@ -249,20 +249,20 @@ public class CellController : MonoBehaviour {
 		MemoryController.TypeDesigns DesignType = CurrentAccessories.type;
         bool IsFunction = DesignType == MemoryController.TypeDesigns.Function;
 
-		int magic = interf.GetCurrentSost().SelectCommand[interf.GetCurrentSost().IndexCurrentPlayer];
+		int selectedCommand = interf.GetCurrentSost().SelectCommand[interf.GetCurrentSost().IndexCurrentPlayer];
 		switch (CurrentCellType)
 		{   
 			case CellType.free:
 			case CellType.command:                
                 if (ListAccessories.Count != 1)
                 {
-                    if (magic < 100)
+                    if (selectedCommand < 100)
                     {
-                        Controller.Add(MemoryController.TypeDesigns.Command, TargetIndex, 1, (magic + 1).ToString());
+                        Controller.Add(MemoryController.TypeDesigns.Command, TargetIndex, 1, (selectedCommand + 1).ToString());
                     }
                     else
                     {
-                         switch (magic)
+                         switch (selectedCommand)
                          {
                              case 100:
                                 interfaceController.HiddenAllLoopWindow();

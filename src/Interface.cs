@@ -1619,7 +1619,7 @@ public class Interface : MonoBehaviour {
 	private void AddConditionLoopToMemory(GameObject window, MemoryController.TypeDesigns type)
 	{
 		 InputField first = window.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	     Text second2 = window.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
+	     Text condition = window.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
 	     InputField second = window.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
 	     
 	     //Сначало проверим, чтобы не было пустых строк, затем проверим не равно ли нулю кол-во
@@ -1659,7 +1659,7 @@ public class Interface : MonoBehaviour {
 			forRightText += GetCurrentSost().CurrentPlayer + forActing + '.' + first.text;
 		}
 			
-		forRightText += ' ' + second2.text + ' ';             
+		forRightText += ' ' + condition.text + ' ';             
 		                                                                                     
 		if (int.TryParse(second.text, out h)){ //если указано опред число 
 			forRightText += second.text;
@@ -1683,7 +1683,7 @@ public class Interface : MonoBehaviour {
 	public void AddIfToMemory()
 	{
 	     InputField first = ifWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	     Text second2 = ifWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
+	     Text condition = ifWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
 	     InputField second = ifWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
 	     
 	     //Сначало проверим, чтобы не было пустых строк, затем проверим не равно ли нулю кол-во
@@ -1722,7 +1722,7 @@ public class Interface : MonoBehaviour {
 		} else { //если указан параметр(направление, здоровье)
 			forRightText += GetCurrentSost().CurrentPlayer + forActing + '.' + first.text;
 		}             
-		forRightText += ' ' + second2.text + ' ';//операнды между переменными первое и второе
+		forRightText += ' ' + condition.text + ' ';//операнды между переменными первое и второе
 		if (int.TryParse(second.text, out h)){ //если указано опред число 
 			forRightText += second.text;
 		} else { //если указан параметр(направление, здоровье)
@@ -1746,7 +1746,7 @@ public class Interface : MonoBehaviour {
 	{
 	    string funcBodyIfElse = string.Empty;
 	    InputField first = ifElseWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	    Text second2 = ifElseWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
+	    Text condition = ifElseWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
 	    InputField second = ifElseWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
 	    
 		
@@ -1799,7 +1799,7 @@ public class Interface : MonoBehaviour {
 		} else { //если указан параметр(направление, здоровье)
 			forRightText += GetCurrentSost().CurrentPlayer + forActing + '.' + first.text;
 		}             
-		forRightText += ' ' + second2.text + ' ';            
+		forRightText += ' ' + condition.text + ' ';            
 		if (int.TryParse(second.text, out h)){ //если указано опред число 
 			forRightText += second.text;
 		} else { //если указан параметр(направление, здоровье)

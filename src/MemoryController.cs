@@ -512,8 +512,7 @@ public class MemoryController : MonoBehaviour {
 		if(STR.Length == 0){
 			return false;
 		}
-		bool IsStop = "\'(".IndexOf(STR[STR.Length-1]) == -1;
-		return IsStop;
+		return "\'(".IndexOf(STR[STR.Length-1]) == -1;
 	}
 	public string ToRealCondition(string com){
 		
@@ -663,9 +662,8 @@ public class MemoryController : MonoBehaviour {
 				case TypeDesigns.Function:
 					if(countFunc != 0)
 						result+=";";
-					string v = targetCell.parametrs;
 					GetNumberFunction.Add(int.Parse(targetCell.parametrs),i);
-					result+=v.ToString()+"(";
+					result+=targetCell.parametrs+"(";
 					countFunc++;
 					sizeBlock = GetRealSize(indx_last_acc);
 					decor.Push(sizeBlock+",)");

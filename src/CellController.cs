@@ -47,8 +47,7 @@ public class CellController : MonoBehaviour {
 	/// <returns>The range.</returns>
 	/// <param name="NestingLevel">Nesting level.</param>
 	public List<Accessories> PeekRange(int NestingLevel) {
-		List<Accessories> ListIndex = new List<Accessories>(ListAccessories.GetRange(0, NestingLevel));
-		return ListIndex;
+		return new List<Accessories>(ListAccessories.GetRange(0, NestingLevel));
 	}
 
 	/// <summary>
@@ -67,8 +66,7 @@ public class CellController : MonoBehaviour {
 
 	public void PushRange(List<Accessories> targetArray) {
         ListAccessories.Clear();
-        List<Accessories> newArray = new List<Accessories>(targetArray);
-        ListAccessories.AddRange(newArray);
+        ListAccessories.AddRange(targetArray);
     }
 
     public void Push(int Index, bool IsEnd = false) {

@@ -455,12 +455,12 @@ public class MemoryController : MonoBehaviour {
 						FoundedTargetCell = true;
 				}
 				list_stop.Reverse();
-				int debug = 0;
+				int grownCount = 0;
 				foreach (int item in list_stop) {
 					foreach (Transform child in transform) {
 						if(child.GetComponent<CellController>().GetIndexLastAccessories == item){
-							Increase(child.GetSiblingIndex(),1,debug == 0 && child.GetComponent<CellController>().ListAccessories.Count == 2,true);
-							debug++;
+							Increase(child.GetSiblingIndex(),1,grownCount == 0 && child.GetComponent<CellController>().ListAccessories.Count == 2,true);
+							grownCount++;
 							break;
 						}
 					}

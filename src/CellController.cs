@@ -47,8 +47,7 @@ public class CellController : MonoBehaviour {
 	/// <returns>The range.</returns>
 	/// <param name="NestingLevel">Nesting level.</param>
 	public List<Accessories> PeekRange(int NestingLevel) {
-		List<Accessories> ListIndex = new List<Accessories>(ListAccessories.GetRange(0, NestingLevel));
-		return ListIndex;
+		return new List<Accessories>(ListAccessories.GetRange(0, NestingLevel));
 	}
 
 	/// <summary>
@@ -67,8 +66,7 @@ public class CellController : MonoBehaviour {
 
 	public void PushRange(List<Accessories> targetArray) {
         ListAccessories.Clear();
-        List<Accessories> newArray = new List<Accessories>(targetArray);
-        ListAccessories.AddRange(newArray);
+        ListAccessories.AddRange(targetArray);
     }
 
     public void Push(int Index, bool IsEnd = false) {
@@ -249,20 +247,20 @@ public class CellController : MonoBehaviour {
 		MemoryController.TypeDesigns DesignType = CurrentAccessories.type;
         bool IsFunction = DesignType == MemoryController.TypeDesigns.Function;
 
-		int magic = interf.GetCurrentSost().SelectCommand[interf.GetCurrentSost().IndexCurrentPlayer];
+		int selectedCommand = interf.GetCurrentSost().SelectCommand[interf.GetCurrentSost().IndexCurrentPlayer];
 		switch (CurrentCellType)
 		{   
 			case CellType.free:
 			case CellType.command:                
                 if (ListAccessories.Count != 1)
                 {
-                    if (magic < 100)
+                    if (selectedCommand < 100)
                     {
-                        Controller.Add(MemoryController.TypeDesigns.Command, TargetIndex, 1, (magic + 1).ToString());
+                        Controller.Add(MemoryController.TypeDesigns.Command, TargetIndex, 1, (selectedCommand + 1).ToString());
                     }
                     else
                     {
-                         switch (magic)
+                         switch (selectedCommand)
                          {
                              case 100:
                                 interfaceController.HiddenAllLoopWindow();

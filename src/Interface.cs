@@ -274,7 +274,7 @@ public class Interface : MonoBehaviour {
 	public void AddLevel(int IndexLevel,ref SostInterface InterfaceLevel){
 		if (SostInterfaceLevels[IndexLevel] == null)
 		{
-			SostInterfaceLevels[IndexLevel] = (SostInterface)InterfaceLevel;
+			SostInterfaceLevels[IndexLevel] = InterfaceLevel;
 		}
 		IndexCurrentSost = IndexLevel;
 		selectedLevelName = InterfaceLevel.NameLevel;
@@ -733,7 +733,7 @@ public class Interface : MonoBehaviour {
 		//---------------------
 		
 		competitionAndLevelButton = Resources.Load("CompetitionAndLevelButton") as GameObject;
-		ChangeCurMemoryMode(2);
+		ChangeCurMemoryMode((int)ModeOfWork.Replace);
 
 		CurMemoryCommand = NullMemoryCellCommandSprite;
 		
@@ -1107,7 +1107,7 @@ public class Interface : MonoBehaviour {
 		    lastRobotIndex = index;
 		    ShowLoop();
 		    
-		    CurMemoryMode = 2;
+		    CurMemoryMode = (int)ModeOfWork.Replace;
 		    replaceToggle.isOn = true;
 	    }
 	}
@@ -1287,7 +1287,7 @@ public class Interface : MonoBehaviour {
 	    //1 - добавить, 2 - заменить, 3 - удалить
 	    CurMemoryMode = mode;
 	    
-	    if(mode == 3)
+	    if(mode == (int)ModeOfWork.Execution)
 	    {
 	        ShowLoopInfo("Вы находитесь в режиме удаления");
             LoopHelper.color = Color.red;
@@ -1325,7 +1325,7 @@ public class Interface : MonoBehaviour {
         
 	    switch (CurMemoryMode){
 	        //Добавить
-	        case 1:
+	        case (int)ModeOfWork.Add:
 	        
 	            if(command.transform.parent.GetComponent<CellCommandEventTrigger>().inOper && CurMemoryCommand != NullMemoryCellCommandSprite)
 	            {
@@ -1424,7 +1424,7 @@ public class Interface : MonoBehaviour {
 	            
 	            break;
 	        //Меняем
-	        case 2:
+	        case (int)ModeOfWork.Replace:
 
 	            if(command.transform.parent.GetComponent<CellCommandEventTrigger>().inOper)
 	            {
@@ -1448,7 +1448,7 @@ public class Interface : MonoBehaviour {
 	        break;
 	        
 	        //Уделяем
-	        case 3:
+	        case (int)ModeOfWork.Execution:
 	            
 	            if(command.transform.parent.GetComponent<CellCommandEventTrigger>().inOper)
 	            {
@@ -1619,7 +1619,7 @@ public class Interface : MonoBehaviour {
 	private void AddConditionLoopToMemory(GameObject window, MemoryController.TypeDesigns type)
 	{
 		 InputField first = window.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	     Text second2 = window.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
+	     Text condition = window.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
 	     InputField second = window.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
 	     
 	     //Сначало проверим, чтобы не было пустых строк, затем проверим не равно ли нулю кол-во
@@ -1659,7 +1659,7 @@ public class Interface : MonoBehaviour {
 			forRightText += GetCurrentSost().CurrentPlayer + forActing + '.' + first.text;
 		}
 			
-		forRightText += ' ' + second2.text + ' ';             
+		forRightText += ' ' + condition.text + ' ';             
 		                                                                                     
 		if (int.TryParse(second.text, out h)){ //если указано опред число 
 			forRightText += second.text;
@@ -1683,7 +1683,7 @@ public class Interface : MonoBehaviour {
 	public void AddIfToMemory()
 	{
 	     InputField first = ifWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	     Text second2 = ifWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
+	     Text condition = ifWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
 	     InputField second = ifWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
 	     
 	     //Сначало проверим, чтобы не было пустых строк, затем проверим не равно ли нулю кол-во
@@ -1722,7 +1722,7 @@ public class Interface : MonoBehaviour {
 		} else { //если указан параметр(направление, здоровье)
 			forRightText += GetCurrentSost().CurrentPlayer + forActing + '.' + first.text;
 		}             
-		forRightText += ' ' + second2.text + ' ';//операнды между переменными первое и второе
+		forRightText += ' ' + condition.text + ' ';//операнды между переменными первое и второе
 		if (int.TryParse(second.text, out h)){ //если указано опред число 
 			forRightText += second.text;
 		} else { //если указан параметр(направление, здоровье)
@@ -1746,7 +1746,7 @@ public class Interface : MonoBehaviour {
 	{
 	    string funcBodyIfElse = string.Empty;
 	    InputField first = ifElseWindow.transform.GetChild(0).FindChild("first").GetComponent<InputField>();
-	    Text second2 = ifElseWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
+	    Text condition = ifElseWindow.transform.GetChild(0).FindChild("condition").transform.FindChild("Text").GetComponent<Text>();
 	    InputField second = ifElseWindow.transform.GetChild(0).FindChild("second").GetComponent<InputField>();
 	    
 		
@@ -1799,7 +1799,7 @@ public class Interface : MonoBehaviour {
 		} else { //если указан параметр(направление, здоровье)
 			forRightText += GetCurrentSost().CurrentPlayer + forActing + '.' + first.text;
 		}             
-		forRightText += ' ' + second2.text + ' ';            
+		forRightText += ' ' + condition.text + ' ';            
 		if (int.TryParse(second.text, out h)){ //если указано опред число 
 			forRightText += second.text;
 		} else { //если указан параметр(направление, здоровье)

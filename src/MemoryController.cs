@@ -455,12 +455,12 @@ public class MemoryController : MonoBehaviour {
 						FoundedTargetCell = true;
 				}
 				list_stop.Reverse();
-				int debug = 0;
+				int grownCount = 0;
 				foreach (int item in list_stop) {
 					foreach (Transform child in transform) {
 						if(child.GetComponent<CellController>().GetIndexLastAccessories == item){
-							Increase(child.GetSiblingIndex(),1,debug == 0 && child.GetComponent<CellController>().ListAccessories.Count == 2,true);
-							debug++;
+							Increase(child.GetSiblingIndex(),1,grownCount == 0 && child.GetComponent<CellController>().ListAccessories.Count == 2,true);
+							grownCount++;
 							break;
 						}
 					}
@@ -512,8 +512,7 @@ public class MemoryController : MonoBehaviour {
 		if(STR.Length == 0){
 			return false;
 		}
-		bool IsStop = "\'(".IndexOf(STR[STR.Length-1]) == -1;
-		return IsStop;
+		return "\'(".IndexOf(STR[STR.Length-1]) == -1;
 	}
 	public string ToRealCondition(string com){
 		
@@ -663,9 +662,8 @@ public class MemoryController : MonoBehaviour {
 				case TypeDesigns.Function:
 					if(countFunc != 0)
 						result+=";";
-					string v = targetCell.parametrs;
 					GetNumberFunction.Add(int.Parse(targetCell.parametrs),i);
-					result+=v.ToString()+"(";
+					result+=targetCell.parametrs+"(";
 					countFunc++;
 					sizeBlock = GetRealSize(indx_last_acc);
 					decor.Push(sizeBlock+",)");

@@ -26,8 +26,7 @@ public class TTeleport : TGameObject
     public string GetIndexTeleport()
     {
         int Dir = int.Parse(Properties["Direction"]);
-        string TeleportIndex = Properties["MasNameTeleport"].Split(',')[Dir];
-        return TeleportIndex;
+        return Properties["MasNameTeleport"].Split(',')[Dir];
     }
 
     public override void ResetObject()

@@ -697,7 +697,7 @@ public class TTurret : TPlayer
                         // Мощность атаки.
                         int LocalPowerAttack = int.Parse(Properties["PowerAttack"]);
 
-                        bool LocalTrue = true;
+                        bool NothingHit = true;
                         bool LineChecked = false;
 
                         // Осматриваем линию до купола!
@@ -709,7 +709,7 @@ public class TTurret : TPlayer
                                 if ((ArrayObject[s] is TBarrier || ArrayObject[s] is TTurret) && ArrayObject[s].active)
                                 {
                                     (GA as GTurret).Attack(CurPosition, ArrayObject[s].CurPosition);
-                                    LocalTrue = false;
+                                    NothingHit = false;
                                     break;
                                 }
 
@@ -717,7 +717,7 @@ public class TTurret : TPlayer
                                 {                                    
                                     (ArrayObject[s] as TPlayer).Damage(LocalPowerAttack);
                                     (GA as GTurret).Attack(CurPosition, ArrayObject[s].CurPosition);
-                                    LocalTrue = false;
+                                    NothingHit = false;
                                     break;
                                     // Игрок.
                                 }
@@ -727,10 +727,10 @@ public class TTurret : TPlayer
                             // Если атака неуспешна, то устанавливаем потенциально неуспешную клетку.
                             CubeAttackFailure = ReturnCube;
 
-                            if (!LocalTrue) break;
+                            if (!NothingHit) break;
                         }
 
-                        if (LocalTrue && LineChecked)
+                        if (NothingHit && LineChecked)
                         {
                             (GA as GTurret).Attack(CurPosition, CubeAttackFailure.CurPosition);
                         }
@@ -832,7 +832,7 @@ public class TTurret : TPlayer
                         // Мощность атаки.
                         int LocalPowerAttack = int.Parse(Properties["PowerAttack"]);
 
-                        bool LocalTrue = true;
+                        bool NothingHit = true;
 
                         // Осматриваем линию до купола!
                         while (Map.GoPosition(ReturnCube.CurPosition, ComPos, out ReturnCube) && ReturnCube.CurrentRelief != Reliefs.rlfCube)
@@ -843,7 +843,7 @@ public class TTurret : TPlayer
                                 {
                                     (ArrayObject[s] as TPlayer).Damage(LocalPowerAttack);
                                     (GA as GTurret).Attack(CurPosition, ArrayObject[s].CurPosition);
-                                    LocalTrue = false;
+                                    NothingHit = false;
                                     break;
                                     // Игрок.
                                 }
@@ -851,17 +851,17 @@ public class TTurret : TPlayer
                                 if((ArrayObject[s] is TBarrier) && ArrayObject[s].active)
                                 {
                                     (GA as GTurret).Attack(CurPosition, ArrayObject[s].CurPosition);
-                                    LocalTrue = false;
+                                    NothingHit = false;
                                     break;
                                 }
                             }
                             // Если атака неуспешна, то устанавливаем потенциально неуспешную клетку.
                             CubeAttackFailure = ReturnCube;
 
-                            if (!LocalTrue) break;
+                            if (!NothingHit) break;
                         }
 
-                        if (LocalTrue && CubeAttackFailure != null)
+                        if (NothingHit && CubeAttackFailure != null)
                         {
                             (GA as GTurret).Attack(CurPosition, CubeAttackFailure.CurPosition);
                         }

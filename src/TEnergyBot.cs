@@ -128,7 +128,7 @@ public class TEnergyBot : TPlayer
         
         int oCharge = 0;
         int oMaxCharge = 0;
-        TPlayer oEnergyBot=null;
+        TPlayer oPlayer=null;
         int CurCurrentCapacity = int.Parse(Properties["CurrentСapacity"]);
         int countCharge = 0;
 
@@ -249,9 +249,9 @@ public class TEnergyBot : TPlayer
                             {
                                 if (ArrayObject[s] is TPlayer && ArrayObject[s].active)
                                 {
-                                    oEnergyBot = ArrayObject[s] as TPlayer;
-                                    oCharge = int.Parse(oEnergyBot.Properties["Charge"]);
-                                    oMaxCharge = int.Parse(oEnergyBot.Properties["MaxCharge"]);
+                                    oPlayer = ArrayObject[s] as TPlayer;
+                                    oCharge = int.Parse(oPlayer.Properties["Charge"]);
+                                    oMaxCharge = int.Parse(oPlayer.Properties["MaxCharge"]);
                                     if (CurCurrentCapacity != 0 || oCharge != oMaxCharge)
                                     {
                                         countCharge = oMaxCharge - oCharge;
@@ -260,7 +260,7 @@ public class TEnergyBot : TPlayer
                                             countCharge = CurCurrentCapacity;
                                         }
                                         oCharge += countCharge;
-                                        oEnergyBot.Properties["Charge"] = oCharge.ToString();
+                                        oPlayer.Properties["Charge"] = oCharge.ToString();
                                         CurCurrentCapacity -= countCharge;
                                         Properties["CurrentСapacity"] = CurCurrentCapacity.ToString();
                                         (GA as GEnergyBot).Charge();

@@ -19,7 +19,7 @@ public class GLamp : GOAdapter {
 		Active = true;
 	}
 	
-	public void SetActive()
+	public void ToggleActive()
 	{
 		Active = Active ? false: true;
 		ActiveTransform = true;

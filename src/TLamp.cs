@@ -29,7 +29,7 @@ public class TLamp : TGameObject
         GA.GResetLevel(new Position(), Directions.dirNull);
         string Active;
         active = !Properties.TryGetValue("Active", out Active) || Active != "0";
-        if (!active) (GA as GLamp).SetActive();
+        if (!active) (GA as GLamp).ToggleActive();
     }
 
     public override void Action(ref TMap Map, ref Dictionary<string, TGameObject> ArrayObject,
@@ -39,13 +39,13 @@ public class TLamp : TGameObject
         {
             active = false;
             Properties["Active"] = "0";
-            (GA as GLamp).SetActive();
+            (GA as GLamp).ToggleActive();
         }
         else
         {
             active = true;
             Properties["Active"] = "1";
-            (GA as GLamp).SetActive();
+            (GA as GLamp).ToggleActive();
         }
     }
 }

@@ -126,8 +126,7 @@ public class Network:MonoBehaviour
     {
         //Проверка запуска в режиме дебага
         bool Debugmode=false;
-        string[] arrays = Environment.GetCommandLineArgs();
-        foreach(string st in arrays)
+        foreach(string st in Environment.GetCommandLineArgs())
         {
             if((st == "-debug")||(st=="-Debug"))
             {

@@ -390,7 +390,7 @@ public class Network:MonoBehaviour
                 //обработки. Тоесть уровень решается в 2 части. 
                 string[] TMPSTR = TempSTR[2].Split(new char[] { '&' }, 2);
                 LevelDiscription.Add(TMPSTR[0]);
-                string[] STRLevel = TMPSTR[1].Split(new char[] { '\\' });
+                string[] STRLevel = TMPSTR[1].Split(new char[] { DELIMETER_LEVEL_COMMAND });
                 Levels[Index] = STRLevel;
             }
             else if (Message[0] == "error")      //всю обработку ошибок перенес на стадию распаковки

@@ -926,9 +926,7 @@ public class Network:MonoBehaviour
 
     public DateTime GetServerTime()
     {
-        DateTime CurTime = DateTime.UtcNow;
-        CurTime = CurTime.Add (timeSpan);
-        return CurTime;
+        return DateTime.UtcNow.Add (timeSpan);
     }
 
 

@@ -987,8 +987,7 @@ public class Network:MonoBehaviour
                                 Minute = int.Parse(TempSTR3[4]);
                                 Second = int.Parse(TempSTR3[5]);
                                 ServerTime = new DateTime(Year, Mouth, Day, Hour, Minute, Second);
-                                TimeSpan TempTimeSpan = new TimeSpan(0,-1,0,0,0);
-                                ServerTime = ServerTime.Add(TempTimeSpan);
+                                ServerTime = ServerTime.Add(new TimeSpan(0,-1,0,0,0));
                                 timeSpan = ServerTime - CT;
                             }
                             break;

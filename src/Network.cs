@@ -1033,9 +1033,9 @@ public class Network:MonoBehaviour
 
             if (File.Exists(Application.dataPath + "/ServerVersion.txt"))
             {
-                StreamReader fileFiles = new StreamReader(Application.dataPath + "/ServerVersion.txt");
-                string ServerVersion = fileFiles.ReadToEnd();
-                fileFiles.Close();
+                StreamReader VersionFile = new StreamReader(Application.dataPath + "/ServerVersion.txt");
+                string ServerVersion = VersionFile.ReadToEnd();
+                VersionFile.Close();
                 string CurVersions = GameObject.Find("TGame").GetComponent<GalbeVia.TGame>().CurVersion.Ver;
                 if (CurVersions != ServerVersion)
                 {

@@ -126,8 +126,7 @@ public class Network:MonoBehaviour
     {
         //Проверка запуска в режиме дебага
         bool Debugmode=false;
-        string[] arrays = Environment.GetCommandLineArgs();
-        foreach(string st in arrays)
+        foreach(string st in Environment.GetCommandLineArgs())
         {
             if((st == "-debug")||(st=="-Debug"))
             {
@@ -391,7 +390,7 @@ public class Network:MonoBehaviour
                 //обработки. Тоесть уровень решается в 2 части. 
                 string[] TMPSTR = TempSTR[2].Split(new char[] { '&' }, 2);
                 LevelDiscription.Add(TMPSTR[0]);
-                string[] STRLevel = TMPSTR[1].Split(new char[] { '\\' });
+                string[] STRLevel = TMPSTR[1].Split(new char[] { DELIMETER_LEVEL_COMMAND });
                 Levels[Index] = STRLevel;
             }
             else if (Message[0] == "error")      //всю обработку ошибок перенес на стадию распаковки
@@ -927,9 +926,7 @@ public class Network:MonoBehaviour
 
     public DateTime GetServerTime()
     {
-        DateTime CurTime = DateTime.UtcNow;
-        CurTime = CurTime.Add (timeSpan);
-        return CurTime;
+        return DateTime.UtcNow.Add (timeSpan);
     }
 
 
@@ -990,8 +987,7 @@ public class Network:MonoBehaviour
                                 Minute = int.Parse(TempSTR3[4]);
                                 Second = int.Parse(TempSTR3[5]);
                                 ServerTime = new DateTime(Year, Mouth, Day, Hour, Minute, Second);
-                                TimeSpan TempTimeSpan = new TimeSpan(0,-1,0,0,0);
-                                ServerTime = ServerTime.Add(TempTimeSpan);
+                                ServerTime = ServerTime.Add(new TimeSpan(0,-1,0,0,0));
                                 timeSpan = ServerTime - CT;
                             }
                             break;
@@ -1037,9 +1033,9 @@ public class Network:MonoBehaviour
 
             if (File.Exists(Application.dataPath + "/ServerVersion.txt"))
             {
-                StreamReader fileFiles = new StreamReader(Application.dataPath + "/ServerVersion.txt");
-                string ServerVersion = fileFiles.ReadToEnd();
-                fileFiles.Close();
+                StreamReader VersionFile = new StreamReader(Application.dataPath + "/ServerVersion.txt");
+                string ServerVersion = VersionFile.ReadToEnd();
+                VersionFile.Close();
                 string CurVersions = GameObject.Find("TGame").GetComponent<GalbeVia.TGame>().CurVersion.Ver;
                 if (CurVersions != ServerVersion)
                 {

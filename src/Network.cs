@@ -22,7 +22,7 @@ public class Network:MonoBehaviour
     private string UserAgent;   //User Agent, пользовательского приложения, посылающего запросы на сервер
     //Поля, задающие порядок чтения времени с сервера при входе.
     private int Year;   //Год
-    private int Mouth;  //месяц
+    private int Month;  //месяц
     private int Day;    //День
     private int Hour;   //Час
     private int Minute; //Минута
@@ -981,12 +981,12 @@ public class Network:MonoBehaviour
                                 DateTime CT = DateTime.UtcNow;
                                 string[] TempSTR3 = TempSTR2[1].Split(new char[] { '.' });
                                 Year = int.Parse(TempSTR3[0]);
-                                Mouth = int.Parse(TempSTR3[1]);
+                                Month = int.Parse(TempSTR3[1]);
                                 Day = int.Parse(TempSTR3[2]);
                                 Hour = int.Parse(TempSTR3[3]);
                                 Minute = int.Parse(TempSTR3[4]);
                                 Second = int.Parse(TempSTR3[5]);
-                                ServerTime = new DateTime(Year, Mouth, Day, Hour, Minute, Second);
+                                ServerTime = new DateTime(Year, Month, Day, Hour, Minute, Second);
                                 ServerTime = ServerTime.Add(new TimeSpan(0,-1,0,0,0));
                                 timeSpan = ServerTime - CT;
                             }

@@ -17,9 +17,9 @@ namespace GalbeVia
             return false;
         }
 
-        private static bool IsOperator(char с)
+        private static bool IsOperator(char c)
         {
-            if (("+-/*^()").IndexOf(с) != -1)
+            if (("+-/*^()").IndexOf(c) != -1)
                 return true;
             return false;
         }

@@ -40,9 +40,9 @@ namespace GalbeVia
         }
 
         /// <summary>Проверка на возможный разделитель</summary>
-        static bool IsOperator(char с)
+        static bool IsOperator(char c)
         {
-            if ("',]}".IndexOf(с) != -1)
+            if ("',]}".IndexOf(c) != -1)
             {
                 return true;
             }

@@ -60,9 +60,9 @@ namespace GalbeVia
 							case VictoryConditions.vicInPresence:
 								string[] RPlayer = paramK [1].Split (',');
 
-								string[] XPlayer = RPlayer [0].Split (":*".ToCharArray (0, (int)2), 3);
-								string[] YPlayer = RPlayer [1].Split (":*".ToCharArray (0, (int)2), 3);
-								string[] ZPlayer = RPlayer [2].Split (":*".ToCharArray (0, (int)2), 3);
+								string[] XPlayer = RPlayer [0].Split (":*".ToCharArray (0, 2), 3);
+								string[] YPlayer = RPlayer [1].Split (":*".ToCharArray (0, 2), 3);
+								string[] ZPlayer = RPlayer [2].Split (":*".ToCharArray (0, 2), 3);
 
 								int _X = int.Parse (XPlayer [1]);
 								int _Y = int.Parse (YPlayer [1]); 
@@ -146,12 +146,12 @@ namespace GalbeVia
             Materials Mat = Materials.matMetalBlueCorner;
             int _X, _Y, _Z, sX, sY, sZ;
 
-            string[] CurPar = Com.Split("=|".ToCharArray(0, (int)2), 3);
-            string[] pars = CurPar[1].Split(",".ToCharArray(0, (int)1), 5);
+            string[] CurPar = Com.Split("=|".ToCharArray(0, 2), 3);
+            string[] pars = CurPar[1].Split(",".ToCharArray(0, 1), 5);
 
-            string[] XPar = pars[0].Split(":*".ToCharArray(0, (int)2), 3);
-            string[] YPar = pars[1].Split(":*".ToCharArray(0, (int)2), 3);
-            string[] ZPar = pars[2].Split(":*".ToCharArray(0, (int)2), 3);
+            string[] XPar = pars[0].Split(":*".ToCharArray(0, 2), 3);
+            string[] YPar = pars[1].Split(":*".ToCharArray(0, 2), 3);
+            string[] ZPar = pars[2].Split(":*".ToCharArray(0, 2), 3);
 
             _X = int.Parse(XPar[1]);
             _Y = int.Parse(YPar[1]); 
@@ -166,11 +166,11 @@ namespace GalbeVia
                 case "Add":
                     if (pars.Length == 5)
                     {
-                        string[] PRelief = pars[3].Split(":".ToCharArray(0, (int)1), 2);
+                        string[] PRelief = pars[3].Split(":".ToCharArray(0, 1), 2);
                         int _Relief = int.Parse(PRelief[1]);
                         Relief = (Reliefs)_Relief;
 
-                        string[] PMat = pars[4].Split(":".ToCharArray(0, (int)1), 2);
+                        string[] PMat = pars[4].Split(":".ToCharArray(0, 1), 2);
                         int _Mat = int.Parse(PMat[1]);
                         Mat = (Materials)_Mat;                       
                     }
@@ -190,7 +190,7 @@ namespace GalbeVia
                     
                     break;
                 case "SetR":
-                    string[] Relief_ = pars[3].Split(":".ToCharArray(0, (int)1), 2);
+                    string[] Relief_ = pars[3].Split(":".ToCharArray(0, 1), 2);
                     Relief = (Reliefs)(int.Parse(Relief_[1]));
                     if (CurMap.Map[_Z][_Y][_X] != null)
                     {
@@ -201,7 +201,7 @@ namespace GalbeVia
                     
                     break;
                 case "SetM":
-                    string[] Mat_ = pars[3].Split(":".ToCharArray(0, (int)1), 2);
+                    string[] Mat_ = pars[3].Split(":".ToCharArray(0, 1), 2);
                     Mat = (Materials)(int.Parse(Mat_[1]));
                     if (CurMap.Map[_Z][_Y][_X] != null)
                     {

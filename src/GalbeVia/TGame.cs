@@ -770,7 +770,7 @@ namespace GalbeVia
 			
 			_sr = new StreamReader(Application.dataPath + "/EventsTest/" + NameLevel + "_TestDis.txt");
 			
-			OL = (string)_sr.ReadLine ();
+			OL = _sr.ReadLine ();
 			
 			_sr.Close();
 

@@ -19,23 +19,23 @@ namespace GalbeVia
                 return c.Substring(i, 1);
             }
 
-            string sss = c.Substring(i, 2);
-            bool fff = false;
-            if (sss.Length > 1)
+            string TwoChars = c.Substring(i, 2);
+            bool IsDouble = false;
+            if (TwoChars.Length > 1)
             {
-                switch (sss)
+                switch (TwoChars)
                 {
                     case ">=":
                     case "<=":
                     case "||":
                     case "==":
                     case "!=":
-                        fff = true;
+                        IsDouble = true;
                         break;
                 }
             }
 
-            if (fff)
+            if (IsDouble)
                 return c.Substring(i, 2);
             else
                 return c.Substring(i, 1);
@@ -273,17 +273,17 @@ namespace GalbeVia
                 {
                     double D2 = temp.Pop();
                     double D1 ;
-                    bool lk = D2 == 0 ? false : true;
+                    bool RightTrue = D2 == 0 ? false : true;
                     
                     
                     if(GetDoubleOperation(input, i)!="!"){
                     D1 = temp.Pop();
-                    bool jh = D1 == 0 ? false : true;
+                    bool LeftTrue = D1 == 0 ? false : true;
 
                     switch (GetDoubleOperation(input, i))
                     {
                         case "&":
-                            answ = lk && jh ? 1 : 0 ;
+                            answ = RightTrue && LeftTrue ? 1 : 0 ;
                             break;
                         case "==":
                             answ = D2 == D1 ? 1 : 0 ;
@@ -292,7 +292,7 @@ namespace GalbeVia
                             answ = D2 != D1 ? 1 : 0 ;
                             break;
                         case "||":
-                            answ = lk || jh ? 1 : 0 ;
+                            answ = RightTrue || LeftTrue ? 1 : 0 ;
                             break;
                         case ">=":
                             answ = D2 <= D1 ? 1 : 0 ;

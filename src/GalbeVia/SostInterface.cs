@@ -156,10 +156,10 @@ namespace GalbeVia {
                 // Reads each player's type from ArrayObject; a missing name throws
                 // KeyNotFoundException.
                 foreach (string nm in PlayerNames) {
-                    bool hz = (ArrayObject[nm].Type == TypeGameObject.tgoPicker);
-                    bool ia = (ArrayObject[nm].Type == TypeGameObject.tgoEnergyBot);
-                    ActiveResCapacity.Add(nm, hz);
-                    ActiveEnergyCapacity.Add(nm, ia);
+                    bool IsPicker = (ArrayObject[nm].Type == TypeGameObject.tgoPicker);
+                    bool IsEnergyBot = (ArrayObject[nm].Type == TypeGameObject.tgoEnergyBot);
+                    ActiveResCapacity.Add(nm, IsPicker);
+                    ActiveEnergyCapacity.Add(nm, IsEnergyBot);
                 }
         }
 

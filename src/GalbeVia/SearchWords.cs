@@ -126,34 +126,34 @@ namespace GalbeVia
             string SymbRnd = string.Empty;
 
 
-			List<int> ab = new List<int>();
+			List<int> NumbersOverLaps = new List<int>();
 			// The list length is the decoy count, and each value names the overlap group to draw
 			// from. A 5-letter word gets decoys sharing 2, 2, 1 and 3 positions. Other lengths
 			// leave the list empty, so there are no decoys.
 			switch (CurWord.Length)
 			{
 			case 5:
-				ab = new List<int>(){2, 2, 1, 3};
+				NumbersOverLaps = new List<int>(){2, 2, 1, 3};
 					break;
 			case 6:
-				ab = new List<int>(){2, 3, 3, 2, 1};
+				NumbersOverLaps = new List<int>(){2, 3, 3, 2, 1};
 				break;
 			case 7:
-				ab = new List<int>(){2, 2, 3, 4, 4, 1};
+				NumbersOverLaps = new List<int>(){2, 2, 3, 4, 4, 1};
 				break;
 			case 8:
-				ab = new List<int>(){4, 2, 3, 4, 5, 6};
+				NumbersOverLaps = new List<int>(){4, 2, 3, 4, 5, 6};
 				break;
 			case 9:
-				ab = new List<int>(){4, 3, 3, 4, 5, 6};
+				NumbersOverLaps = new List<int>(){4, 3, 3, 4, 5, 6};
 				break;
 			case 10:
-				ab = new List<int>(){5, 4, 5, 2, 7, 4};
+				NumbersOverLaps = new List<int>(){5, 4, 5, 2, 7, 4};
 				break;
 			}
 
 
-			SrtR = RandomSTR(DictAssocWords, ab);
+			SrtR = RandomSTR(DictAssocWords, NumbersOverLaps);
             
 
 
@@ -379,7 +379,7 @@ namespace GalbeVia
         }
         public static Dictionary<int, List<string>> GenericAssocList(string OutWord, List<string> OutWords)
         {
-            Dictionary<int, List<string>> Test = new Dictionary<int,List<string>>();
+            Dictionary<int, List<string>> DictAssocWords = new Dictionary<int,List<string>>();
             List<string> OutSimbWords = new List<string>();
             List<string> OutList = new List<string>();
 
@@ -395,10 +395,10 @@ namespace GalbeVia
             {
                
                 OutList = GenericWord(OutWord, OutSimbWords, i); 
-                Test.Add(i, OutList);
+                DictAssocWords.Add(i, OutList);
             }
 
-            return Test;
+            return DictAssocWords;
         }
     }
 }

@@ -929,20 +929,20 @@ namespace GalbeVia
 		public string ToRealCondition(string com)
 		{
 			string ret = string.Empty;
-			string[]	new1 = com.Split (new char[] {' '});
+			string[]	commandsSplit = com.Split (new char[] {' '});
 			
 			for (int i = 0; i < 3; i ++) 
 			{
-				string[] new2 = new1 [i].Split (new char[] {'.'});
+				string[] split = commandsSplit [i].Split (new char[] {'.'});
 				string NameObject = string.Empty;
 				string CCom = string.Empty;
-				if (new2.Length > 1) 
+				if (split.Length > 1) 
 				{
-					NameObject = new2 [0];
+					NameObject = split [0];
 					
 					ret +=NameObject + '.';
 					
-					CCom = new2 [1];
+					CCom = split [1];
 					
 					switch (CCom) 
 					{
@@ -960,7 +960,7 @@ namespace GalbeVia
 						break;
 					case "Дальномер" :
 						ret += "ra.";
-						switch(new2 [2])
+						switch(split [2])
 						{
 						case "Север":ret += "North";break;
 						case "Юг":ret += "South";break;
@@ -974,7 +974,7 @@ namespace GalbeVia
 						break;
 					case "ЛокДальномер":
 						ret += "rr.";
-						switch(new2 [2])
+						switch(split [2])
 						{
 						case "Впереди":ret += "Forward";break;
 						case "Сзади":ret += "Backward";break;
@@ -986,7 +986,7 @@ namespace GalbeVia
 				}
 				else 
 				{
-					ret +=new2 [0];
+					ret +=split [0];
 				}
 			}
 			return ret;

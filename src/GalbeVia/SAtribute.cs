@@ -15,9 +15,9 @@ namespace GalbeVia
             Result = new Dictionary<string, string>();
         }
 
-        public void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string Temp = "")
+        public void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string NamePlayer = "")
         {
-            TGameObject Player = ArrayObject[Temp];
+            TGameObject Player = ArrayObject[NamePlayer];
             TPlayer CurPlayer = Player as TPlayer;
 
             Dictionary<string, string> Atributes = CurPlayer.Properties;

@@ -44,9 +44,9 @@ namespace GalbeVia
             return TempPosition;
 		}
 
-		public void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string Temp="")
+		public void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string NamePlayer="")
 		{
-			TGameObject Player = ArrayObject[Temp];
+			TGameObject Player = ArrayObject[NamePlayer];
 			TPlayer CurPlayer = Player as TPlayer;
 
 			Dictionary<string, string> Atributes = CurPlayer.Properties;

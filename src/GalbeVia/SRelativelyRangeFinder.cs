@@ -165,9 +165,9 @@ namespace GalbeVia
             return Value;
         }
 
-        public void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string Temp = "")
+        public void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string NamePlayer = "")
         {
-            TGameObject Player = ArrayObject[Temp];
+            TGameObject Player = ArrayObject[NamePlayer];
             TPlayer CurPlayer = Player as TPlayer;
 
             Dictionary<string, string> Atributes = CurPlayer.Properties;

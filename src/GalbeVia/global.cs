@@ -40,7 +40,7 @@ public enum TypeCycle { For, While, DoWhile }
 
 public interface Sensor
 {
-    void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string Temp = "");
+    void Update(ref Dictionary<string, TGameObject> ArrayObject, ref TMap Map, string NamePlayer = "");
     Dictionary<string, string> ShowResult();
 }
 

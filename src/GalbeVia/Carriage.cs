@@ -93,7 +93,6 @@ namespace GalbeVia
                 Stack<int> _stack = new Stack<int>();
                 string[] Contents = CurrentString.Split("(".ToCharArray(), 2);
                 BeginIndexsFunctins.Add(int.Parse(Contents[0]), ArrayCell.Count);                
-                int lab = int.Parse(Contents[0]);
                 _stack.Push(ArrayCell.Count);
                 ArrayCell.Add(new CellFunction(ArrayCell.Count, int.Parse(Contents[0])));
                 if (Contents[1] == String.Empty)
@@ -343,7 +342,6 @@ namespace GalbeVia
                 {
                     stack.Push(CurrentIndexCarrier);
                     currentNoQuantCell = ArrayCell[CurrentIndexCarrier] as NoQuantCell;
-                    int Temp = CurrentIndexCarrier;
                     CurrentIndexCarrier = currentNoQuantCell.Run(ref ArrayCell);
 
                     if (currentNoQuantCell.IsCondition())

@@ -113,8 +113,8 @@ namespace GalbeVia
                         //условие if-else
                         case '[':
 
-                            string BodyCycle0 = body.Substring(IndexBegin);
-                            ArrayTypeAndCondition = BodyCycle0.Split("['".ToCharArray(), 3);
+                            string RestBody = body.Substring(IndexBegin);
+                            ArrayTypeAndCondition = RestBody.Split("['".ToCharArray(), 3);
                             numOrCondition = ArrayTypeAndCondition[1];
 
                             CellConditionElse ConditionElse = new CellConditionElse(numOrCondition, ArrayCell.Count);
@@ -122,24 +122,24 @@ namespace GalbeVia
                             _stack.Push(ArrayCell.Count);
                             ArrayCell.Add(ConditionElse);
 
-                            int i0 = IndexBegin;
-                            int t0 = 0;
+                            int IndexElse = IndexBegin;
+                            int QuotesElse = 0;
                             while (true)
                             {
-                                if (body[i0] == '\'')
-                                    t0++;
-                                if (t0 == 1)
+                                if (body[IndexElse] == '\'')
+                                    QuotesElse++;
+                                if (QuotesElse == 1)
                                 {
-                                    IndexBegin = i0 + 1;
+                                    IndexBegin = IndexElse + 1;
                                     break;
                                 }
-                                i0++;
+                                IndexElse++;
                             }
                             break;
                         //условие цикла
                         case '{':
-                            BodyCycle0 = body.Substring(IndexBegin);
-                            ArrayTypeAndCondition = BodyCycle0.Split("{'".ToCharArray(), 4);
+                            RestBody = body.Substring(IndexBegin);
+                            ArrayTypeAndCondition = RestBody.Split("{'".ToCharArray(), 4);
                             Cycle_type = ArrayTypeAndCondition[1];
                             cond_cyle = ArrayTypeAndCondition[2];
                             TypeCycle TypeCyc = (TypeCycle)int.Parse(Cycle_type);
@@ -158,24 +158,24 @@ namespace GalbeVia
                             }
                             _stack.Push(ArrayCell.Count);
                             ArrayCell.Add(creatCycle);
-                            int i1 = IndexBegin;
-                            int t1 = 0;
+                            int IndexCycle = IndexBegin;
+                            int QuotesCycle = 0;
                             while (true)
                             {
-                                if (body[i1] == '\'')
-                                    t1++;
-                                if (t1 == 2)
+                                if (body[IndexCycle] == '\'')
+                                    QuotesCycle++;
+                                if (QuotesCycle == 2)
                                 {
-                                    IndexBegin = i1 + 1;
+                                    IndexBegin = IndexCycle + 1;
                                     break;
                                 }
-                                i1++;
+                                IndexCycle++;
                             }
                             break;
                         //ссылка на номер функции
                         case '$':
-                            BodyCycle0 = body.Substring(IndexBegin);
-                            ArrayTypeAndCondition = BodyCycle0.Split("$)]},'".ToCharArray(), 3);
+                            RestBody = body.Substring(IndexBegin);
+                            ArrayTypeAndCondition = RestBody.Split("$)]},'".ToCharArray(), 3);
                             numOrCondition = ArrayTypeAndCondition[1];
                             CellRefFunction RefFunction = new CellRefFunction(ArrayCell.Count, int.Parse(numOrCondition));
                             IndexBegin += numOrCondition.Length + 1;
@@ -185,7 +185,7 @@ namespace GalbeVia
                         default:
                             if (char.IsDigit(body[IndexBegin]))
                             {
-                                int numOrCondition1;
+                                int NumberCommand;
                                 string composition = String.Empty;
                                 while (!IsOperator(body[IndexBegin]))
                                 {
@@ -195,8 +195,8 @@ namespace GalbeVia
                                         break;
                                 }
 
-                                numOrCondition1 = int.Parse(composition);
-                                Commands ResultCom = (Commands)numOrCondition1;
+                                NumberCommand = int.Parse(composition);
+                                Commands ResultCom = (Commands)NumberCommand;
                                 CellCommand CreatedCellcom = new CellCommand(ResultCom, ArrayCell.Count);
                                 ArrayCell.Add(CreatedCellcom);
                             }

@@ -212,20 +212,18 @@ namespace GalbeVia {
             // position.
             List<List<int>> NumberMaxCell = new List<List<int>>();
             for (int i = 0; i < NamePlayers.Count; i++) {
-                TPlayer CurTP1 = ArrayObject[NamePlayers[i]] as TPlayer;
-                List<int> Temp = new List<int>();
-                NumberMaxCell.Add(Temp);
+                NumberMaxCell.Add(new List<int>());
             }
             List<List<int>> AccessCommand = new List<List<int>>();
             // For each player, collects the command numbers whose AccessCommand flag is true. For
             // example, flags [T,F,T,T,F] give [0,2,3]. Every value from 0 to Count - 1 must be a
             // key in that dictionary.
             for (int i = 0; i < NamePlayers.Count; i++) {
-                TPlayer CurTP2 = ArrayObject[NamePlayers[i]] as TPlayer;
-                int LC = CurTP2.AccessCommand.Count;
+                TPlayer CurTP = ArrayObject[NamePlayers[i]] as TPlayer;
+                int LC = CurTP.AccessCommand.Count;
                 List<int> CurA = new List<int>();
                 for (int j = 0; j < LC; j++) {
-                    if (CurTP2.AccessCommand[(Commands)j] == true) {
+                    if (CurTP.AccessCommand[(Commands)j] == true) {
                         CurA.Add(j);
                     }
                 }
@@ -414,7 +412,7 @@ namespace GalbeVia {
             CurrentResource = 0;
         }
         /// <summary>
-        /// Returns null for sonNone. NamePlayer must name a TPlayer whose ListSensors contains
+        /// Returns null for SNone. NamePlayer must name a TPlayer whose ListSensors contains
         /// TypeSensor.
         /// </summary>
         public Dictionary<string, string> GetValueSensorsPlayer(string NamePlayer, TypeSensors TypeSensor) {

@@ -47,8 +47,7 @@ namespace GalbeVia
         public static Double Calculate(String input)
         {
             String output = GetExpression(input);
-            Double result = Counting(output);
-            return result; //Возвращаем результат
+            return Counting(output); //Возвращаем результат
         }
         public static String GetExpression(String input)
         {

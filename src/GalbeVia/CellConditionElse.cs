@@ -48,8 +48,7 @@ namespace GalbeVia
 
         public override int GetIndexEndBody(ref List<Cell> ArrayCell)
         {
-            int Result = Index + this.Capacity;
-            return Result;
+            return Index + this.Capacity;
         }
         public override bool IsCondition()
         {

@@ -16,8 +16,7 @@ namespace GalbeVia
 
         public override int GetIndexEndBody(ref List<Cell> ArrayCell)
         {
-            int Result = Index + Capacity;
-            return Result;
+            return Index + Capacity;
         }
 
         public override bool IsJump()

@@ -18,8 +18,7 @@ namespace GalbeVia
         }
         public override int GetIndexEndBody(ref List<Cell> ArrayCell)
         {
-            int index = Index;
-            return index;
+            return Index;
         }
 
         public override bool IsEndBody(int CurrentIndexCarrier)

@@ -97,9 +97,8 @@ namespace GalbeVia
             string GetInput = GetExpression(input);
 
             string TranslInput = Translation(GetInput);
-            double LastVal = Counting(TranslInput);
 
-            return LastVal;
+            return Counting(TranslInput);
         }
 
         //заменяет сенсоры на значения

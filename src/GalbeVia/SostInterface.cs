@@ -167,8 +167,7 @@ namespace GalbeVia {
         /// Throws KeyNotFoundException for a name that was not in TempMaxCell.
         /// </summary>
         public int getMaxCellPlayer(String NamePlayer) {
-            int CurMax = MaxCell[NamePlayer];
-            return CurMax;
+            return MaxCell[NamePlayer];
         }
 
         /// <summary>

@@ -564,10 +564,7 @@ namespace GalbeVia
 
 		public Dictionary<string, string> GetStaticPlayer(string PlayerName)
 		{
-			TGameObject TPlayer = GetCurrentLevel().ArrayObject[PlayerName];
-			Dictionary<string, string> TRet = TPlayer.Properties;
-			
-			return TRet;
+			return GetCurrentLevel().ArrayObject[PlayerName].Properties;
 		}
 
 
@@ -886,9 +883,7 @@ namespace GalbeVia
 		{
 			if(STR.Length == 0) return false;
 			
-			bool ret = ("'(".IndexOf(STR[STR.Length - 1]) == -1);
-			
-			return ret;
+			return "'(".IndexOf(STR[STR.Length - 1]) == -1;
 		}
 
 

@@ -284,10 +284,10 @@ namespace GalbeVia
 										switch (ListCommand[j][i].refPosition.y)
 												{
 											case 1:
-												ProgramCore += "17";
+												ProgramCore += (int)Commands.cmdFunctionOne;
 												break;
 										case 2:
-											ProgramCore += "18";
+											ProgramCore += (int)Commands.cmdFunctionTwo;
 												break;
 
 										}

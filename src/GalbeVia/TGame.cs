@@ -346,8 +346,6 @@ namespace GalbeVia
 
 		public void LevelNetLevels(string NameLevel)
 		{
-			Dictionary<string, int> TMP = new Dictionary<string, int>();
-
 			Levels = new TLevel[Net.Levels.Count];
 			
 			AccessLevels = new Dictionary<string, bool>();
@@ -370,7 +368,6 @@ namespace GalbeVia
 			LevelDiscription = Net.LevelDiscription;
 
 			TempLevel.Initial(NameLevel, LevelDiscription[SVLevel]);
-			TMP = new Dictionary<string, int>(Net.NameToId);
 			
 
 			GOWorld.Add (NameLevel, GameObject.Find (NameLevel));
@@ -453,8 +450,6 @@ namespace GalbeVia
 		public void LevelLoadFromFile(string NameLevel)
 		{
 		
-			Dictionary<string, int> TMP = new Dictionary<string, int>();
-			
 			Levels = new TLevel[LocalLevels.Count];
 			
 			AccessLevels = new Dictionary<string, bool>();
@@ -470,7 +465,6 @@ namespace GalbeVia
 			TempLevel.BuildDraw ();
 
 			TempLevel.Initial(NameLevel, LevelDiscription[SVLevel]);
-			TMP = new Dictionary<string, int>(NameToId);
 			
 			
 			GOWorld.Add (NameLevel, GameObject.Find (NameLevel));
@@ -604,8 +598,6 @@ namespace GalbeVia
 
 		public void LevelNe()
 		{
-			Dictionary<string, int> TMP = new Dictionary<string, int>();
-			
 			Levels = new TLevel[1];
 			
 			AccessLevels = new Dictionary<string, bool>();
@@ -707,8 +699,6 @@ namespace GalbeVia
 			Me.LoadMap (arraySTR);
 			Me.BuildDraw ();
 			Me.Initial(NameLevel, Discr);
-			TMP = new Dictionary<string, int>();
-			TMP.Add(NameLevel, 0);
 			
 			GOWorld.Add (NameLevel, GameObject.Find (NameLevel));
 			

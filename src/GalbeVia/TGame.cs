@@ -272,10 +272,10 @@ namespace GalbeVia
 
 			PositionCor pb = ShowPosition(GetCurrentLevel().InterfaceLevel.CurrentPlayer);
 
-			MemoryController sI = CurrentInterface.MainMemoryController;
+			MemoryController Controller = CurrentInterface.MainMemoryController;
 
 			int WC;
-			if(sI.GetNumberFunction == null || !sI.GetNumberFunction.TryGetValue(pb.y, out WC))
+			if(Controller.GetNumberFunction == null || !Controller.GetNumberFunction.TryGetValue(pb.y, out WC))
 			{
 				GetComponent<Interface>().RefreshRobotsStats();
 				return;
@@ -283,9 +283,9 @@ namespace GalbeVia
 			int ls = pb.x;
 
 
-			for(int i = WC; i < sI.transform.childCount; i++)
+			for(int i = WC; i < Controller.transform.childCount; i++)
 			{
-				if(sI.GetCellControllerIndex(i).CurrentCellType != CellController.CellType.icon)
+				if(Controller.GetCellControllerIndex(i).CurrentCellType != CellController.CellType.icon)
 				{
 					ls--;
 				}
@@ -897,13 +897,13 @@ namespace GalbeVia
 			for(int i = 0; i < CurrentInterface.GetCurrentSost().PlayerNames.Count; i++)
 			{
 				string[] TempArray = CurrentInterface.GetCurrentSost().PlayerQuants[i].Split(',');
-				List<int> TempArray1 = new List<int>();
+				List<int> Quants = new List<int>();
 				foreach(string str in TempArray)
 				{
 					if(str == string.Empty) continue;
-					TempArray1.Add(Int32.Parse(str));
+					Quants.Add(Int32.Parse(str));
 				}
-				TempDictionary.Add(CurrentInterface.GetCurrentSost().PlayerNames[i], TempArray1.ToArray());
+				TempDictionary.Add(CurrentInterface.GetCurrentSost().PlayerNames[i], Quants.ToArray());
 			}
 
 			GetComponent<TGame>().GetCurrentLevel().LoadCountDown(TempDictionary);

@@ -137,13 +137,13 @@ namespace GalbeVia {
                 // indexable by every allowed Commands value. cmdBuild and cmdCell are never
                 // offered.
                 for (int i1 = 0; i1 < AccessCommand.Count; i1++) {
-                    List<Sprite> CurList0 = new List<Sprite>();
+                    List<Sprite> CurList = new List<Sprite>();
                     for (int j = 0; j < AccessCommand[i1].Count; j++) {
                         if (AccessCommand[i1][j] != (int)Commands.cmdBuild && AccessCommand[i1][j] != (int)Commands.cmdCell) {
-                            CurList0.Add(_AllCommands[AccessCommand[i1][j]]);
+                            CurList.Add(_AllCommands[AccessCommand[i1][j]]);
                         }
                     }
-                    CommandSprites.Add(PlayerNames[i1], CurList0);
+                    CommandSprites.Add(PlayerNames[i1], CurList);
                 }
 
                 IndexCurrentPlayer = 0;

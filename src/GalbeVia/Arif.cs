@@ -17,9 +17,9 @@ namespace GalbeVia
             return false;
         }
 
-        private static bool IsOperator(char с)
+        private static bool IsOperator(char c)
         {
-            if (("+-/*^()").IndexOf(с) != -1)
+            if (("+-/*^()").IndexOf(c) != -1)
                 return true;
             return false;
         }
@@ -47,8 +47,7 @@ namespace GalbeVia
         public static Double Calculate(String input)
         {
             String output = GetExpression(input);
-            Double result = Counting(output);
-            return result; //Возвращаем результат
+            return Counting(output); //Возвращаем результат
         }
         public static String GetExpression(String input)
         {

@@ -137,13 +137,13 @@ namespace GalbeVia {
                 // indexable by every allowed Commands value. cmdBuild and cmdCell are never
                 // offered.
                 for (int i1 = 0; i1 < AccessCommand.Count; i1++) {
-                    List<Sprite> CurList0 = new List<Sprite>();
+                    List<Sprite> CurList = new List<Sprite>();
                     for (int j = 0; j < AccessCommand[i1].Count; j++) {
                         if (AccessCommand[i1][j] != (int)Commands.cmdBuild && AccessCommand[i1][j] != (int)Commands.cmdCell) {
-                            CurList0.Add(_AllCommands[AccessCommand[i1][j]]);
+                            CurList.Add(_AllCommands[AccessCommand[i1][j]]);
                         }
                     }
-                    CommandSprites.Add(PlayerNames[i1], CurList0);
+                    CommandSprites.Add(PlayerNames[i1], CurList);
                 }
 
                 IndexCurrentPlayer = 0;
@@ -156,10 +156,10 @@ namespace GalbeVia {
                 // Reads each player's type from ArrayObject; a missing name throws
                 // KeyNotFoundException.
                 foreach (string nm in PlayerNames) {
-                    bool hz = (ArrayObject[nm].Type == TypeGameObject.tgoPicker);
-                    bool ia = (ArrayObject[nm].Type == TypeGameObject.tgoEnergyBot);
-                    ActiveResCapacity.Add(nm, hz);
-                    ActiveEnergyCapacity.Add(nm, ia);
+                    bool IsPicker = (ArrayObject[nm].Type == TypeGameObject.tgoPicker);
+                    bool IsEnergyBot = (ArrayObject[nm].Type == TypeGameObject.tgoEnergyBot);
+                    ActiveResCapacity.Add(nm, IsPicker);
+                    ActiveEnergyCapacity.Add(nm, IsEnergyBot);
                 }
         }
 
@@ -167,8 +167,7 @@ namespace GalbeVia {
         /// Throws KeyNotFoundException for a name that was not in TempMaxCell.
         /// </summary>
         public int getMaxCellPlayer(String NamePlayer) {
-            int CurMax = MaxCell[NamePlayer];
-            return CurMax;
+            return MaxCell[NamePlayer];
         }
 
         /// <summary>

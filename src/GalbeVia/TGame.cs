@@ -272,10 +272,10 @@ namespace GalbeVia
 
 			PositionCor pb = ShowPosition(GetCurrentLevel().InterfaceLevel.CurrentPlayer);
 
-			MemoryController sI = CurrentInterface.MainMemoryController;
+			MemoryController Controller = CurrentInterface.MainMemoryController;
 
 			int WC;
-			if(sI.GetNumberFunction == null || !sI.GetNumberFunction.TryGetValue(pb.y, out WC))
+			if(Controller.GetNumberFunction == null || !Controller.GetNumberFunction.TryGetValue(pb.y, out WC))
 			{
 				GetComponent<Interface>().RefreshRobotsStats();
 				return;
@@ -283,9 +283,9 @@ namespace GalbeVia
 			int ls = pb.x;
 
 
-			for(int i = WC; i < sI.transform.childCount; i++)
+			for(int i = WC; i < Controller.transform.childCount; i++)
 			{
-				if(sI.GetCellControllerIndex(i).CurrentCellType != CellController.CellType.icon)
+				if(Controller.GetCellControllerIndex(i).CurrentCellType != CellController.CellType.icon)
 				{
 					ls--;
 				}
@@ -346,8 +346,6 @@ namespace GalbeVia
 
 		public void LevelNetLevels(string NameLevel)
 		{
-			Dictionary<string, int> TMP = new Dictionary<string, int>();
-
 			Levels = new TLevel[Net.Levels.Count];
 			
 			AccessLevels = new Dictionary<string, bool>();
@@ -370,7 +368,6 @@ namespace GalbeVia
 			LevelDiscription = Net.LevelDiscription;
 
 			TempLevel.Initial(NameLevel, LevelDiscription[SVLevel]);
-			TMP = new Dictionary<string, int>(Net.NameToId);
 			
 
 			GOWorld.Add (NameLevel, GameObject.Find (NameLevel));
@@ -453,8 +450,6 @@ namespace GalbeVia
 		public void LevelLoadFromFile(string NameLevel)
 		{
 		
-			Dictionary<string, int> TMP = new Dictionary<string, int>();
-			
 			Levels = new TLevel[LocalLevels.Count];
 			
 			AccessLevels = new Dictionary<string, bool>();
@@ -470,7 +465,6 @@ namespace GalbeVia
 			TempLevel.BuildDraw ();
 
 			TempLevel.Initial(NameLevel, LevelDiscription[SVLevel]);
-			TMP = new Dictionary<string, int>(NameToId);
 			
 			
 			GOWorld.Add (NameLevel, GameObject.Find (NameLevel));
@@ -564,10 +558,7 @@ namespace GalbeVia
 
 		public Dictionary<string, string> GetStaticPlayer(string PlayerName)
 		{
-			TGameObject TPlayer = GetCurrentLevel().ArrayObject[PlayerName];
-			Dictionary<string, string> TRet = TPlayer.Properties;
-			
-			return TRet;
+			return GetCurrentLevel().ArrayObject[PlayerName].Properties;
 		}
 
 
@@ -607,8 +598,6 @@ namespace GalbeVia
 
 		public void LevelNe()
 		{
-			Dictionary<string, int> TMP = new Dictionary<string, int>();
-			
 			Levels = new TLevel[1];
 			
 			AccessLevels = new Dictionary<string, bool>();
@@ -710,8 +699,6 @@ namespace GalbeVia
 			Me.LoadMap (arraySTR);
 			Me.BuildDraw ();
 			Me.Initial(NameLevel, Discr);
-			TMP = new Dictionary<string, int>();
-			TMP.Add(NameLevel, 0);
 			
 			GOWorld.Add (NameLevel, GameObject.Find (NameLevel));
 			
@@ -770,7 +757,7 @@ namespace GalbeVia
 			
 			_sr = new StreamReader(Application.dataPath + "/EventsTest/" + NameLevel + "_TestDis.txt");
 			
-			OL = (string)_sr.ReadLine ();
+			OL = _sr.ReadLine ();
 			
 			_sr.Close();
 
@@ -886,9 +873,7 @@ namespace GalbeVia
 		{
 			if(STR.Length == 0) return false;
 			
-			bool ret = ("'(".IndexOf(STR[STR.Length - 1]) == -1);
-			
-			return ret;
+			return "'(".IndexOf(STR[STR.Length - 1]) == -1;
 		}
 
 
@@ -912,13 +897,13 @@ namespace GalbeVia
 			for(int i = 0; i < CurrentInterface.GetCurrentSost().PlayerNames.Count; i++)
 			{
 				string[] TempArray = CurrentInterface.GetCurrentSost().PlayerQuants[i].Split(',');
-				List<int> TempArray1 = new List<int>();
+				List<int> Quants = new List<int>();
 				foreach(string str in TempArray)
 				{
 					if(str == string.Empty) continue;
-					TempArray1.Add(Int32.Parse(str));
+					Quants.Add(Int32.Parse(str));
 				}
-				TempDictionary.Add(CurrentInterface.GetCurrentSost().PlayerNames[i], TempArray1.ToArray());
+				TempDictionary.Add(CurrentInterface.GetCurrentSost().PlayerNames[i], Quants.ToArray());
 			}
 
 			GetComponent<TGame>().GetCurrentLevel().LoadCountDown(TempDictionary);
@@ -929,20 +914,20 @@ namespace GalbeVia
 		public string ToRealCondition(string com)
 		{
 			string ret = string.Empty;
-			string[]	new1 = com.Split (new char[] {' '});
+			string[]	commandsSplit = com.Split (new char[] {' '});
 			
 			for (int i = 0; i < 3; i ++) 
 			{
-				string[] new2 = new1 [i].Split (new char[] {'.'});
+				string[] split = commandsSplit [i].Split (new char[] {'.'});
 				string NameObject = string.Empty;
 				string CCom = string.Empty;
-				if (new2.Length > 1) 
+				if (split.Length > 1) 
 				{
-					NameObject = new2 [0];
+					NameObject = split [0];
 					
 					ret +=NameObject + '.';
 					
-					CCom = new2 [1];
+					CCom = split [1];
 					
 					switch (CCom) 
 					{
@@ -960,7 +945,7 @@ namespace GalbeVia
 						break;
 					case "Дальномер" :
 						ret += "ra.";
-						switch(new2 [2])
+						switch(split [2])
 						{
 						case "Север":ret += "North";break;
 						case "Юг":ret += "South";break;
@@ -974,7 +959,7 @@ namespace GalbeVia
 						break;
 					case "ЛокДальномер":
 						ret += "rr.";
-						switch(new2 [2])
+						switch(split [2])
 						{
 						case "Впереди":ret += "Forward";break;
 						case "Сзади":ret += "Backward";break;
@@ -986,7 +971,7 @@ namespace GalbeVia
 				}
 				else 
 				{
-					ret +=new2 [0];
+					ret +=split [0];
 				}
 			}
 			return ret;
